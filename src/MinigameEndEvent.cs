@@ -1,0 +1,9 @@
+/// <summary>
+/// Published when a dive ends, with or without a catch.
+/// </summary>
+public class MinigameEndEvent
+{
+    public MinigameEndEvent()
+    {
+    }
+}
