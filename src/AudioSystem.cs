@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Audio;
 using Bloop;
-using Bloop.Event;
 
 public class AudioMuteEvent
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Obdevel;
+using Bloop;
 
 public class CurrencyDisplay : MonoBehaviour
 {

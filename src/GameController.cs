@@ -37,7 +37,7 @@ public class GameController : MonoBehaviour
           if (Instance._currentSkin == null) {
             Instance._currentSkin = Game.User.SkinSelected;
             if (Instance._currentSkin == null) {
-              Instance._currentSkin = RandomSkin.GetRandom();
+              Instance._currentSkin = RandomSkin.GetRandom(false, false);
             }
           }
 

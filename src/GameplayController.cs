@@ -224,7 +224,7 @@ public class GameplayController : MonoBehaviour
 
     public void HandleEvent(PauseEvent p_event)
     {
-        if (p_event.m_state == GameController.PauseState.None)
+        if (p_event.m_state == PauseState.Game)
         {
             m_level["Level"].speed = 1;
             m_level.Play();

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Obdevel;
+using Bloop;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Obdevel;
+using Bloop;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -451,7 +451,7 @@ public class MinigameSystem : MonoBehaviour
     /// </summary>
     public static bool SkinAvailable()
     {
-        int count = Game.Data.m_skins.FindAll((f) => f.m_availability == SkinAvailability.ForVideoAndShop && !Game.User.m_skins.Contains(f.m_id)).Count;
+        int count = Game.Data.m_skins.FindAll((f) => f.m_availability == Availability.Always && !Game.User.m_skins.Contains(f.m_id)).Count;
         return count > 0;
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using Obdevel;
+using Bloop;
 
 /// <summary>
 /// Saved mission state; the data reference is looked up again from m_missionDataIndex after
@@ -37,8 +37,8 @@ public class Mission
         }
     }
 
-    public bool Failed { get; set; }
-    public bool Success { get; set; }
+    [field: UnityEngine.SerializeField] public bool Failed { get; set; }
+    [field: UnityEngine.SerializeField] public bool Success { get; set; }
     public bool Finished { get { return Success || Failed; } }
 
     /// <summary>

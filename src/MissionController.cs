@@ -1,4 +1,4 @@
-using Obdevel;
+using Bloop;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using Bloop;
 using UnityEngine;
-using Bloop.Event;
 
 
 /// <summary>

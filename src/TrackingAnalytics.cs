@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Analytics;
-using Obdevel;
+using Bloop;
 
 /// <summary>
 /// Stays alive across scene loads and reports game milestones to Unity Analytics as custom events.
@@ -21,8 +21,8 @@ public class TrackingAnalytics : MonoBehaviour
         if ( p_event.m_delay == false )
         {
             // Index 3 gives "Mission 3 " followed by the difficulty's text.
-            string missionString = "Mission " + Obdevel.Game.User.MissionCurrent.Data.m_index + " " + Obdevel.Game.User.MissionCurrent.m_difficulty;
-            int tryString = Obdevel.Game.User.MissionCurrent.m_gameCount;
+            string missionString = "Mission " + Bloop.Game.User.MissionCurrent.Data.m_index + " " + Bloop.Game.User.MissionCurrent.m_difficulty;
+            int tryString = Bloop.Game.User.MissionCurrent.m_gameCount;
             Analytics.CustomEvent( "GameStart", new Dictionary<string, object>
             {
                     { "MissionName", missionString },

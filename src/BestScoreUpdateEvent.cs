@@ -1,0 +1,9 @@
+/// <summary>
+/// Published after a new best score is stored.
+/// </summary>
+public class BestScoreUpdateEvent
+{
+    public BestScoreUpdateEvent()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Published when a flock bird collects a star.
+/// </summary>
+public class CollectEvent
+{
+    public CollectEvent()
+    {
+    }
+}

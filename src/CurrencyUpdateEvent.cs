@@ -1,0 +1,9 @@
+/// <summary>
+/// Published after the user's currency changes.
+/// </summary>
+public class CurrencyUpdateEvent
+{
+    public CurrencyUpdateEvent()
+    {
+    }
+}

@@ -1,0 +1,5 @@
+public enum MuteType
+{
+    Music,
+    SFX
+}

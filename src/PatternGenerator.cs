@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Held by GameplayController; generates nothing.
+/// </summary>
+public class PatternGenerator : MonoBehaviour
+{
+}

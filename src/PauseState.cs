@@ -1,0 +1,6 @@
+public enum PauseState
+{
+    Pause,
+    Resuming,
+    Game
+}

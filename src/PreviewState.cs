@@ -1,0 +1,7 @@
+public enum PreviewState
+{
+    Hide,
+    AnimationAppear,
+    Idle,
+    AnimationHide
+}

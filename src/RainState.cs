@@ -1,0 +1,6 @@
+public enum RainState
+{
+    Random,
+    Enable,
+    Disable
+}
