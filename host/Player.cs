@@ -24,6 +24,7 @@ namespace Host
             }
             Scenes.Register();
             Engine.LoadScene("SceneGame");
+            Engine.Step();
         }
 
         /// <summary>Runs one command line; blank lines and comments do nothing.</summary>
@@ -144,7 +145,7 @@ namespace Host
             return Convert.ChangeType(p_value, p_type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>The screen: every active object under a Canvas with its text, the TextMesh texts, and the playing sounds.</summary>
+        /// <summary>The screen: every active object under a Canvas (but fully transparent groups) with its text, the TextMesh texts, and the playing sounds.</summary>
         public static string Show()
         {
             StringBuilder screen = new StringBuilder();
@@ -166,7 +167,8 @@ namespace Host
 
         static void ShowUI(Transform p_transform, int p_depth, bool p_underCanvas, StringBuilder p_screen)
         {
-            if (!p_transform.gameObject.activeSelf)
+            CanvasGroup group = p_transform.GetComponent<CanvasGroup>();
+            if (!p_transform.gameObject.activeSelf || (group != null && group.alpha <= 0f))
             {
                 return;
             }

@@ -8,7 +8,8 @@ namespace Host
     {
         public static void Register()
         {
-            SceneManager.RegisterScene("SceneGame", () => { });
+            SceneGame.Register();
+            SceneManager.RegisterScene("SceneGame", SceneGame.Build);
             SceneManager.RegisterScene("SceneMinigame", () => { });
         }
     }

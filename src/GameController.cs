@@ -179,6 +179,7 @@ public class GameController : MonoBehaviour
       Instance._gameOver = false;
       Instance._paused = false;
       Instance._currencyAtStart = Game.User.m_currency;
+      Game.User.m_gameCounter++;
 
       // Published twice, with true then false, so handlers keyed on either flag run in that order.
       NotificationSystem.Publish(new StartGameEvent(true));
@@ -229,6 +230,7 @@ public class GameController : MonoBehaviour
     AudioSystem.PlaySFX("Currency");
 
     Game.User.AddCurrency(1);
+    Game.User.m_currencyCount++;
     NotificationSystem.Publish(new CurrencyUpdateEvent());
   }
 
@@ -265,6 +267,11 @@ public class GameController : MonoBehaviour
       }
 
       _bestScore = Score > PreviousBestScore;
+      Bloop.Game.User.m_playTime += _currentTime;
+      if (_bestScore) {
+        Bloop.Game.User.m_bestScore = Score;
+        NotificationSystem.Publish(new BestScoreUpdateEvent());
+      }
       // Forced-ad budget only builds up once the user has played a minigame; it adds whole seconds
       // and one game per round.
       if (Bloop.Game.User.m_minigameCount > 0) {
@@ -278,12 +285,14 @@ public class GameController : MonoBehaviour
           if (AdSystem.IsReadySkippableVideo() && !_bestScore) {
             _displayForcedAd = true;
             Bloop.Game.User.m_forcedAdCounter++;
+            AdSystem.DisplayAdSkippableVideo();
           }
         }    
       }
 
       Instantiate(m_gameOver);
       NotificationSystem.Publish(new GameOverEvent((int)_score, _bestScore, _currencyEarned, _currentTime, _displayForcedAd));
+      Bloop.Game.SaveUser();
   }
 
   /// <summary>

@@ -52,8 +52,14 @@ public class LocalNotificationSystem : MonoBehaviour
             {
                 _instance._timeStamp = Utils.Timestamp();
                 AddLocalNotification();
+                Game.SaveUser();
             }
         }
+    }
+
+    void OnApplicationQuit()
+    {
+        Game.SaveUser();
     }
 
     void ClearLocalNotification()

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: keeps its parameters and the state last asked for; nothing moves.
+// Stand-in for Unity's Animator: keeps its parameters and the state last asked for; a state's clip only sets objects active or not.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +15,36 @@ namespace UnityEngine
 
         public float speed = 1f;
 
+        /// <summary>Stand-in member: what a state's clip does to the objects it animates (their active flag).</summary>
+        [Serializable]
+        public class Clip
+        {
+            public string m_state;
+            public GameObject m_target;
+            public bool m_active;
+        }
+
+        [SerializeField]
+        List<Clip> _clips = new List<Clip>();
+
+        /// <summary>Stand-in member: the clip of a state (or of the trigger that leads to it) sets p_target active or not.</summary>
+        public void AddClip(string p_state, GameObject p_target, bool p_active)
+        {
+            _clips.Add(new Clip { m_state = p_state, m_target = p_target, m_active = p_active });
+        }
+
+        void Enter(string p_state)
+        {
+            LastState = p_state;
+            foreach (Clip clip in _clips)
+            {
+                if (clip.m_state == p_state && clip.m_target != null)
+                {
+                    clip.m_target.SetActive(clip.m_active);
+                }
+            }
+        }
+
         /// <summary>Stand-in member: the state last asked for with Play or CrossFade.</summary>
         [field: NonSerialized]
         public string LastState { get; private set; }
@@ -23,6 +53,7 @@ namespace UnityEngine
         public void SetTrigger(string p_name)
         {
             _bools[p_name] = true;
+            Enter(p_name);
         }
 
         public void ResetTrigger(string p_name)
@@ -65,12 +96,12 @@ namespace UnityEngine
 
         public void Play(string p_stateName, int p_layer = -1, float p_normalizedTime = float.NegativeInfinity)
         {
-            LastState = p_stateName;
+            Enter(p_stateName);
         }
 
         public void CrossFade(string p_stateName, float p_normalizedTransitionDuration, int p_layer = -1, float p_normalizedTimeOffset = float.NegativeInfinity)
         {
-            LastState = p_stateName;
+            Enter(p_stateName);
         }
     }
 }
