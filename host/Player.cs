@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -58,6 +59,11 @@ namespace Host
                 case "background":
                     Engine.Broadcast("OnApplicationPause", true);
                     Engine.Step();
+                    if (words.Length > 1)
+                    {
+                        // `background S`: the app stays away S seconds of the game's clock.
+                        Bloop.Utils.ClockOffset += int.Parse(words[1], CultureInfo.InvariantCulture);
+                    }
                     Engine.Broadcast("OnApplicationPause", false);
                     Engine.Step();
                     break;
@@ -125,6 +131,8 @@ namespace Host
             }
             if (button != null)
             {
+                // The press reaches the button's pointer-down handlers (its click sound) before its click.
+                Engine.Guard(() => ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler));
                 Engine.Guard(() => button.onClick.Invoke());
             }
             else
@@ -168,7 +176,8 @@ namespace Host
         static void ShowUI(Transform p_transform, int p_depth, bool p_underCanvas, StringBuilder p_screen)
         {
             CanvasGroup group = p_transform.GetComponent<CanvasGroup>();
-            if (!p_transform.gameObject.activeSelf || (group != null && group.alpha <= 0f))
+            // A group fainter than one step of 8-bit colour draws nothing (a fade that eases out never reaches 0).
+            if (!p_transform.gameObject.activeSelf || (group != null && group.alpha < 1f / 255f))
             {
                 return;
             }

@@ -23,6 +23,7 @@ namespace Host
             Resources.RegisterPrefab("SkinUnlocked", Popups.SkinUnlocked);
             Resources.RegisterPrefab("SkinDisplay", Popups.SkinDisplay);
             Resources.RegisterPrefab("GameOver", GameOverScreen.Build);
+            CollectionScreen.Register();
         }
 
         public static void Build()
@@ -110,6 +111,7 @@ namespace Host
             {
                 Object.Instantiate(Resources.Load<GameObject>("StrayBird"), new Vector3(9f + 12f * i, 0.5f, 0f), Quaternion.identity, level.transform).name = "StrayBird";
             }
+            ShareAndSystems.ThunderClouds(level.transform);
 
             gameplay.m_background = Host.Build.Object("Background").transform;
             gameplay.m_parallax = gameplay.m_backgroundParallax = Background(gameplay.m_background);
@@ -127,7 +129,7 @@ namespace Host
             sky.m_backgroundBot = new Material { name = "BackgroundBot" };
             sky.m_water = new Material { name = "Water" };
             sky.m_cloud = new Material { name = "Cloud" };
-            sky.m_object = new Material { name = "Object" };
+            sky.m_object = Resources.Load<Material>("Object");
             sky.m_sunMoon = new Material { name = "SunMoon" };
             sky.m_stars = new Material { name = "Stars" };
             sky.m_materials = new List<Material> { sky.m_backgroundTop, sky.m_water };
@@ -167,6 +169,9 @@ namespace Host
             menu.m_missionReminder = Host.Build.UI("MissionReminder", panel);
             Popups.MissionCard(panel);
             menu.m_bottomBar = Host.Build.UI("BottomBar", panel);
+            ShareAndSystems.BottomBar(menu.m_bottomBar.transform);
+            CollectionScreen.Buttons(menu.m_bottomBar.transform);
+            SceneMinigame.MenuButton(panel); // issue 6 (minigame): the menu's minigame button, built in SceneMinigame.cs
             menu.m_mission = Host.Build.UI("Mission", canvas);
             menu.m_animator.AddClip("MissionHide", menu.m_mission, false);
             Popups.MissionCard(menu.m_mission.transform);
@@ -253,7 +258,7 @@ namespace Host
         static GameObject Star()
         {
             GameObject go = Host.Build.Object("Star");
-            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<SpriteRenderer>().sharedMaterial = Resources.Load<Material>("Object");
             CircleCollider2D collider = go.AddComponent<CircleCollider2D>();
             collider.radius = 0.5f;
             collider.isTrigger = true;

@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,29 +25,66 @@ namespace Tests
 
         public Session(string p_saveFolder = null, Action p_beforeStart = null)
         {
-            SaveFolder = p_saveFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(SaveFolder);
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveFolder);
-            ResetStatics();
+            SaveFolder = Fresh(p_saveFolder);
             Engine.Out = _output;
             p_beforeStart?.Invoke();
             Player = new Player(1);
             Check();
         }
 
-        /// <summary>The game's static state back to how a new process has it.</summary>
+        /// <summary>A new process's state, no scene loaded: the save folder (a new one unless given) and the game's statics.</summary>
+        public static string Fresh(string p_saveFolder = null)
+        {
+            string folder = p_saveFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+            Engine.Reset();
+            ResetStatics();
+            return folder;
+        }
+
+        static Dictionary<FieldInfo, object> s_pristine;
+
+        /// <summary>The game's statics as a new process has them: first read before any game code runs, then restored.</summary>
         static void ResetStatics()
         {
-            foreach (Type type in typeof(GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            if (s_pristine == null)
             {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                s_pristine = new Dictionary<FieldInfo, object>();
+                foreach (Type type in typeof(GameController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
                 {
-                    if (!field.IsLiteral && !field.IsInitOnly)
+                    RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     {
-                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                        if (!field.IsLiteral && !field.IsInitOnly)
+                        {
+                            s_pristine[field] = field.GetValue(null);
+                        }
                     }
                 }
-                type.TypeInitializer?.Invoke(null, null);
+            }
+            foreach (KeyValuePair<FieldInfo, object> pristine in s_pristine)
+            {
+                object value = pristine.Value;
+                if (value is IList list && !(value is Array))
+                {
+                    IList copy = (IList)Activator.CreateInstance(value.GetType());
+                    foreach (object item in list)
+                    {
+                        copy.Add(item);
+                    }
+                    value = copy;
+                }
+                else if (value is IDictionary dictionary)
+                {
+                    IDictionary copy = (IDictionary)Activator.CreateInstance(value.GetType());
+                    foreach (DictionaryEntry entry in dictionary)
+                    {
+                        copy.Add(entry.Key, entry.Value);
+                    }
+                    value = copy;
+                }
+                pristine.Key.SetValue(null, value);
             }
         }
 

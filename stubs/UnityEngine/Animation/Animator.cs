@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: keeps its parameters and the state last asked for; a state's clip only sets objects active or not.
+// Stand-in for Unity's Animator: keeps its parameters and the state last asked for; a state's (or bool's) clip only sets objects active or not.
 using System;
 using System.Collections.Generic;
 
@@ -61,9 +61,17 @@ namespace UnityEngine
             _bools[p_name] = false;
         }
 
+        /// <summary>A bool's clip (AddClip under the bool's name) sets its target as the clip says while the bool is true, the other way while false.</summary>
         public void SetBool(string p_name, bool p_value)
         {
             _bools[p_name] = p_value;
+            foreach (Clip clip in _clips)
+            {
+                if (clip.m_state == p_name && clip.m_target != null)
+                {
+                    clip.m_target.SetActive(p_value == clip.m_active);
+                }
+            }
         }
 
         public bool GetBool(string p_name)
