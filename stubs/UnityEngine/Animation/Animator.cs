@@ -2,114 +2,102 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Animator : Behaviour
 {
-    public class Animator : Behaviour
+    [NonSerialized]
+    Dictionary<string, bool> _bools = new Dictionary<string, bool>();
+    [NonSerialized]
+    Dictionary<string, float> _floats = new Dictionary<string, float>();
+    [NonSerialized]
+    Dictionary<string, int> _ints = new Dictionary<string, int>();
+
+    public float speed = 1f;
+
+    /// <summary>Stand-in member: what a state's clip does to the objects it animates (their active flag).</summary>
+    [Serializable]
+    public class Clip
     {
-        [NonSerialized]
-        Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        [NonSerialized]
-        Dictionary<string, float> _floats = new Dictionary<string, float>();
-        [NonSerialized]
-        Dictionary<string, int> _ints = new Dictionary<string, int>();
+        public string m_state;
+        public GameObject m_target;
+        public bool m_active;
+    }
 
-        public float speed = 1f;
+    [SerializeField]
+    List<Clip> _clips = new List<Clip>();
 
-        /// <summary>Stand-in member: what a state's clip does to the objects it animates (their active flag).</summary>
-        [Serializable]
-        public class Clip
+    /// <summary>Stand-in member: the clip of a state (or of the trigger that leads to it) sets p_target active or not.</summary>
+    public void AddClip(string p_state, GameObject p_target, bool p_active)
+    {
+        _clips.Add(new Clip { m_state = p_state, m_target = p_target, m_active = p_active });
+    }
+
+    void Enter(string p_state)
+    {
+        LastState = p_state;
+        foreach (Clip clip in _clips)
         {
-            public string m_state;
-            public GameObject m_target;
-            public bool m_active;
-        }
-
-        [SerializeField]
-        List<Clip> _clips = new List<Clip>();
-
-        /// <summary>Stand-in member: the clip of a state (or of the trigger that leads to it) sets p_target active or not.</summary>
-        public void AddClip(string p_state, GameObject p_target, bool p_active)
-        {
-            _clips.Add(new Clip { m_state = p_state, m_target = p_target, m_active = p_active });
-        }
-
-        void Enter(string p_state)
-        {
-            LastState = p_state;
-            foreach (Clip clip in _clips)
+            if (clip.m_state == p_state && clip.m_target != null)
             {
-                if (clip.m_state == p_state && clip.m_target != null)
-                {
-                    clip.m_target.SetActive(clip.m_active);
-                }
+                clip.m_target.SetActive(clip.m_active);
             }
         }
+    }
 
-        /// <summary>Stand-in member: the state last asked for with Play or CrossFade.</summary>
-        [field: NonSerialized]
-        public string LastState { get; private set; }
+    /// <summary>Stand-in member: the state last asked for with Play or CrossFade.</summary>
+    [field: NonSerialized]
+    public string LastState { get; private set; }
 
-        /// <summary>A trigger stays set until ResetTrigger (no transition consumes it); GetBool reads it.</summary>
-        public void SetTrigger(string p_name)
+    /// <summary>A trigger stays set until ResetTrigger (no transition consumes it); GetBool reads it.</summary>
+    public void SetTrigger(string p_name)
+    {
+        _bools[p_name] = true;
+        Enter(p_name);
+    }
+
+    public void ResetTrigger(string p_name)
+    {
+        _bools[p_name] = false;
+    }
+
+    /// <summary>A bool's clip (AddClip under the bool's name) sets its target as the clip says while the bool is true, the other way while false.</summary>
+    public void SetBool(string p_name, bool p_value)
+    {
+        _bools[p_name] = p_value;
+        foreach (Clip clip in _clips)
         {
-            _bools[p_name] = true;
-            Enter(p_name);
-        }
-
-        public void ResetTrigger(string p_name)
-        {
-            _bools[p_name] = false;
-        }
-
-        /// <summary>A bool's clip (AddClip under the bool's name) sets its target as the clip says while the bool is true, the other way while false.</summary>
-        public void SetBool(string p_name, bool p_value)
-        {
-            _bools[p_name] = p_value;
-            foreach (Clip clip in _clips)
+            if (clip.m_state == p_name && clip.m_target != null)
             {
-                if (clip.m_state == p_name && clip.m_target != null)
-                {
-                    clip.m_target.SetActive(p_value == clip.m_active);
-                }
+                clip.m_target.SetActive(p_value == clip.m_active);
             }
         }
+    }
 
-        public bool GetBool(string p_name)
-        {
-            bool value;
-            return _bools.TryGetValue(p_name, out value) && value;
-        }
+    public bool GetBool(string p_name)
+    {
+        bool value;
+        return _bools.TryGetValue(p_name, out value) && value;
+    }
 
-        public void SetFloat(string p_name, float p_value)
-        {
-            _floats[p_name] = p_value;
-        }
+    public void SetFloat(string p_name, float p_value)
+    {
+        _floats[p_name] = p_value;
+    }
 
-        public float GetFloat(string p_name)
-        {
-            float value;
-            return _floats.TryGetValue(p_name, out value) ? value : 0f;
-        }
+    public float GetFloat(string p_name)
+    {
+        float value;
+        return _floats.TryGetValue(p_name, out value) ? value : 0f;
+    }
 
-        public void SetInteger(string p_name, int p_value)
-        {
-            _ints[p_name] = p_value;
-        }
+    public void Play(string p_stateName, int p_layer = -1, float p_normalizedTime = float.NegativeInfinity)
+    {
+        Enter(p_stateName);
+    }
 
-        public int GetInteger(string p_name)
-        {
-            int value;
-            return _ints.TryGetValue(p_name, out value) ? value : 0;
-        }
-
-        public void Play(string p_stateName, int p_layer = -1, float p_normalizedTime = float.NegativeInfinity)
-        {
-            Enter(p_stateName);
-        }
-
-        public void CrossFade(string p_stateName, float p_normalizedTransitionDuration, int p_layer = -1, float p_normalizedTimeOffset = float.NegativeInfinity)
-        {
-            Enter(p_stateName);
-        }
+    public void CrossFade(string p_stateName, float p_normalizedTransitionDuration, int p_layer = -1, float p_normalizedTimeOffset = float.NegativeInfinity)
+    {
+        Enter(p_stateName);
     }
 }

@@ -2,136 +2,110 @@
 using System;
 using System.IO;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public static class Application
 {
-    public static class Application
-    {
-        public static int targetFrameRate = -1;
+    public static int targetFrameRate = -1;
 
-        public static string persistentDataPath
+    public static string persistentDataPath
+    {
+        get
         {
-            get
+            string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+            if (string.IsNullOrEmpty(path))
             {
-                string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
-                if (string.IsNullOrEmpty(path))
-                {
-                    path = Path.Combine(Directory.GetCurrentDirectory(), "save");
-                }
-                Directory.CreateDirectory(path);
-                return path;
+                path = Path.Combine(Directory.GetCurrentDirectory(), "save");
             }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
-
-        public static SystemLanguage systemLanguage
-        {
-            get { return SystemLanguage.English; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static string version
-        {
-            get { return "1.0"; }
-        }
-
-        public static string identifier
-        {
-            get { return "game"; }
-        }
-
-        public static void Quit()
-        {
-            Engine.Report("application: quit");
-            Engine.QuitRequested = true;
-        }
-
-        public static void OpenURL(string p_url)
-        {
-            Engine.Report("url: " + p_url);
+            Directory.CreateDirectory(path);
+            return path;
         }
     }
 
-    public enum RuntimePlatform
+    public static RuntimePlatform platform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        get { return RuntimePlatform.LinuxPlayer; }
     }
 
-    public enum SystemLanguage
+    public static SystemLanguage systemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+        get { return SystemLanguage.English; }
     }
 
-    public static class Debug
+    public static void Quit()
     {
-        public static void Log(object p_message)
-        {
-            Engine.Out.WriteLine(p_message);
-        }
+        Engine.Report("application: quit");
+        Engine.QuitRequested = true;
+    }
 
-        public static void Log(object p_message, Object p_context)
-        {
-            Log(p_message);
-        }
+    public static void OpenURL(string p_url)
+    {
+        Engine.Report("url: " + p_url);
+    }
+}
 
-        public static void LogFormat(string p_format, params object[] p_args)
-        {
-            Log(string.Format(p_format, p_args));
-        }
+public enum RuntimePlatform
+{
+    OSXEditor = 0,
+    OSXPlayer = 1,
+    WindowsPlayer = 2,
+    WindowsEditor = 7,
+    IPhonePlayer = 8,
+    Android = 11,
+    LinuxPlayer = 13,
+    LinuxEditor = 16
+}
 
-        public static void LogWarning(object p_message)
-        {
-            Log("Warning: " + p_message);
-        }
+public enum SystemLanguage
+{
+    Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
+    Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
+    Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
+    Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+}
 
-        public static void LogWarning(object p_message, Object p_context)
-        {
-            LogWarning(p_message);
-        }
+public static class Debug
+{
+    public static void Log(object p_message)
+    {
+        Engine.Out.WriteLine(p_message);
+    }
 
-        public static void LogError(object p_message)
-        {
-            Log("Error: " + p_message);
-        }
+    public static void Log(object p_message, Object p_context)
+    {
+        Log(p_message);
+    }
 
-        public static void LogError(object p_message, Object p_context)
-        {
-            LogError(p_message);
-        }
+    public static void LogWarning(object p_message)
+    {
+        Log("Warning: " + p_message);
+    }
 
-        public static void LogException(Exception p_exception)
-        {
-            Engine.LogException(p_exception);
-        }
+    public static void LogWarning(object p_message, Object p_context)
+    {
+        LogWarning(p_message);
+    }
 
-        public static void DrawLine(Vector3 p_start, Vector3 p_end)
-        {
-        }
+    public static void LogError(object p_message)
+    {
+        Log("Error: " + p_message);
+    }
 
-        public static void DrawLine(Vector3 p_start, Vector3 p_end, Color p_color)
-        {
-        }
+    public static void LogError(object p_message, Object p_context)
+    {
+        LogError(p_message);
+    }
+
+    public static void LogException(Exception p_exception)
+    {
+        Engine.LogException(p_exception);
+    }
+
+    public static void DrawLine(Vector3 p_start, Vector3 p_end)
+    {
+    }
+
+    public static void DrawLine(Vector3 p_start, Vector3 p_end, Color p_color)
+    {
     }
 }

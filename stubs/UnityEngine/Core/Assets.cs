@@ -1,67 +1,66 @@
 // Stand-in for Unity's ScriptableObject, TextAsset and the attributes the engine reads.
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class ScriptableObject : Object
 {
-    public class ScriptableObject : Object
+    public static T CreateInstance<T>() where T : ScriptableObject
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type p_type)
-        {
-            return (ScriptableObject)Activator.CreateInstance(p_type, true);
-        }
+        return (T)CreateInstance(typeof(T));
     }
 
-    public class TextAsset : Object
+    public static ScriptableObject CreateInstance(Type p_type)
     {
-        readonly byte[] _bytes;
+        return (ScriptableObject)Activator.CreateInstance(p_type, true);
+    }
+}
 
-        public TextAsset(string p_text)
-        {
-            _bytes = System.Text.Encoding.UTF8.GetBytes(p_text);
-        }
+public class TextAsset : Object
+{
+    readonly byte[] _bytes;
 
-        internal TextAsset(byte[] p_bytes)
-        {
-            _bytes = p_bytes;
-        }
-
-        public string text
-        {
-            get { return System.Text.Encoding.UTF8.GetString(_bytes); }
-        }
-
-        public byte[] bytes
-        {
-            get { return _bytes; }
-        }
+    public TextAsset(string p_text)
+    {
+        _bytes = System.Text.Encoding.UTF8.GetBytes(p_text);
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
+    internal TextAsset(byte[] p_bytes)
     {
-        public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
-
-        public RequireComponent(Type p_type)
-        {
-            m_Type0 = p_type;
-        }
-
-        public RequireComponent(Type p_type, Type p_type2)
-        {
-            m_Type0 = p_type;
-            m_Type1 = p_type2;
-        }
+        _bytes = p_bytes;
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
+    public string text
     {
+        get { return System.Text.Encoding.UTF8.GetString(_bytes); }
     }
+
+    public byte[] bytes
+    {
+        get { return _bytes; }
+    }
+}
+
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+public sealed class RequireComponent : Attribute
+{
+    public Type m_Type0;
+    public Type m_Type1;
+    public Type m_Type2;
+
+    public RequireComponent(Type p_type)
+    {
+        m_Type0 = p_type;
+    }
+
+    public RequireComponent(Type p_type, Type p_type2)
+    {
+        m_Type0 = p_type;
+        m_Type1 = p_type2;
+    }
+}
+
+[AttributeUsage(AttributeTargets.Field)]
+public sealed class SerializeField : Attribute
+{
 }

@@ -1,88 +1,60 @@
 // Stand-in for Unity's Camera and AudioListener: an orthographic view of the world over the screen; nothing is drawn.
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Camera : Behaviour
 {
-    public class Camera : Behaviour
-    {
-        public bool orthographic = true;
-        public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public Color backgroundColor = Color.black;
-        public int cullingMask = -1;
-        public float depth;
-        public RenderTexture targetTexture;
+    public bool orthographic = true;
+    public float orthographicSize = 5f;
+    public int cullingMask = -1;
+    public float depth;
+    public RenderTexture targetTexture;
 
-        public static Camera main
+    public static Camera main
+    {
+        get
         {
-            get
+            Camera first = null;
+            foreach (Object found in FindObjectsOfType(typeof(Camera)))
             {
-                Camera first = null;
-                foreach (Object found in FindObjectsOfType(typeof(Camera)))
+                Camera camera = (Camera)found;
+                if (camera.CompareTag("MainCamera"))
                 {
-                    Camera camera = (Camera)found;
-                    if (camera.CompareTag("MainCamera"))
-                    {
-                        return camera;
-                    }
-                    first = first ?? camera;
+                    return camera;
                 }
-                return first;
+                first = first ?? camera;
             }
-        }
-
-        public float aspect
-        {
-            get { return (float)Screen.width / Screen.height; }
-        }
-
-        public int pixelWidth
-        {
-            get { return Screen.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return Screen.height; }
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 p_position)
-        {
-            Vector3 viewport = WorldToViewportPoint(p_position);
-            return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z);
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 p_position)
-        {
-            Vector3 local = p_position - transform.position;
-            float halfHeight = orthographicSize;
-            float halfWidth = orthographicSize * aspect;
-            return new Vector3(local.x / (2f * halfWidth) + 0.5f, local.y / (2f * halfHeight) + 0.5f, local.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p_position)
-        {
-            return ViewportToWorldPoint(new Vector3(p_position.x / Screen.width, p_position.y / Screen.height, p_position.z));
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 p_position)
-        {
-            float halfHeight = orthographicSize;
-            float halfWidth = orthographicSize * aspect;
-            Vector3 origin = transform.position;
-            return new Vector3(origin.x + (p_position.x - 0.5f) * 2f * halfWidth, origin.y + (p_position.y - 0.5f) * 2f * halfHeight, origin.z + p_position.z);
-        }
-
-        public void Render()
-        {
+            return first;
         }
     }
 
-    public class AudioListener : Behaviour
+    public float aspect
     {
-        public static float volume = 1f;
-        public static bool pause;
+        get { return (float)Screen.width / Screen.height; }
     }
+
+    public Vector3 WorldToScreenPoint(Vector3 p_position)
+    {
+        Vector3 viewport = WorldToViewportPoint(p_position);
+        return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z);
+    }
+
+    public Vector3 WorldToViewportPoint(Vector3 p_position)
+    {
+        Vector3 local = p_position - transform.position;
+        float halfHeight = orthographicSize;
+        float halfWidth = orthographicSize * aspect;
+        return new Vector3(local.x / (2f * halfWidth) + 0.5f, local.y / (2f * halfHeight) + 0.5f, local.z);
+    }
+
+    public void Render()
+    {
+    }
+}
+
+public class AudioListener : Behaviour
+{
+    public static float volume = 1f;
+    public static bool pause;
 }

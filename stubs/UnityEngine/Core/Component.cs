@@ -1,126 +1,125 @@
 // Stand-in for Unity's Component and Behaviour: the link to the GameObject and the enabled flag.
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Component : Object
 {
-    public class Component : Object
+    internal GameObject _gameObject;
+    internal bool _awoken;
+    internal bool _enabledCalled;
+    internal bool _started;
+
+    public GameObject gameObject
     {
-        internal GameObject _gameObject;
-        internal bool _awoken;
-        internal bool _enabledCalled;
-        internal bool _started;
-
-        public GameObject gameObject
-        {
-            get { return _gameObject; }
-        }
-
-        public virtual Transform transform
-        {
-            get { return _gameObject == null ? null : _gameObject.transform; }
-        }
-
-        public override string name
-        {
-            get { return _gameObject == null ? base.name : _gameObject.name; }
-            set { if (_gameObject != null) { _gameObject.name = value; } else { base.name = value; } }
-        }
-
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
-        public bool CompareTag(string p_tag)
-        {
-            return _gameObject.CompareTag(p_tag);
-        }
-
-        public T GetComponent<T>()
-        {
-            return _gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type p_type)
-        {
-            return _gameObject.GetComponent(p_type);
-        }
-
-        public bool TryGetComponent<T>(out T p_component)
-        {
-            return _gameObject.TryGetComponent(out p_component);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return _gameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return _gameObject.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool p_includeInactive)
-        {
-            return _gameObject.GetComponentInChildren<T>(p_includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return _gameObject.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool p_includeInactive)
-        {
-            return _gameObject.GetComponentsInChildren<T>(p_includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return _gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return _gameObject.GetComponentsInParent<T>();
-        }
-
-        public void SendMessage(string p_method, object p_value = null)
-        {
-            _gameObject.SendMessage(p_method, p_value);
-        }
+        get { return _gameObject; }
     }
 
-    public class Behaviour : Component
+    public virtual Transform transform
     {
-        bool _enabled = true;
+        get { return _gameObject == null ? null : _gameObject.transform; }
+    }
 
-        public bool enabled
+    public override string name
+    {
+        get { return _gameObject == null ? base.name : _gameObject.name; }
+        set { if (_gameObject != null) { _gameObject.name = value; } else { base.name = value; } }
+    }
+
+    public string tag
+    {
+        get { return _gameObject.tag; }
+        set { _gameObject.tag = value; }
+    }
+
+    public bool CompareTag(string p_tag)
+    {
+        return _gameObject.CompareTag(p_tag);
+    }
+
+    public T GetComponent<T>()
+    {
+        return _gameObject.GetComponent<T>();
+    }
+
+    public Component GetComponent(Type p_type)
+    {
+        return _gameObject.GetComponent(p_type);
+    }
+
+    public bool TryGetComponent<T>(out T p_component)
+    {
+        return _gameObject.TryGetComponent(out p_component);
+    }
+
+    public T[] GetComponents<T>()
+    {
+        return _gameObject.GetComponents<T>();
+    }
+
+    public T GetComponentInChildren<T>()
+    {
+        return _gameObject.GetComponentInChildren<T>();
+    }
+
+    public T GetComponentInChildren<T>(bool p_includeInactive)
+    {
+        return _gameObject.GetComponentInChildren<T>(p_includeInactive);
+    }
+
+    public T[] GetComponentsInChildren<T>()
+    {
+        return _gameObject.GetComponentsInChildren<T>();
+    }
+
+    public T[] GetComponentsInChildren<T>(bool p_includeInactive)
+    {
+        return _gameObject.GetComponentsInChildren<T>(p_includeInactive);
+    }
+
+    public T GetComponentInParent<T>()
+    {
+        return _gameObject.GetComponentInParent<T>();
+    }
+
+    public T[] GetComponentsInParent<T>()
+    {
+        return _gameObject.GetComponentsInParent<T>();
+    }
+
+    public void SendMessage(string p_method, object p_value = null)
+    {
+        _gameObject.SendMessage(p_method, p_value);
+    }
+}
+
+public class Behaviour : Component
+{
+    bool _enabled = true;
+
+    public bool enabled
+    {
+        get { return _enabled; }
+        set
         {
-            get { return _enabled; }
-            set
+            if (_enabled != value)
             {
-                if (_enabled != value)
+                _enabled = value;
+                if (_gameObject != null)
                 {
-                    _enabled = value;
-                    if (_gameObject != null)
-                    {
-                        Engine.RefreshBehaviour(this);
-                    }
+                    Engine.RefreshBehaviour(this);
                 }
             }
         }
+    }
 
-        internal void SetEnabledSilently(bool p_value)
-        {
-            _enabled = p_value;
-        }
+    internal void SetEnabledSilently(bool p_value)
+    {
+        _enabled = p_value;
+    }
 
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && _gameObject != null && _gameObject.activeInHierarchy; }
-        }
+    public bool isActiveAndEnabled
+    {
+        get { return _enabled && _gameObject != null && _gameObject.activeInHierarchy; }
     }
 }

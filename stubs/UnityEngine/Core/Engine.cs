@@ -6,701 +6,701 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public static class Engine
 {
-    public static class Engine
+    class Invocation
     {
-        class Invocation
+        public MonoBehaviour m_owner;
+        public string m_method;
+        public float m_time;
+        public float m_repeat;
+    }
+
+    class Delayed
+    {
+        public float m_time;
+        public Action m_action;
+    }
+
+    static readonly List<GameObject> s_objects = new List<GameObject>();
+    static readonly List<Behaviour> s_pendingStart = new List<Behaviour>();
+    static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
+    static readonly List<Invocation> s_invokes = new List<Invocation>();
+    static readonly List<Delayed> s_after = new List<Delayed>();
+    static readonly List<Object> s_pendingDestroy = new List<Object>();
+    static readonly List<KeyValuePair<float, Object>> s_delayedDestroy = new List<KeyValuePair<float, Object>>();
+    static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
+    static string s_pendingScene;
+
+    internal static bool BuildingAsset;
+    internal static bool Loading;
+
+    /// <summary>Where Debug.Log and the stand-ins' reports print.</summary>
+    public static TextWriter Out = Console.Out;
+
+    /// <summary>The exceptions thrown in scripts' callbacks since the last Reset (tests fail on one).</summary>
+    public static readonly List<Exception> Errors = new List<Exception>();
+
+    /// <summary>Set by Application.Quit.</summary>
+    public static bool QuitRequested;
+
+    public const float FrameTime = 1f / 60f;
+
+    internal static GameObject[] Objects
+    {
+        get { return s_objects.Where(g => !g._destroyed).ToArray(); }
+    }
+
+    /// <summary>The root objects of the scene, in creation order.</summary>
+    public static GameObject[] Roots
+    {
+        get { return Objects.Where(g => g.transform.parent == null).ToArray(); }
+    }
+
+    public static void Report(string p_line)
+    {
+        Out.WriteLine(p_line);
+    }
+
+    internal static void LogException(Exception p_exception)
+    {
+        if (p_exception is TargetInvocationException && p_exception.InnerException != null)
         {
-            public MonoBehaviour m_owner;
-            public string m_method;
-            public float m_time;
-            public float m_repeat;
+            p_exception = p_exception.InnerException;
         }
+        Errors.Add(p_exception);
+        Out.WriteLine("Exception: " + p_exception);
+    }
 
-        class Delayed
+    public static void Reset()
+    {
+        foreach (GameObject go in s_objects.ToArray())
         {
-            public float m_time;
-            public Action m_action;
-        }
-
-        static readonly List<GameObject> s_objects = new List<GameObject>();
-        static readonly List<Behaviour> s_pendingStart = new List<Behaviour>();
-        static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<Invocation> s_invokes = new List<Invocation>();
-        static readonly List<Delayed> s_after = new List<Delayed>();
-        static readonly List<Object> s_pendingDestroy = new List<Object>();
-        static readonly List<KeyValuePair<float, Object>> s_delayedDestroy = new List<KeyValuePair<float, Object>>();
-        static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
-        static string s_pendingScene;
-
-        internal static bool BuildingAsset;
-        internal static bool Loading;
-
-        /// <summary>Where Debug.Log and the stand-ins' reports print.</summary>
-        public static TextWriter Out = Console.Out;
-
-        /// <summary>The exceptions thrown in scripts' callbacks since the last Reset (tests fail on one).</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
-
-        /// <summary>Set by Application.Quit.</summary>
-        public static bool QuitRequested;
-
-        public const float FrameTime = 1f / 60f;
-
-        internal static GameObject[] Objects
-        {
-            get { return s_objects.Where(g => !g._destroyed).ToArray(); }
-        }
-
-        /// <summary>The root objects of the scene, in creation order.</summary>
-        public static GameObject[] Roots
-        {
-            get { return Objects.Where(g => g.transform.parent == null).ToArray(); }
-        }
-
-        public static void Report(string p_line)
-        {
-            Out.WriteLine(p_line);
-        }
-
-        internal static void LogException(Exception p_exception)
-        {
-            if (p_exception is TargetInvocationException && p_exception.InnerException != null)
+            go._destroyed = true;
+            foreach (Component component in go.Components)
             {
-                p_exception = p_exception.InnerException;
-            }
-            Errors.Add(p_exception);
-            Out.WriteLine("Exception: " + p_exception);
-        }
-
-        public static void Reset()
-        {
-            foreach (GameObject go in s_objects.ToArray())
-            {
-                go._destroyed = true;
-                foreach (Component component in go.Components)
-                {
-                    component._destroyed = true;
-                }
-            }
-            s_objects.Clear();
-            s_pendingStart.Clear();
-            s_coroutines.Clear();
-            s_invokes.Clear();
-            s_after.Clear();
-            s_pendingDestroy.Clear();
-            s_delayedDestroy.Clear();
-            s_pendingScene = null;
-            Errors.Clear();
-            QuitRequested = false;
-            Time.Reset();
-            Input.Reset();
-            Physics2D.Reset();
-            Resources.Reset();
-        }
-
-        internal static void Register(GameObject p_object)
-        {
-            if (!p_object._asset)
-            {
-                s_objects.Add(p_object);
+                component._destroyed = true;
             }
         }
+        s_objects.Clear();
+        s_pendingStart.Clear();
+        s_coroutines.Clear();
+        s_invokes.Clear();
+        s_after.Clear();
+        s_pendingDestroy.Clear();
+        s_delayedDestroy.Clear();
+        s_pendingScene = null;
+        Errors.Clear();
+        QuitRequested = false;
+        Time.Reset();
+        Input.Reset();
+        Physics2D.Reset();
+        Resources.Reset();
+        Social.Reset();
+    }
 
-        internal static void ComponentAdded(Component p_component)
+    internal static void Register(GameObject p_object)
+    {
+        if (!p_object._asset)
         {
-            GameObject go = p_component.gameObject;
-            if (!Loading && !go._asset && go.activeInHierarchy)
-            {
-                Activate(p_component);
-            }
+            s_objects.Add(p_object);
         }
+    }
 
-        internal static void RefreshActive(GameObject p_object)
+    internal static void ComponentAdded(Component p_component)
+    {
+        GameObject go = p_component.gameObject;
+        if (!Loading && !go._asset && go.activeInHierarchy)
         {
-            if (!Loading && !p_object._asset && !p_object._destroyed)
-            {
-                Refresh(p_object);
-            }
+            Activate(p_component);
         }
+    }
 
-        static void Refresh(GameObject p_object)
+    internal static void RefreshActive(GameObject p_object)
+    {
+        if (!Loading && !p_object._asset && !p_object._destroyed)
         {
-            bool active = p_object.activeInHierarchy;
-            foreach (Component component in p_object.Components)
-            {
-                if (active)
-                {
-                    Activate(component);
-                }
-                else
-                {
-                    Deactivate(component);
-                }
-            }
-            if (!active && p_object._activeCached)
-            {
-                StopCoroutines(p_object);
-            }
-            p_object._activeCached = active;
-            for (int i = 0; i < p_object.transform.childCount; i++)
-            {
-                Refresh(p_object.transform.GetChild(i).gameObject);
-            }
+            Refresh(p_object);
         }
+    }
 
-        internal static void RefreshBehaviour(Behaviour p_behaviour)
+    static void Refresh(GameObject p_object)
+    {
+        bool active = p_object.activeInHierarchy;
+        foreach (Component component in p_object.Components)
         {
-            GameObject go = p_behaviour.gameObject;
-            if (Loading || go._asset || !go.activeInHierarchy)
+            if (active)
             {
-                return;
-            }
-            if (p_behaviour.enabled)
-            {
-                Activate(p_behaviour);
+                Activate(component);
             }
             else
             {
-                Deactivate(p_behaviour);
+                Deactivate(component);
             }
         }
-
-        static void Activate(Component p_component)
+        if (!active && p_object._activeCached)
         {
-            if (p_component._destroyed)
+            StopCoroutines(p_object);
+        }
+        p_object._activeCached = active;
+        for (int i = 0; i < p_object.transform.childCount; i++)
+        {
+            Refresh(p_object.transform.GetChild(i).gameObject);
+        }
+    }
+
+    internal static void RefreshBehaviour(Behaviour p_behaviour)
+    {
+        GameObject go = p_behaviour.gameObject;
+        if (Loading || go._asset || !go.activeInHierarchy)
+        {
+            return;
+        }
+        if (p_behaviour.enabled)
+        {
+            Activate(p_behaviour);
+        }
+        else
+        {
+            Deactivate(p_behaviour);
+        }
+    }
+
+    static void Activate(Component p_component)
+    {
+        if (p_component._destroyed)
+        {
+            return;
+        }
+        if (!p_component._awoken)
+        {
+            p_component._awoken = true;
+            Message(p_component, "Awake");
+        }
+        if (p_component is Behaviour behaviour && behaviour.enabled && !behaviour._enabledCalled
+            && !behaviour._destroyed && behaviour.gameObject.activeInHierarchy)
+        {
+            behaviour._enabledCalled = true;
+            Message(behaviour, "OnEnable");
+            if (!behaviour._started && !s_pendingStart.Contains(behaviour))
             {
-                return;
-            }
-            if (!p_component._awoken)
-            {
-                p_component._awoken = true;
-                Message(p_component, "Awake");
-            }
-            if (p_component is Behaviour behaviour && behaviour.enabled && !behaviour._enabledCalled
-                && !behaviour._destroyed && behaviour.gameObject.activeInHierarchy)
-            {
-                behaviour._enabledCalled = true;
-                Message(behaviour, "OnEnable");
-                if (!behaviour._started && !s_pendingStart.Contains(behaviour))
-                {
-                    s_pendingStart.Add(behaviour);
-                }
+                s_pendingStart.Add(behaviour);
             }
         }
+    }
 
-        static void Deactivate(Component p_component)
+    static void Deactivate(Component p_component)
+    {
+        if (p_component._enabledCalled)
         {
-            if (p_component._enabledCalled)
+            p_component._enabledCalled = false;
+            Message(p_component, "OnDisable");
+        }
+    }
+
+    static object Message(Component p_component, string p_method, object p_argument = null)
+    {
+        MonoBehaviour behaviour = p_component as MonoBehaviour;
+        if (behaviour == null)
+        {
+            return null;
+        }
+        return Call(behaviour, p_method, p_argument, false);
+    }
+
+    static MethodInfo FindMethod(Type p_type, string p_method, int p_arguments)
+    {
+        var key = (p_type, p_method, p_arguments);
+        MethodInfo method;
+        if (!s_methods.TryGetValue(key, out method))
+        {
+            for (Type type = p_type; type != null && method == null; type = type.BaseType)
             {
-                p_component._enabledCalled = false;
-                Message(p_component, "OnDisable");
+                method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == p_method && m.GetParameters().Length == p_arguments);
+            }
+            s_methods[key] = method;
+        }
+        return method;
+    }
+
+    /// <summary>Calls a script's method by name, as SendMessage, Invoke and the lifecycle do; an exception is printed.</summary>
+    public static object Call(MonoBehaviour p_target, string p_method, object p_argument)
+    {
+        return Call(p_target, p_method, p_argument, true);
+    }
+
+    static object Call(MonoBehaviour p_target, string p_method, object p_argument, bool p_argumentOptional)
+    {
+        MethodInfo method = FindMethod(p_target.GetType(), p_method, p_argument == null ? 0 : 1);
+        object[] arguments = p_argument == null ? null : new[] { p_argument };
+        if (method == null && p_argument != null && p_argumentOptional)
+        {
+            method = FindMethod(p_target.GetType(), p_method, 0);
+            arguments = null;
+        }
+        if (method == null)
+        {
+            return null;
+        }
+        try
+        {
+            object result = method.Invoke(p_target, arguments);
+            if (result is IEnumerator routine && (p_method == "Start" || p_method.StartsWith("OnTrigger")))
+            {
+                StartCoroutine(p_target, routine);
+            }
+            return result;
+        }
+        catch (Exception exception)
+        {
+            LogException(exception);
+            return null;
+        }
+    }
+
+    /// <summary>Runs an action as a script callback: an exception is printed and counted, and the frame goes on.</summary>
+    public static void Guard(Action p_action)
+    {
+        try
+        {
+            p_action();
+        }
+        catch (Exception exception)
+        {
+            LogException(exception);
+        }
+    }
+
+    public static void After(float p_realSeconds, Action p_action)
+    {
+        s_after.Add(new Delayed { m_time = Time.realtimeSinceStartup + p_realSeconds, m_action = p_action });
+    }
+
+    // Coroutines
+
+    internal static Coroutine StartCoroutine(MonoBehaviour p_owner, IEnumerator p_routine)
+    {
+        if (p_routine == null)
+        {
+            return null;
+        }
+        if (!p_owner.gameObject.activeInHierarchy)
+        {
+            Debug.LogError("Coroutine couldn't be started because the game object '" + p_owner.name + "' is inactive!");
+            return null;
+        }
+        Coroutine coroutine = new Coroutine { m_owner = p_owner, m_routine = p_routine, m_method = p_routine.GetType().Name };
+        int start = coroutine.m_method.IndexOf('<');
+        int end = coroutine.m_method.IndexOf('>');
+        if (start >= 0 && end > start)
+        {
+            coroutine.m_method = coroutine.m_method.Substring(start + 1, end - start - 1);
+        }
+        s_coroutines.Add(coroutine);
+        Advance(coroutine);
+        return coroutine;
+    }
+
+    class Resume
+    {
+        public int m_frame;
+        public float m_time = -1f;
+        public bool m_endOfFrame;
+    }
+
+    static readonly Dictionary<Coroutine, Resume> s_resume = new Dictionary<Coroutine, Resume>();
+
+    static void Advance(Coroutine p_coroutine)
+    {
+        bool more;
+        try
+        {
+            more = p_coroutine.m_routine.MoveNext();
+        }
+        catch (Exception exception)
+        {
+            LogException(exception);
+            more = false;
+        }
+        if (!more || p_coroutine.m_done)
+        {
+            Finish(p_coroutine);
+            return;
+        }
+        object current = p_coroutine.m_routine.Current;
+        Resume resume = new Resume { m_frame = Time.frameCount };
+        p_coroutine.m_waitFor = null;
+        if (current is WaitForSeconds wait)
+        {
+            resume.m_time = Time.time + wait.m_seconds;
+        }
+        else if (current is WaitForEndOfFrame)
+        {
+            resume.m_endOfFrame = true;
+        }
+        else if (current is Coroutine || current is CustomYieldInstruction)
+        {
+            p_coroutine.m_waitFor = current;
+        }
+        else if (current is IEnumerator nested)
+        {
+            p_coroutine.m_waitFor = StartCoroutine(p_coroutine.m_owner, nested);
+        }
+        s_resume[p_coroutine] = resume;
+    }
+
+    static void Finish(Coroutine p_coroutine)
+    {
+        p_coroutine.m_done = true;
+        s_coroutines.Remove(p_coroutine);
+        s_resume.Remove(p_coroutine);
+    }
+
+    internal static void StopCoroutines(MonoBehaviour p_owner, Func<Coroutine, bool> p_which)
+    {
+        foreach (Coroutine coroutine in s_coroutines.ToArray())
+        {
+            if (coroutine.m_owner == (object)p_owner && p_which(coroutine))
+            {
+                Finish(coroutine);
             }
         }
+    }
 
-        static object Message(Component p_component, string p_method, object p_argument = null)
+    static void StopCoroutines(GameObject p_object)
+    {
+        foreach (Coroutine coroutine in s_coroutines.ToArray())
         {
-            MonoBehaviour behaviour = p_component as MonoBehaviour;
-            if (behaviour == null)
+            if (ReferenceEquals(coroutine.m_owner.gameObject, p_object))
             {
-                return null;
-            }
-            return Call(behaviour, p_method, p_argument, false);
-        }
-
-        static MethodInfo FindMethod(Type p_type, string p_method, int p_arguments)
-        {
-            var key = (p_type, p_method, p_arguments);
-            MethodInfo method;
-            if (!s_methods.TryGetValue(key, out method))
-            {
-                for (Type type = p_type; type != null && method == null; type = type.BaseType)
-                {
-                    method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == p_method && m.GetParameters().Length == p_arguments);
-                }
-                s_methods[key] = method;
-            }
-            return method;
-        }
-
-        /// <summary>Calls a script's method by name, as SendMessage, Invoke and the lifecycle do; an exception is printed.</summary>
-        public static object Call(MonoBehaviour p_target, string p_method, object p_argument)
-        {
-            return Call(p_target, p_method, p_argument, true);
-        }
-
-        static object Call(MonoBehaviour p_target, string p_method, object p_argument, bool p_argumentOptional)
-        {
-            MethodInfo method = FindMethod(p_target.GetType(), p_method, p_argument == null ? 0 : 1);
-            object[] arguments = p_argument == null ? null : new[] { p_argument };
-            if (method == null && p_argument != null && p_argumentOptional)
-            {
-                method = FindMethod(p_target.GetType(), p_method, 0);
-                arguments = null;
-            }
-            if (method == null)
-            {
-                return null;
-            }
-            try
-            {
-                object result = method.Invoke(p_target, arguments);
-                if (result is IEnumerator routine && (p_method == "Start" || p_method.StartsWith("OnTrigger")))
-                {
-                    StartCoroutine(p_target, routine);
-                }
-                return result;
-            }
-            catch (Exception exception)
-            {
-                LogException(exception);
-                return null;
+                Finish(coroutine);
             }
         }
+    }
 
-        /// <summary>Runs an action as a script callback: an exception is printed and counted, and the frame goes on.</summary>
-        public static void Guard(Action p_action)
+    static void RunCoroutines(bool p_endOfFrame)
+    {
+        foreach (Coroutine coroutine in s_coroutines.ToArray())
         {
-            try
+            Resume resume;
+            if (coroutine.m_done || !s_resume.TryGetValue(coroutine, out resume) || resume.m_endOfFrame != p_endOfFrame)
             {
-                p_action();
+                continue;
             }
-            catch (Exception exception)
+            if (Object.IsNull(coroutine.m_owner))
             {
-                LogException(exception);
+                Finish(coroutine);
+                continue;
+            }
+            bool ready;
+            if (coroutine.m_waitFor is Coroutine other)
+            {
+                ready = other.m_done;
+            }
+            else if (coroutine.m_waitFor is CustomYieldInstruction custom)
+            {
+                ready = !custom.keepWaiting;
+            }
+            else if (resume.m_time >= 0f)
+            {
+                ready = Time.time >= resume.m_time;
+            }
+            else
+            {
+                ready = p_endOfFrame || resume.m_frame < Time.frameCount;
+            }
+            if (ready)
+            {
+                Advance(coroutine);
             }
         }
+    }
 
-        public static void After(float p_realSeconds, Action p_action)
+    // Invoke
+
+    internal static void Invoke(MonoBehaviour p_owner, string p_method, float p_delay, float p_repeat)
+    {
+        s_invokes.Add(new Invocation { m_owner = p_owner, m_method = p_method, m_time = Time.time + p_delay, m_repeat = p_repeat });
+    }
+
+    internal static void CancelInvoke(MonoBehaviour p_owner, string p_method)
+    {
+        s_invokes.RemoveAll(i => ReferenceEquals(i.m_owner, p_owner) && (p_method == null || i.m_method == p_method));
+    }
+
+    internal static bool IsInvoking(MonoBehaviour p_owner, string p_method)
+    {
+        return s_invokes.Any(i => ReferenceEquals(i.m_owner, p_owner) && (p_method == null || i.m_method == p_method));
+    }
+
+    static void RunInvokes()
+    {
+        foreach (Invocation invocation in s_invokes.ToArray())
         {
-            s_after.Add(new Delayed { m_time = Time.realtimeSinceStartup + p_realSeconds, m_action = p_action });
-        }
-
-        // Coroutines
-
-        internal static Coroutine StartCoroutine(MonoBehaviour p_owner, IEnumerator p_routine)
-        {
-            if (p_routine == null)
+            if (Object.IsNull(invocation.m_owner))
             {
-                return null;
+                s_invokes.Remove(invocation);
+                continue;
             }
-            if (!p_owner.gameObject.activeInHierarchy)
+            if (Time.time >= invocation.m_time && s_invokes.Contains(invocation))
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + p_owner.name + "' is inactive!");
-                return null;
-            }
-            Coroutine coroutine = new Coroutine { m_owner = p_owner, m_routine = p_routine, m_method = p_routine.GetType().Name };
-            int start = coroutine.m_method.IndexOf('<');
-            int end = coroutine.m_method.IndexOf('>');
-            if (start >= 0 && end > start)
-            {
-                coroutine.m_method = coroutine.m_method.Substring(start + 1, end - start - 1);
-            }
-            s_coroutines.Add(coroutine);
-            Advance(coroutine);
-            return coroutine;
-        }
-
-        class Resume
-        {
-            public int m_frame;
-            public float m_time = -1f;
-            public bool m_endOfFrame;
-        }
-
-        static readonly Dictionary<Coroutine, Resume> s_resume = new Dictionary<Coroutine, Resume>();
-
-        static void Advance(Coroutine p_coroutine)
-        {
-            bool more;
-            try
-            {
-                more = p_coroutine.m_routine.MoveNext();
-            }
-            catch (Exception exception)
-            {
-                LogException(exception);
-                more = false;
-            }
-            if (!more || p_coroutine.m_done)
-            {
-                Finish(p_coroutine);
-                return;
-            }
-            object current = p_coroutine.m_routine.Current;
-            Resume resume = new Resume { m_frame = Time.frameCount };
-            p_coroutine.m_waitFor = null;
-            if (current is WaitForSeconds wait)
-            {
-                resume.m_time = Time.time + wait.m_seconds;
-            }
-            else if (current is WaitForEndOfFrame)
-            {
-                resume.m_endOfFrame = true;
-            }
-            else if (current is Coroutine || current is CustomYieldInstruction)
-            {
-                p_coroutine.m_waitFor = current;
-            }
-            else if (current is IEnumerator nested)
-            {
-                p_coroutine.m_waitFor = StartCoroutine(p_coroutine.m_owner, nested);
-            }
-            s_resume[p_coroutine] = resume;
-        }
-
-        static void Finish(Coroutine p_coroutine)
-        {
-            p_coroutine.m_done = true;
-            s_coroutines.Remove(p_coroutine);
-            s_resume.Remove(p_coroutine);
-        }
-
-        internal static void StopCoroutines(MonoBehaviour p_owner, Func<Coroutine, bool> p_which)
-        {
-            foreach (Coroutine coroutine in s_coroutines.ToArray())
-            {
-                if (coroutine.m_owner == (object)p_owner && p_which(coroutine))
-                {
-                    Finish(coroutine);
-                }
-            }
-        }
-
-        static void StopCoroutines(GameObject p_object)
-        {
-            foreach (Coroutine coroutine in s_coroutines.ToArray())
-            {
-                if (ReferenceEquals(coroutine.m_owner.gameObject, p_object))
-                {
-                    Finish(coroutine);
-                }
-            }
-        }
-
-        static void RunCoroutines(bool p_endOfFrame)
-        {
-            foreach (Coroutine coroutine in s_coroutines.ToArray())
-            {
-                Resume resume;
-                if (coroutine.m_done || !s_resume.TryGetValue(coroutine, out resume) || resume.m_endOfFrame != p_endOfFrame)
-                {
-                    continue;
-                }
-                if (Object.IsNull(coroutine.m_owner))
-                {
-                    Finish(coroutine);
-                    continue;
-                }
-                bool ready;
-                if (coroutine.m_waitFor is Coroutine other)
-                {
-                    ready = other.m_done;
-                }
-                else if (coroutine.m_waitFor is CustomYieldInstruction custom)
-                {
-                    ready = !custom.keepWaiting;
-                }
-                else if (resume.m_time >= 0f)
-                {
-                    ready = Time.time >= resume.m_time;
-                }
-                else
-                {
-                    ready = p_endOfFrame || resume.m_frame < Time.frameCount;
-                }
-                if (ready)
-                {
-                    Advance(coroutine);
-                }
-            }
-        }
-
-        // Invoke
-
-        internal static void Invoke(MonoBehaviour p_owner, string p_method, float p_delay, float p_repeat)
-        {
-            s_invokes.Add(new Invocation { m_owner = p_owner, m_method = p_method, m_time = Time.time + p_delay, m_repeat = p_repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour p_owner, string p_method)
-        {
-            s_invokes.RemoveAll(i => ReferenceEquals(i.m_owner, p_owner) && (p_method == null || i.m_method == p_method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour p_owner, string p_method)
-        {
-            return s_invokes.Any(i => ReferenceEquals(i.m_owner, p_owner) && (p_method == null || i.m_method == p_method));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (Invocation invocation in s_invokes.ToArray())
-            {
-                if (Object.IsNull(invocation.m_owner))
+                if (invocation.m_repeat < 0f)
                 {
                     s_invokes.Remove(invocation);
-                    continue;
                 }
-                if (Time.time >= invocation.m_time && s_invokes.Contains(invocation))
+                else
                 {
-                    if (invocation.m_repeat < 0f)
-                    {
-                        s_invokes.Remove(invocation);
-                    }
-                    else
-                    {
-                        invocation.m_time += Mathf.Max(invocation.m_repeat, FrameTime);
-                    }
-                    Call(invocation.m_owner, invocation.m_method, null, false);
+                    invocation.m_time += Mathf.Max(invocation.m_repeat, FrameTime);
                 }
+                Call(invocation.m_owner, invocation.m_method, null, false);
             }
         }
+    }
 
-        // Destroy
+    // Destroy
 
-        internal static void Destroy(Object p_object, float p_delay)
+    internal static void Destroy(Object p_object, float p_delay)
+    {
+        if (Object.IsNull(p_object))
         {
-            if (Object.IsNull(p_object))
+            return;
+        }
+        if (p_delay > 0f)
+        {
+            s_delayedDestroy.Add(new KeyValuePair<float, Object>(Time.time + p_delay, p_object));
+        }
+        else if (!s_pendingDestroy.Contains(p_object))
+        {
+            s_pendingDestroy.Add(p_object);
+        }
+    }
+
+    internal static void DestroyNow(Object p_object)
+    {
+        if (Object.IsNull(p_object))
+        {
+            return;
+        }
+        if (p_object is GameObject go)
+        {
+            Disable(go);
+            DestroyTree(go);
+            if (go.transform.parent != null)
             {
-                return;
-            }
-            if (p_delay > 0f)
-            {
-                s_delayedDestroy.Add(new KeyValuePair<float, Object>(Time.time + p_delay, p_object));
-            }
-            else if (!s_pendingDestroy.Contains(p_object))
-            {
-                s_pendingDestroy.Add(p_object);
+                go.transform.SetParent(null, true);
             }
         }
-
-        internal static void DestroyNow(Object p_object)
+        else if (p_object is Component component && !(component is Transform))
         {
-            if (Object.IsNull(p_object))
+            Deactivate(component);
+            if (component._awoken)
             {
-                return;
+                Message(component, "OnDestroy");
             }
-            if (p_object is GameObject go)
+            if (component is MonoBehaviour behaviour)
             {
-                Disable(go);
-                DestroyTree(go);
-                if (go.transform.parent != null)
-                {
-                    go.transform.SetParent(null, true);
-                }
+                StopCoroutines(behaviour, c => true);
+                CancelInvoke(behaviour, null);
             }
-            else if (p_object is Component component && !(component is Transform))
-            {
-                Deactivate(component);
-                if (component._awoken)
-                {
-                    Message(component, "OnDestroy");
-                }
-                if (component is MonoBehaviour behaviour)
-                {
-                    StopCoroutines(behaviour, c => true);
-                    CancelInvoke(behaviour, null);
-                }
-                component._destroyed = true;
-                component.gameObject.RemoveComponent(component);
-            }
-            else
-            {
-                p_object._destroyed = true;
-            }
+            component._destroyed = true;
+            component.gameObject.RemoveComponent(component);
         }
-
-        static void Disable(GameObject p_object)
+        else
         {
-            foreach (Component component in p_object.Components)
-            {
-                Deactivate(component);
-            }
-            for (int i = 0; i < p_object.transform.childCount; i++)
-            {
-                Disable(p_object.transform.GetChild(i).gameObject);
-            }
-        }
-
-        static void DestroyTree(GameObject p_object)
-        {
-            foreach (Component component in p_object.Components)
-            {
-                if (component._awoken)
-                {
-                    Message(component, "OnDestroy");
-                }
-                if (component is MonoBehaviour behaviour)
-                {
-                    StopCoroutines(behaviour, c => true);
-                    CancelInvoke(behaviour, null);
-                }
-                component._destroyed = true;
-            }
             p_object._destroyed = true;
-            s_objects.Remove(p_object);
-            for (int i = 0; i < p_object.transform.childCount; i++)
+        }
+    }
+
+    static void Disable(GameObject p_object)
+    {
+        foreach (Component component in p_object.Components)
+        {
+            Deactivate(component);
+        }
+        for (int i = 0; i < p_object.transform.childCount; i++)
+        {
+            Disable(p_object.transform.GetChild(i).gameObject);
+        }
+    }
+
+    static void DestroyTree(GameObject p_object)
+    {
+        foreach (Component component in p_object.Components)
+        {
+            if (component._awoken)
             {
-                DestroyTree(p_object.transform.GetChild(i).gameObject);
+                Message(component, "OnDestroy");
+            }
+            if (component is MonoBehaviour behaviour)
+            {
+                StopCoroutines(behaviour, c => true);
+                CancelInvoke(behaviour, null);
+            }
+            component._destroyed = true;
+        }
+        p_object._destroyed = true;
+        s_objects.Remove(p_object);
+        for (int i = 0; i < p_object.transform.childCount; i++)
+        {
+            DestroyTree(p_object.transform.GetChild(i).gameObject);
+        }
+    }
+
+    static void RunDestroys()
+    {
+        foreach (var delayed in s_delayedDestroy.ToArray())
+        {
+            if (Time.time >= delayed.Key)
+            {
+                s_delayedDestroy.Remove(delayed);
+                Destroy(delayed.Value, 0f);
             }
         }
-
-        static void RunDestroys()
+        Object[] pending = s_pendingDestroy.ToArray();
+        s_pendingDestroy.Clear();
+        foreach (Object item in pending)
         {
-            foreach (var delayed in s_delayedDestroy.ToArray())
+            DestroyNow(item);
+        }
+    }
+
+    // Scenes
+
+    internal static void RequestScene(string p_name)
+    {
+        s_pendingScene = p_name;
+    }
+
+    /// <summary>Loads a scene at once: all but the kept objects are destroyed, the scene is built, then woken.</summary>
+    public static void LoadScene(string p_name)
+    {
+        s_pendingScene = null;
+        foreach (GameObject root in Roots)
+        {
+            if (!root._dontDestroy)
             {
-                if (Time.time >= delayed.Key)
-                {
-                    s_delayedDestroy.Remove(delayed);
-                    Destroy(delayed.Value, 0f);
-                }
-            }
-            Object[] pending = s_pendingDestroy.ToArray();
-            s_pendingDestroy.Clear();
-            foreach (Object item in pending)
-            {
-                DestroyNow(item);
+                DestroyNow(root);
             }
         }
-
-        // Scenes
-
-        internal static void RequestScene(string p_name)
+        Loading = true;
+        try
         {
-            s_pendingScene = p_name;
+            UnityEngine.SceneManagement.SceneManager.Build(p_name);
         }
-
-        /// <summary>Loads a scene at once: all but the kept objects are destroyed, the scene is built, then woken.</summary>
-        public static void LoadScene(string p_name)
+        finally
         {
-            s_pendingScene = null;
-            foreach (GameObject root in Roots)
-            {
-                if (!root._dontDestroy)
-                {
-                    DestroyNow(root);
-                }
-            }
-            Loading = true;
-            try
-            {
-                UnityEngine.SceneManagement.SceneManager.Build(p_name);
-            }
-            finally
-            {
-                Loading = false;
-            }
-            Time.SceneLoaded();
-            foreach (GameObject root in Roots)
-            {
-                Refresh(root);
-            }
-            UnityEngine.SceneManagement.SceneManager.Loaded(p_name);
+            Loading = false;
         }
-
-        // The frame
-
-        static IEnumerable<MonoBehaviour> Running()
+        Time.SceneLoaded();
+        foreach (GameObject root in Roots)
         {
-            foreach (GameObject go in Objects)
-            {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                foreach (Component component in go.Components)
-                {
-                    if (component is MonoBehaviour behaviour && behaviour._started && behaviour._enabledCalled && !behaviour._destroyed)
-                    {
-                        yield return behaviour;
-                    }
-                }
-            }
+            Refresh(root);
         }
+        UnityEngine.SceneManagement.SceneManager.Loaded(p_name);
+    }
 
-        static void RunStarts()
-        {
-            while (s_pendingStart.Count > 0)
-            {
-                Behaviour[] pending = s_pendingStart.ToArray();
-                s_pendingStart.Clear();
-                foreach (Behaviour behaviour in pending)
-                {
-                    if (!behaviour._started && !behaviour._destroyed && behaviour.isActiveAndEnabled)
-                    {
-                        behaviour._started = true;
-                        Message(behaviour, "Start");
-                    }
-                }
-            }
-        }
+    // The frame
 
-        static void Each(string p_method)
+    static IEnumerable<MonoBehaviour> Running()
+    {
+        foreach (GameObject go in Objects)
         {
-            foreach (MonoBehaviour behaviour in Running().ToArray())
+            if (!go.activeInHierarchy)
             {
-                if (!behaviour._destroyed && behaviour.isActiveAndEnabled && FindMethod(behaviour.GetType(), p_method, 0) != null)
-                {
-                    Call(behaviour, p_method, null, false);
-                }
+                continue;
             }
-        }
-
-        /// <summary>Runs one frame of 1/60 s.</summary>
-        public static void Step()
-        {
-            Time.Advance(FrameTime);
-            Input.BeginFrame();
-            RunStarts();
-            Physics2D.Simulate(Time.deltaTime);
-            RunStarts();
-            Each("Update");
-            RunCoroutines(false);
-            RunInvokes();
-            RunStarts();
-            Each("LateUpdate");
-            RunCoroutines(true);
-            foreach (Delayed delayed in s_after.ToArray())
+            foreach (Component component in go.Components)
             {
-                if (Time.realtimeSinceStartup >= delayed.m_time)
+                if (component is MonoBehaviour behaviour && behaviour._started && behaviour._enabledCalled && !behaviour._destroyed)
                 {
-                    s_after.Remove(delayed);
-                    Guard(delayed.m_action);
-                }
-            }
-            RunDestroys();
-            if (s_pendingScene != null)
-            {
-                LoadScene(s_pendingScene);
-            }
-            Input.EndFrame();
-        }
-
-        /// <summary>Sends a message to every running script, as the player does for OnApplicationPause.</summary>
-        public static void Broadcast(string p_method, object p_argument)
-        {
-            foreach (GameObject go in Objects)
-            {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                foreach (Component component in go.Components)
-                {
-                    if (component is MonoBehaviour behaviour && behaviour.isActiveAndEnabled && !behaviour._destroyed)
-                    {
-                        Call(behaviour, p_method, p_argument, false);
-                    }
+                    yield return behaviour;
                 }
             }
         }
+    }
 
-        internal static void SendTrigger(Component p_target, string p_method, Collider2D p_other)
+    static void RunStarts()
+    {
+        while (s_pendingStart.Count > 0)
         {
-            Message(p_target, p_method, p_other);
+            Behaviour[] pending = s_pendingStart.ToArray();
+            s_pendingStart.Clear();
+            foreach (Behaviour behaviour in pending)
+            {
+                if (!behaviour._started && !behaviour._destroyed && behaviour.isActiveAndEnabled)
+                {
+                    behaviour._started = true;
+                    Message(behaviour, "Start");
+                }
+            }
         }
+    }
+
+    static void Each(string p_method)
+    {
+        foreach (MonoBehaviour behaviour in Running().ToArray())
+        {
+            if (!behaviour._destroyed && behaviour.isActiveAndEnabled && FindMethod(behaviour.GetType(), p_method, 0) != null)
+            {
+                Call(behaviour, p_method, null, false);
+            }
+        }
+    }
+
+    /// <summary>Runs one frame of 1/60 s.</summary>
+    public static void Step()
+    {
+        Time.Advance(FrameTime);
+        Input.BeginFrame();
+        RunStarts();
+        Physics2D.Simulate(Time.deltaTime);
+        RunStarts();
+        Each("Update");
+        RunCoroutines(false);
+        RunInvokes();
+        RunStarts();
+        Each("LateUpdate");
+        RunCoroutines(true);
+        foreach (Delayed delayed in s_after.ToArray())
+        {
+            if (Time.realtimeSinceStartup >= delayed.m_time)
+            {
+                s_after.Remove(delayed);
+                Guard(delayed.m_action);
+            }
+        }
+        RunDestroys();
+        if (s_pendingScene != null)
+        {
+            LoadScene(s_pendingScene);
+        }
+        Input.EndFrame();
+    }
+
+    /// <summary>Sends a message to every running script, as the player does for OnApplicationPause.</summary>
+    public static void Broadcast(string p_method, object p_argument)
+    {
+        foreach (GameObject go in Objects)
+        {
+            if (!go.activeInHierarchy)
+            {
+                continue;
+            }
+            foreach (Component component in go.Components)
+            {
+                if (component is MonoBehaviour behaviour && behaviour.isActiveAndEnabled && !behaviour._destroyed)
+                {
+                    Call(behaviour, p_method, p_argument, false);
+                }
+            }
+        }
+    }
+
+    internal static void SendTrigger(Component p_target, string p_method, Collider2D p_other)
+    {
+        Message(p_target, p_method, p_other);
     }
 }

@@ -2,315 +2,237 @@
 using System.Collections;
 using System.Collections.Generic;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Transform : Component, IEnumerable
 {
-    public class Transform : Component, IEnumerable
+    Transform _parent;
+    readonly List<Transform> _children = new List<Transform>();
+    Vector3 _localPosition;
+    Quaternion _localRotation = Quaternion.identity;
+    Vector3 _localScale = Vector3.one;
+
+    internal void CopyFrom(Transform p_other)
     {
-        Transform _parent;
-        readonly List<Transform> _children = new List<Transform>();
-        Vector3 _localPosition;
-        Quaternion _localRotation = Quaternion.identity;
-        Vector3 _localScale = Vector3.one;
-
-        internal void CopyFrom(Transform p_other)
+        _parent = p_other._parent;
+        if (_parent != null)
         {
-            _parent = p_other._parent;
-            if (_parent != null)
-            {
-                _parent._children[_parent._children.IndexOf(p_other)] = this;
-            }
-            _children.AddRange(p_other._children);
-            foreach (Transform child in _children)
-            {
-                child._parent = this;
-            }
-            p_other._children.Clear();
-            _localPosition = p_other._localPosition;
-            _localRotation = p_other._localRotation;
-            _localScale = p_other._localScale;
+            _parent._children[_parent._children.IndexOf(p_other)] = this;
         }
-
-        internal void CopyLocal(Transform p_other)
+        _children.AddRange(p_other._children);
+        foreach (Transform child in _children)
         {
-            _localPosition = p_other._localPosition;
-            _localRotation = p_other._localRotation;
-            _localScale = p_other._localScale;
+            child._parent = this;
         }
+        p_other._children.Clear();
+        _localPosition = p_other._localPosition;
+        _localRotation = p_other._localRotation;
+        _localScale = p_other._localScale;
+    }
 
-        public Transform parent
+    internal void CopyLocal(Transform p_other)
+    {
+        _localPosition = p_other._localPosition;
+        _localRotation = p_other._localRotation;
+        _localScale = p_other._localScale;
+    }
+
+    public Transform parent
+    {
+        get { return _parent; }
+        set { SetParent(value, true); }
+    }
+
+    public Transform root
+    {
+        get { return _parent == null ? this : _parent.root; }
+    }
+
+    public int childCount
+    {
+        get { return _children.Count; }
+    }
+
+    public Transform GetChild(int p_index)
+    {
+        return _children[p_index];
+    }
+
+    public IEnumerator GetEnumerator()
+    {
+        return _children.ToArray().GetEnumerator();
+    }
+
+    internal void SetParentSilently(Transform p_parent)
+    {
+        _parent = p_parent;
+        p_parent._children.Add(this);
+    }
+
+    public void SetParent(Transform p_parent)
+    {
+        SetParent(p_parent, true);
+    }
+
+    public void SetParent(Transform p_parent, bool p_worldPositionStays)
+    {
+        if (p_parent == this)
         {
-            get { return _parent; }
-            set { SetParent(value, true); }
+            return;
         }
-
-        public Transform root
+        Vector3 position = this.position;
+        Quaternion rotation = this.rotation;
+        Vector3 scale = lossyScale;
+        if (_parent != null)
         {
-            get { return _parent == null ? this : _parent.root; }
+            _parent._children.Remove(this);
         }
-
-        public int childCount
+        _parent = p_parent;
+        if (_parent != null)
         {
-            get { return _children.Count; }
+            _parent._children.Add(this);
         }
-
-        public Transform GetChild(int p_index)
+        if (p_worldPositionStays)
         {
-            return _children[p_index];
+            this.position = position;
+            this.rotation = rotation;
+            Vector3 parentScale = _parent == null ? Vector3.one : _parent.lossyScale;
+            _localScale = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
         }
-
-        public IEnumerator GetEnumerator()
+        if (gameObject != null)
         {
-            return _children.ToArray().GetEnumerator();
-        }
-
-        internal void SetParentSilently(Transform p_parent)
-        {
-            _parent = p_parent;
-            p_parent._children.Add(this);
-        }
-
-        public void SetParent(Transform p_parent)
-        {
-            SetParent(p_parent, true);
-        }
-
-        public void SetParent(Transform p_parent, bool p_worldPositionStays)
-        {
-            if (p_parent == this)
-            {
-                return;
-            }
-            Vector3 position = this.position;
-            Quaternion rotation = this.rotation;
-            Vector3 scale = lossyScale;
-            if (_parent != null)
-            {
-                _parent._children.Remove(this);
-            }
-            _parent = p_parent;
-            if (_parent != null)
-            {
-                _parent._children.Add(this);
-            }
-            if (p_worldPositionStays)
-            {
-                this.position = position;
-                this.rotation = rotation;
-                Vector3 parentScale = _parent == null ? Vector3.one : _parent.lossyScale;
-                _localScale = new Vector3(Divide(scale.x, parentScale.x), Divide(scale.y, parentScale.y), Divide(scale.z, parentScale.z));
-            }
-            if (gameObject != null)
-            {
-                Engine.RefreshActive(gameObject);
-            }
-        }
-
-        static float Divide(float p_a, float p_b)
-        {
-            return p_b == 0f ? p_a : p_a / p_b;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return _parent == null ? 0 : _parent._children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int p_index)
-        {
-            if (_parent != null)
-            {
-                _parent._children.Remove(this);
-                _parent._children.Insert(Mathf.Clamp(p_index, 0, _parent._children.Count), this);
-            }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in _children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
-        public bool IsChildOf(Transform p_parent)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-            {
-                if (t == p_parent)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public Transform Find(string p_path)
-        {
-            Transform current = this;
-            foreach (string part in p_path.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform child in current._children)
-                {
-                    if (child.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if (next == null)
-                {
-                    return null;
-                }
-                current = next;
-            }
-            return current;
-        }
-
-        public Vector3 localPosition
-        {
-            get { return _localPosition; }
-            set { _localPosition = value; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return _localRotation; }
-            set { _localRotation = value; }
-        }
-
-        public Vector3 localScale
-        {
-            get { return _localScale; }
-            set { _localScale = value; }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return _localRotation.eulerAngles; }
-            set { _localRotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 position
-        {
-            get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
-            set { _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
-        }
-
-        public Quaternion rotation
-        {
-            get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
-            set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 lossyScale
-        {
-            get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
-        public Vector3 TransformPoint(Vector3 p_point)
-        {
-            Vector3 local = _localRotation * Vector3.Scale(_localScale, p_point) + _localPosition;
-            return _parent == null ? local : _parent.TransformPoint(local);
-        }
-
-        public Vector3 InverseTransformPoint(Vector3 p_point)
-        {
-            Vector3 local = _parent == null ? p_point : _parent.InverseTransformPoint(p_point);
-            Vector3 unrotated = Quaternion.Inverse(_localRotation) * (local - _localPosition);
-            return new Vector3(Divide(unrotated.x, _localScale.x), Divide(unrotated.y, _localScale.y), Divide(unrotated.z, _localScale.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 p_direction)
-        {
-            return rotation * p_direction;
-        }
-
-        public void Translate(Vector3 p_translation)
-        {
-            position += rotation * p_translation;
-        }
-
-        public void Translate(float p_x, float p_y, float p_z)
-        {
-            Translate(new Vector3(p_x, p_y, p_z));
-        }
-
-        public void Rotate(Vector3 p_eulers)
-        {
-            _localRotation = _localRotation * Quaternion.Euler(p_eulers);
-        }
-
-        public void Rotate(float p_x, float p_y, float p_z)
-        {
-            Rotate(new Vector3(p_x, p_y, p_z));
-        }
-
-        public void LookAt(Transform p_target)
-        {
+            Engine.RefreshActive(gameObject);
         }
     }
 
-    public class RectTransform : Transform
+    static float Divide(float p_a, float p_b)
     {
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Vector2 offsetMin;
-        public Vector2 offsetMax;
-
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
-        public Rect rect
-        {
-            get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); }
-        }
-
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis p_axis, float p_size)
-        {
-            sizeDelta = p_axis == Axis.Horizontal ? new Vector2(p_size, sizeDelta.y) : new Vector2(sizeDelta.x, p_size);
-        }
-
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
-        }
+        return p_b == 0f ? p_a : p_a / p_b;
     }
+
+    public Transform Find(string p_path)
+    {
+        Transform current = this;
+        foreach (string part in p_path.Split('/'))
+        {
+            Transform next = null;
+            foreach (Transform child in current._children)
+            {
+                if (child.name == part)
+                {
+                    next = child;
+                    break;
+                }
+            }
+            if (next == null)
+            {
+                return null;
+            }
+            current = next;
+        }
+        return current;
+    }
+
+    public Vector3 localPosition
+    {
+        get { return _localPosition; }
+        set { _localPosition = value; }
+    }
+
+    public Vector3 localScale
+    {
+        get { return _localScale; }
+        set { _localScale = value; }
+    }
+
+    public Vector3 position
+    {
+        get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
+        set { _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
+    }
+
+    public Quaternion rotation
+    {
+        get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
+        set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+    }
+
+    public Vector3 eulerAngles
+    {
+        get { return rotation.eulerAngles; }
+        set { rotation = Quaternion.Euler(value); }
+    }
+
+    public Vector3 lossyScale
+    {
+        get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
+    }
+
+    public Vector3 right
+    {
+        get { return rotation * Vector3.right; }
+    }
+
+    public Vector3 up
+    {
+        get { return rotation * Vector3.up; }
+    }
+
+    public Vector3 forward
+    {
+        get { return rotation * Vector3.forward; }
+    }
+
+    public Vector3 TransformPoint(Vector3 p_point)
+    {
+        Vector3 local = _localRotation * Vector3.Scale(_localScale, p_point) + _localPosition;
+        return _parent == null ? local : _parent.TransformPoint(local);
+    }
+
+    public Vector3 InverseTransformPoint(Vector3 p_point)
+    {
+        Vector3 local = _parent == null ? p_point : _parent.InverseTransformPoint(p_point);
+        Vector3 unrotated = Quaternion.Inverse(_localRotation) * (local - _localPosition);
+        return new Vector3(Divide(unrotated.x, _localScale.x), Divide(unrotated.y, _localScale.y), Divide(unrotated.z, _localScale.z));
+    }
+
+    public void Translate(Vector3 p_translation)
+    {
+        position += rotation * p_translation;
+    }
+
+    public void Translate(float p_x, float p_y, float p_z)
+    {
+        Translate(new Vector3(p_x, p_y, p_z));
+    }
+
+    public void Rotate(Vector3 p_eulers)
+    {
+        _localRotation = _localRotation * Quaternion.Euler(p_eulers);
+    }
+
+    public void Rotate(float p_x, float p_y, float p_z)
+    {
+        Rotate(new Vector3(p_x, p_y, p_z));
+    }
+
+}
+
+public class RectTransform : Transform
+{
+    public Vector2 pivot = new Vector2(0.5f, 0.5f);
+    public Vector2 sizeDelta = new Vector2(100f, 100f);
+    public Vector2 offsetMax;
+
+    public Vector2 anchoredPosition
+    {
+        get { return localPosition; }
+        set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+    }
+
+    public Rect rect
+    {
+        get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); }
+    }
+
 }

@@ -1,30 +1,29 @@
 // Stand-in for Unity's Keyframe: one key of an AnimationCurve (time, value and the tangents on each side).
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+[Serializable]
+public struct Keyframe
 {
-    [Serializable]
-    public struct Keyframe
+    public float time;
+    public float value;
+    public float inTangent;
+    public float outTangent;
+
+    public Keyframe(float p_time, float p_value)
     {
-        public float time;
-        public float value;
-        public float inTangent;
-        public float outTangent;
+        time = p_time;
+        value = p_value;
+        inTangent = 0f;
+        outTangent = 0f;
+    }
 
-        public Keyframe(float p_time, float p_value)
-        {
-            time = p_time;
-            value = p_value;
-            inTangent = 0f;
-            outTangent = 0f;
-        }
-
-        public Keyframe(float p_time, float p_value, float p_inTangent, float p_outTangent)
-        {
-            time = p_time;
-            value = p_value;
-            inTangent = p_inTangent;
-            outTangent = p_outTangent;
-        }
+    public Keyframe(float p_time, float p_value, float p_inTangent, float p_outTangent)
+    {
+        time = p_time;
+        value = p_value;
+        inTangent = p_inTangent;
+        outTangent = p_outTangent;
     }
 }

@@ -2,197 +2,164 @@
 using System;
 using System.Globalization;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+[Serializable]
+public struct Quaternion : IEquatable<Quaternion>
 {
-    [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public const float kEpsilon = 0.000001f;
+
+    public float x;
+    public float y;
+    public float z;
+    public float w;
+
+    public Quaternion(float p_x, float p_y, float p_z, float p_w)
     {
-        public const float kEpsilon = 0.000001f;
+        x = p_x;
+        y = p_y;
+        z = p_z;
+        w = p_w;
+    }
 
-        public float x;
-        public float y;
-        public float z;
-        public float w;
+    public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        public Quaternion(float p_x, float p_y, float p_z, float p_w)
+    public Vector3 eulerAngles
+    {
+        get { return ToEuler(this); }
+        set { this = Euler(value); }
+    }
+
+    public Quaternion normalized
+    {
+        get
         {
-            x = p_x;
-            y = p_y;
-            z = p_z;
-            w = p_w;
+            float l_mag = (float)Math.Sqrt(Dot(this, this));
+            if (l_mag < Mathf.Epsilon) { return identity; }
+            return new Quaternion(x / l_mag, y / l_mag, z / l_mag, w / l_mag);
         }
+    }
 
-        public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+    public static Quaternion AngleAxis(float p_angle, Vector3 p_axis)
+    {
+        Vector3 l_axis = p_axis.normalized;
+        float l_half = p_angle * Mathf.Deg2Rad * 0.5f;
+        float l_sin = (float)Math.Sin(l_half);
+        return new Quaternion(l_axis.x * l_sin, l_axis.y * l_sin, l_axis.z * l_sin, (float)Math.Cos(l_half));
+    }
 
-        public Vector3 eulerAngles
+    public static Quaternion Euler(float p_x, float p_y, float p_z)
+    {
+        return AngleAxis(p_y, Vector3.up) * AngleAxis(p_x, Vector3.right) * AngleAxis(p_z, Vector3.forward);
+    }
+
+    public static Quaternion Euler(Vector3 p_euler)
+    {
+        return Euler(p_euler.x, p_euler.y, p_euler.z);
+    }
+
+    private static Vector3 ToEuler(Quaternion p_q)
+    {
+        float l_x = p_q.x, l_y = p_q.y, l_z = p_q.z, l_w = p_q.w;
+        // Rotation matrix entries used to undo R = Ry * Rx * Rz.
+        float l_m12 = 2f * (l_y * l_z - l_w * l_x);
+        float l_m02 = 2f * (l_x * l_z + l_w * l_y);
+        float l_m22 = 1f - 2f * (l_x * l_x + l_y * l_y);
+        float l_m10 = 2f * (l_x * l_y + l_w * l_z);
+        float l_m11 = 1f - 2f * (l_x * l_x + l_z * l_z);
+        float l_m20 = 2f * (l_x * l_z - l_w * l_y);
+        float l_m00 = 1f - 2f * (l_y * l_y + l_z * l_z);
+
+        float l_sx = Mathf.Clamp(-l_m12, -1f, 1f);
+        float l_ex = (float)Math.Asin(l_sx);
+        float l_ey;
+        float l_ez;
+        if (Math.Abs(l_sx) < 0.9999f)
         {
-            get { return ToEuler(this); }
-            set { this = Euler(value); }
+            l_ey = (float)Math.Atan2(l_m02, l_m22);
+            l_ez = (float)Math.Atan2(l_m10, l_m11);
         }
-
-        public Quaternion normalized
+        else
         {
-            get
-            {
-                float l_mag = (float)Math.Sqrt(Dot(this, this));
-                if (l_mag < Mathf.Epsilon) { return identity; }
-                return new Quaternion(x / l_mag, y / l_mag, z / l_mag, w / l_mag);
-            }
+            l_ey = (float)Math.Atan2(-l_m20, l_m00);
+            l_ez = 0f;
         }
+        return new Vector3(Wrap360(l_ex * Mathf.Rad2Deg), Wrap360(l_ey * Mathf.Rad2Deg), Wrap360(l_ez * Mathf.Rad2Deg));
+    }
 
-        public static Quaternion AngleAxis(float p_angle, Vector3 p_axis)
-        {
-            Vector3 l_axis = p_axis.normalized;
-            float l_half = p_angle * Mathf.Deg2Rad * 0.5f;
-            float l_sin = (float)Math.Sin(l_half);
-            return new Quaternion(l_axis.x * l_sin, l_axis.y * l_sin, l_axis.z * l_sin, (float)Math.Cos(l_half));
-        }
+    private static float Wrap360(float p_angle)
+    {
+        p_angle = Mathf.Repeat(p_angle, 360f);
+        return p_angle >= 360f ? 0f : p_angle;
+    }
 
-        public static Quaternion Euler(float p_x, float p_y, float p_z)
-        {
-            return AngleAxis(p_y, Vector3.up) * AngleAxis(p_x, Vector3.right) * AngleAxis(p_z, Vector3.forward);
-        }
+    public static Quaternion Inverse(Quaternion p_rotation)
+    {
+        return new Quaternion(-p_rotation.x, -p_rotation.y, -p_rotation.z, p_rotation.w);
+    }
 
-        public static Quaternion Euler(Vector3 p_euler)
-        {
-            return Euler(p_euler.x, p_euler.y, p_euler.z);
-        }
+    public static float Dot(Quaternion p_a, Quaternion p_b)
+    {
+        return p_a.x * p_b.x + p_a.y * p_b.y + p_a.z * p_b.z + p_a.w * p_b.w;
+    }
 
-        private static Vector3 ToEuler(Quaternion p_q)
-        {
-            float l_x = p_q.x, l_y = p_q.y, l_z = p_q.z, l_w = p_q.w;
-            // Rotation matrix entries used to undo R = Ry * Rx * Rz.
-            float l_m12 = 2f * (l_y * l_z - l_w * l_x);
-            float l_m02 = 2f * (l_x * l_z + l_w * l_y);
-            float l_m22 = 1f - 2f * (l_x * l_x + l_y * l_y);
-            float l_m10 = 2f * (l_x * l_y + l_w * l_z);
-            float l_m11 = 1f - 2f * (l_x * l_x + l_z * l_z);
-            float l_m20 = 2f * (l_x * l_z - l_w * l_y);
-            float l_m00 = 1f - 2f * (l_y * l_y + l_z * l_z);
+    public static Quaternion Lerp(Quaternion p_a, Quaternion p_b, float p_t)
+    {
+        return LerpUnclamped(p_a, p_b, Mathf.Clamp01(p_t));
+    }
 
-            float l_sx = Mathf.Clamp(-l_m12, -1f, 1f);
-            float l_ex = (float)Math.Asin(l_sx);
-            float l_ey;
-            float l_ez;
-            if (Math.Abs(l_sx) < 0.9999f)
-            {
-                l_ey = (float)Math.Atan2(l_m02, l_m22);
-                l_ez = (float)Math.Atan2(l_m10, l_m11);
-            }
-            else
-            {
-                l_ey = (float)Math.Atan2(-l_m20, l_m00);
-                l_ez = 0f;
-            }
-            return new Vector3(Wrap360(l_ex * Mathf.Rad2Deg), Wrap360(l_ey * Mathf.Rad2Deg), Wrap360(l_ez * Mathf.Rad2Deg));
-        }
+    public static Quaternion LerpUnclamped(Quaternion p_a, Quaternion p_b, float p_t)
+    {
+        // Takes the short way round, then normalizes.
+        if (Dot(p_a, p_b) < 0f) { p_b = new Quaternion(-p_b.x, -p_b.y, -p_b.z, -p_b.w); }
+        Quaternion l_q = new Quaternion(
+            p_a.x + (p_b.x - p_a.x) * p_t,
+            p_a.y + (p_b.y - p_a.y) * p_t,
+            p_a.z + (p_b.z - p_a.z) * p_t,
+            p_a.w + (p_b.w - p_a.w) * p_t);
+        return l_q.normalized;
+    }
 
-        private static float Wrap360(float p_angle)
-        {
-            p_angle = Mathf.Repeat(p_angle, 360f);
-            return p_angle >= 360f ? 0f : p_angle;
-        }
+    public static Quaternion operator *(Quaternion p_a, Quaternion p_b)
+    {
+        return new Quaternion(
+            p_a.w * p_b.x + p_a.x * p_b.w + p_a.y * p_b.z - p_a.z * p_b.y,
+            p_a.w * p_b.y + p_a.y * p_b.w + p_a.z * p_b.x - p_a.x * p_b.z,
+            p_a.w * p_b.z + p_a.z * p_b.w + p_a.x * p_b.y - p_a.y * p_b.x,
+            p_a.w * p_b.w - p_a.x * p_b.x - p_a.y * p_b.y - p_a.z * p_b.z);
+    }
 
-        public static Quaternion Inverse(Quaternion p_rotation)
-        {
-            return new Quaternion(-p_rotation.x, -p_rotation.y, -p_rotation.z, p_rotation.w);
-        }
+    public static Vector3 operator *(Quaternion p_rotation, Vector3 p_point)
+    {
+        float l_x = p_rotation.x * 2f;
+        float l_y = p_rotation.y * 2f;
+        float l_z = p_rotation.z * 2f;
+        float l_xx = p_rotation.x * l_x;
+        float l_yy = p_rotation.y * l_y;
+        float l_zz = p_rotation.z * l_z;
+        float l_xy = p_rotation.x * l_y;
+        float l_xz = p_rotation.x * l_z;
+        float l_yz = p_rotation.y * l_z;
+        float l_wx = p_rotation.w * l_x;
+        float l_wy = p_rotation.w * l_y;
+        float l_wz = p_rotation.w * l_z;
 
-        public static float Dot(Quaternion p_a, Quaternion p_b)
-        {
-            return p_a.x * p_b.x + p_a.y * p_b.y + p_a.z * p_b.z + p_a.w * p_b.w;
-        }
+        return new Vector3(
+            (1f - (l_yy + l_zz)) * p_point.x + (l_xy - l_wz) * p_point.y + (l_xz + l_wy) * p_point.z,
+            (l_xy + l_wz) * p_point.x + (1f - (l_xx + l_zz)) * p_point.y + (l_yz - l_wx) * p_point.z,
+            (l_xz - l_wy) * p_point.x + (l_yz + l_wx) * p_point.y + (1f - (l_xx + l_yy)) * p_point.z);
+    }
 
-        public static float Angle(Quaternion p_a, Quaternion p_b)
-        {
-            float l_dot = Math.Min(Math.Abs(Dot(p_a, p_b)), 1f);
-            return l_dot > 1f - kEpsilon ? 0f : (float)Math.Acos(l_dot) * 2f * Mathf.Rad2Deg;
-        }
+    public static bool operator ==(Quaternion p_a, Quaternion p_b) { return Dot(p_a, p_b) > 1f - kEpsilon; }
+    public static bool operator !=(Quaternion p_a, Quaternion p_b) { return !(p_a == p_b); }
 
-        public static Quaternion Lerp(Quaternion p_a, Quaternion p_b, float p_t)
-        {
-            return LerpUnclamped(p_a, p_b, Mathf.Clamp01(p_t));
-        }
+    public bool Equals(Quaternion p_other) { return x.Equals(p_other.x) && y.Equals(p_other.y) && z.Equals(p_other.z) && w.Equals(p_other.w); }
+    public override bool Equals(object p_other) { return p_other is Quaternion && Equals((Quaternion)p_other); }
+    public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 
-        public static Quaternion LerpUnclamped(Quaternion p_a, Quaternion p_b, float p_t)
-        {
-            // Takes the short way round, then normalizes.
-            if (Dot(p_a, p_b) < 0f) { p_b = new Quaternion(-p_b.x, -p_b.y, -p_b.z, -p_b.w); }
-            Quaternion l_q = new Quaternion(
-                p_a.x + (p_b.x - p_a.x) * p_t,
-                p_a.y + (p_b.y - p_a.y) * p_t,
-                p_a.z + (p_b.z - p_a.z) * p_t,
-                p_a.w + (p_b.w - p_a.w) * p_t);
-            return l_q.normalized;
-        }
-
-        public static Quaternion Slerp(Quaternion p_a, Quaternion p_b, float p_t)
-        {
-            return SlerpUnclamped(p_a, p_b, Mathf.Clamp01(p_t));
-        }
-
-        public static Quaternion SlerpUnclamped(Quaternion p_a, Quaternion p_b, float p_t)
-        {
-            float l_dot = Dot(p_a, p_b);
-            if (l_dot < 0f)
-            {
-                p_b = new Quaternion(-p_b.x, -p_b.y, -p_b.z, -p_b.w);
-                l_dot = -l_dot;
-            }
-            if (l_dot > 0.9995f) { return LerpUnclamped(p_a, p_b, p_t); }
-
-            double l_theta = Math.Acos(l_dot);
-            double l_sin = Math.Sin(l_theta);
-            float l_wa = (float)(Math.Sin((1 - p_t) * l_theta) / l_sin);
-            float l_wb = (float)(Math.Sin(p_t * l_theta) / l_sin);
-            return new Quaternion(
-                p_a.x * l_wa + p_b.x * l_wb,
-                p_a.y * l_wa + p_b.y * l_wb,
-                p_a.z * l_wa + p_b.z * l_wb,
-                p_a.w * l_wa + p_b.w * l_wb);
-        }
-
-        public static Quaternion operator *(Quaternion p_a, Quaternion p_b)
-        {
-            return new Quaternion(
-                p_a.w * p_b.x + p_a.x * p_b.w + p_a.y * p_b.z - p_a.z * p_b.y,
-                p_a.w * p_b.y + p_a.y * p_b.w + p_a.z * p_b.x - p_a.x * p_b.z,
-                p_a.w * p_b.z + p_a.z * p_b.w + p_a.x * p_b.y - p_a.y * p_b.x,
-                p_a.w * p_b.w - p_a.x * p_b.x - p_a.y * p_b.y - p_a.z * p_b.z);
-        }
-
-        public static Vector3 operator *(Quaternion p_rotation, Vector3 p_point)
-        {
-            float l_x = p_rotation.x * 2f;
-            float l_y = p_rotation.y * 2f;
-            float l_z = p_rotation.z * 2f;
-            float l_xx = p_rotation.x * l_x;
-            float l_yy = p_rotation.y * l_y;
-            float l_zz = p_rotation.z * l_z;
-            float l_xy = p_rotation.x * l_y;
-            float l_xz = p_rotation.x * l_z;
-            float l_yz = p_rotation.y * l_z;
-            float l_wx = p_rotation.w * l_x;
-            float l_wy = p_rotation.w * l_y;
-            float l_wz = p_rotation.w * l_z;
-
-            return new Vector3(
-                (1f - (l_yy + l_zz)) * p_point.x + (l_xy - l_wz) * p_point.y + (l_xz + l_wy) * p_point.z,
-                (l_xy + l_wz) * p_point.x + (1f - (l_xx + l_zz)) * p_point.y + (l_yz - l_wx) * p_point.z,
-                (l_xz - l_wy) * p_point.x + (l_yz + l_wx) * p_point.y + (1f - (l_xx + l_yy)) * p_point.z);
-        }
-
-        public static bool operator ==(Quaternion p_a, Quaternion p_b) { return Dot(p_a, p_b) > 1f - kEpsilon; }
-        public static bool operator !=(Quaternion p_a, Quaternion p_b) { return !(p_a == p_b); }
-
-        public bool Equals(Quaternion p_other) { return x.Equals(p_other.x) && y.Equals(p_other.y) && z.Equals(p_other.z) && w.Equals(p_other.w); }
-        public override bool Equals(object p_other) { return p_other is Quaternion && Equals((Quaternion)p_other); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-
-        public override string ToString()
-        {
-            CultureInfo l_c = CultureInfo.InvariantCulture;
-            return "(" + x.ToString("F5", l_c) + ", " + y.ToString("F5", l_c) + ", " + z.ToString("F5", l_c) + ", " + w.ToString("F5", l_c) + ")";
-        }
+    public override string ToString()
+    {
+        CultureInfo l_c = CultureInfo.InvariantCulture;
+        return "(" + x.ToString("F5", l_c) + ", " + y.ToString("F5", l_c) + ", " + z.ToString("F5", l_c) + ", " + w.ToString("F5", l_c) + ")";
     }
 }

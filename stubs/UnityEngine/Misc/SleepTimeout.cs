@@ -1,11 +1,10 @@
 // Stand-in for Unity's SleepTimeout: the constants of Screen.sleepTimeout.
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public sealed class SleepTimeout
 {
-    public sealed class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
+    public const int NeverSleep = -1;
+    public const int SystemSetting = -2;
 }

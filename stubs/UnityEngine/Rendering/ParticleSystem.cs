@@ -1,72 +1,66 @@
 // Stand-in for Unity's ParticleSystem: keeps whether it plays, is paused or emits; no particles.
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class ParticleSystem : Component
 {
-    public class ParticleSystem : Component
+    [NonSerialized]
+    bool _playing;
+    [NonSerialized]
+    bool _paused;
+
+    public bool isPlaying
     {
-        [NonSerialized]
-        bool _playing;
-        [NonSerialized]
-        bool _paused;
+        get { return _playing; }
+    }
 
-        public bool isPlaying
+    public bool isPaused
+    {
+        get { return _paused; }
+    }
+
+    public bool isEmitting
+    {
+        get { return _playing; }
+    }
+
+    public void Play(bool p_withChildren = true)
+    {
+        foreach (ParticleSystem system in Systems(p_withChildren))
         {
-            get { return _playing; }
+            system._playing = true;
+            system._paused = false;
         }
+    }
 
-        public bool isPaused
+    public void Stop(bool p_withChildren = true)
+    {
+        foreach (ParticleSystem system in Systems(p_withChildren))
         {
-            get { return _paused; }
+            system._playing = false;
+            system._paused = false;
         }
+    }
 
-        public bool isStopped
+    public void Pause(bool p_withChildren = true)
+    {
+        foreach (ParticleSystem system in Systems(p_withChildren))
         {
-            get { return !_playing && !_paused; }
-        }
-
-        public bool isEmitting
-        {
-            get { return _playing; }
-        }
-
-        public void Play(bool p_withChildren = true)
-        {
-            foreach (ParticleSystem system in Systems(p_withChildren))
-            {
-                system._playing = true;
-                system._paused = false;
-            }
-        }
-
-        public void Stop(bool p_withChildren = true)
-        {
-            foreach (ParticleSystem system in Systems(p_withChildren))
+            if (system._playing)
             {
                 system._playing = false;
-                system._paused = false;
+                system._paused = true;
             }
         }
+    }
 
-        public void Pause(bool p_withChildren = true)
-        {
-            foreach (ParticleSystem system in Systems(p_withChildren))
-            {
-                if (system._playing)
-                {
-                    system._playing = false;
-                    system._paused = true;
-                }
-            }
-        }
+    public void Clear(bool p_withChildren = true)
+    {
+    }
 
-        public void Clear(bool p_withChildren = true)
-        {
-        }
-
-        ParticleSystem[] Systems(bool p_withChildren)
-        {
-            return p_withChildren && gameObject != null ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-        }
+    ParticleSystem[] Systems(bool p_withChildren)
+    {
+        return p_withChildren && gameObject != null ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
     }
 }

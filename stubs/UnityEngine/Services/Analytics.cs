@@ -4,21 +4,20 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 
-namespace UnityEngine.Analytics
+namespace UnityEngine.Analytics;
+
+public static class Analytics
 {
-    public static class Analytics
+    public static void CustomEvent(string p_name, IDictionary<string, object> p_data)
     {
-        public static void CustomEvent(string p_name, IDictionary<string, object> p_data)
+        StringBuilder line = new StringBuilder("analytics: " + p_name);
+        if (p_data != null)
         {
-            StringBuilder line = new StringBuilder("analytics: " + p_name);
-            if (p_data != null)
+            foreach (KeyValuePair<string, object> pair in p_data)
             {
-                foreach (KeyValuePair<string, object> pair in p_data)
-                {
-                    line.Append(' ').Append(pair.Key).Append('=').Append(Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
-                }
+                line.Append(' ').Append(pair.Key).Append('=').Append(Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
             }
-            Engine.Report(line.ToString());
         }
+        Engine.Report(line.ToString());
     }
 }

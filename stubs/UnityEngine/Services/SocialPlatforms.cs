@@ -32,13 +32,20 @@ namespace UnityEngine
             get { return _localUser; }
         }
 
+        /// <summary>A new process: signed out, no scores.</summary>
+        internal static void Reset()
+        {
+            _localUser = new LocalUser();
+            _scores.Clear();
+        }
+
         public static void ReportScore(long p_score, string p_board, Action<bool> p_callback)
         {
             _scores.Add(new KeyValuePair<string, long>(p_board, p_score));
             Engine.Report("leaderboard: score " + p_score + " reported to " + p_board);
             if (p_callback != null)
             {
-                Engine.After(0f, () => p_callback(true));
+                Engine.After(Engine.FrameTime, () => p_callback(true));
             }
         }
 
@@ -71,7 +78,7 @@ namespace UnityEngine
 
             public void Authenticate(Action<bool> p_callback)
             {
-                Engine.After(0f, () =>
+                Engine.After(Engine.FrameTime, () =>
                 {
                     authenticated = true;
                     Engine.Report("social: signed in as local player");

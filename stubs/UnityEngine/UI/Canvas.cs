@@ -1,26 +1,24 @@
 // Stand-in for Unity's Canvas and CanvasGroup: they keep their state and render nothing.
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public enum RenderMode
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
-    }
+    ScreenSpaceOverlay,
+    ScreenSpaceCamera,
+    WorldSpace
+}
 
-    public class Canvas : Behaviour
-    {
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public int sortingOrder;
-    }
+public class Canvas : Behaviour
+{
+    public RenderMode renderMode;
+    public Camera worldCamera;
+    public int sortingOrder;
+}
 
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
-    }
+public class CanvasGroup : Behaviour
+{
+    public float alpha = 1f;
+    public bool interactable = true;
 }

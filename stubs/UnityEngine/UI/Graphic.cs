@@ -2,98 +2,86 @@
 using System;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine.UI
+namespace UnityEngine.UI;
+
+public class Graphic : UIBehaviour
 {
-    public class Graphic : UIBehaviour
+    [SerializeField]
+    Color _color = Color.white;
+    [SerializeField]
+    Material _material;
+    [SerializeField]
+    bool _raycastTarget = true;
+
+    public virtual Color color
     {
-        [SerializeField]
-        Color _color = Color.white;
-        [SerializeField]
-        Material _material;
-        [SerializeField]
-        bool _raycastTarget = true;
-
-        public virtual Color color
-        {
-            get { return _color; }
-            set { _color = value; }
-        }
-
-        public virtual Material material
-        {
-            get { return _material; }
-            set { _material = value; }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return _raycastTarget; }
-            set { _raycastTarget = value; }
-        }
+        get { return _color; }
+        set { _color = value; }
     }
 
-    public class MaskableGraphic : Graphic
+    public virtual Material material
     {
-        public bool maskable = true;
+        get { return _material; }
+        set { _material = value; }
     }
 
-    public class Text : MaskableGraphic
-    {
-        [SerializeField]
-        string _text = string.Empty;
+}
 
-        public virtual string text
-        {
-            get { return _text; }
-            set { _text = value ?? string.Empty; }
-        }
+public class MaskableGraphic : Graphic
+{
+}
+
+public class Text : MaskableGraphic
+{
+    [SerializeField]
+    string _text = string.Empty;
+
+    public virtual string text
+    {
+        get { return _text; }
+        set { _text = value ?? string.Empty; }
+    }
+}
+
+public class Image : MaskableGraphic
+{
+    public enum Type
+    {
+        Simple,
+        Sliced,
+        Tiled,
+        Filled
     }
 
-    public class Image : MaskableGraphic
+    [SerializeField]
+    Sprite _sprite;
+    [SerializeField]
+    Type _type;
+    [SerializeField]
+    float _fillAmount = 1f;
+
+    public Sprite sprite
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        [SerializeField]
-        Sprite _sprite;
-        [SerializeField]
-        Type _type;
-        [SerializeField]
-        float _fillAmount = 1f;
-
-        public Sprite sprite
-        {
-            get { return _sprite; }
-            set { _sprite = value; }
-        }
-
-        public Type type
-        {
-            get { return _type; }
-            set { _type = value; }
-        }
-
-        public float fillAmount
-        {
-            get { return _fillAmount; }
-            set { _fillAmount = Mathf.Clamp01(value); }
-        }
+        get { return _sprite; }
+        set { _sprite = value; }
     }
 
-    public class RawImage : MaskableGraphic
+    public Type type
     {
-        [SerializeField]
-        Texture _texture;
+        get { return _type; }
+        set { _type = value; }
+    }
 
-        public Texture texture
-        {
-            get { return _texture; }
-            set { _texture = value; }
-        }
+}
+
+public class RawImage : MaskableGraphic
+{
+    [SerializeField]
+    Texture _texture;
+
+    public Texture texture
+    {
+        get { return _texture; }
+        set { _texture = value; }
     }
 }

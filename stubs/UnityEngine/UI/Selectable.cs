@@ -3,194 +3,176 @@ using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine.UI
+namespace UnityEngine.UI;
+
+public class Selectable : UIBehaviour
 {
-    public class Selectable : UIBehaviour
+    [SerializeField]
+    bool _interactable = true;
+
+    public bool interactable
     {
-        [SerializeField]
-        bool _interactable = true;
-
-        public bool interactable
-        {
-            get { return _interactable; }
-            set { _interactable = value; }
-        }
-
-        public virtual bool IsInteractable()
-        {
-            return _interactable;
-        }
+        get { return _interactable; }
+        set { _interactable = value; }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public virtual bool IsInteractable()
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
+        return _interactable;
+    }
+}
+
+public class Button : Selectable, IPointerClickHandler
+{
+    [Serializable]
+    public class ButtonClickedEvent : UnityEvent
+    {
+    }
+
+    [SerializeField]
+    ButtonClickedEvent _onClick = new ButtonClickedEvent();
+
+    public ButtonClickedEvent onClick
+    {
+        get { return _onClick; }
+        set { _onClick = value; }
+    }
+
+    /// <summary>A click: invokes onClick when the button is active and interactable, as the engine does.</summary>
+    public virtual void OnPointerClick(PointerEventData eventData)
+    {
+        if (IsActive() && IsInteractable())
         {
+            _onClick.Invoke();
         }
+    }
+}
 
-        [SerializeField]
-        ButtonClickedEvent _onClick = new ButtonClickedEvent();
+public class Toggle : Selectable, IPointerClickHandler
+{
+    [Serializable]
+    public class ToggleEvent : UnityEvent<bool>
+    {
+    }
 
-        public ButtonClickedEvent onClick
+    [SerializeField]
+    bool _isOn;
+    [SerializeField]
+    ToggleEvent _onValueChanged = new ToggleEvent();
+
+    public ToggleEvent onValueChanged
+    {
+        get { return _onValueChanged; }
+        set { _onValueChanged = value; }
+    }
+
+    public bool isOn
+    {
+        get { return _isOn; }
+        set
         {
-            get { return _onClick; }
-            set { _onClick = value; }
-        }
-
-        /// <summary>A click: invokes onClick when the button is active and interactable, as the engine does.</summary>
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable())
+            if (_isOn != value)
             {
-                _onClick.Invoke();
+                _isOn = value;
+                _onValueChanged.Invoke(value);
             }
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public virtual void OnPointerClick(PointerEventData eventData)
     {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool>
+        if (IsActive() && IsInteractable())
         {
+            isOn = !isOn;
         }
+    }
+}
 
-        [SerializeField]
-        bool _isOn;
-        [SerializeField]
-        ToggleEvent _onValueChanged = new ToggleEvent();
+public class Slider : Selectable
+{
+    [Serializable]
+    public class SliderEvent : UnityEvent<float>
+    {
+    }
 
-        public ToggleEvent onValueChanged
+    [SerializeField]
+    float _minValue;
+    [SerializeField]
+    float _maxValue = 1f;
+    [SerializeField]
+    float _value;
+    [SerializeField]
+    SliderEvent _onValueChanged = new SliderEvent();
+
+    public SliderEvent onValueChanged
+    {
+        get { return _onValueChanged; }
+        set { _onValueChanged = value; }
+    }
+
+    public float minValue
+    {
+        get { return _minValue; }
+        set { _minValue = value; this.value = _value; }
+    }
+
+    public float maxValue
+    {
+        get { return _maxValue; }
+        set { _maxValue = value; this.value = _value; }
+    }
+
+    /// <summary>Clamped to [minValue, maxValue], as the engine does.</summary>
+    public float value
+    {
+        get { return _value; }
+        set
         {
-            get { return _onValueChanged; }
-            set { _onValueChanged = value; }
-        }
-
-        public bool isOn
-        {
-            get { return _isOn; }
-            set
+            float clamped = Mathf.Clamp(value, _minValue, _maxValue);
+            if (_value != clamped)
             {
-                if (_isOn != value)
-                {
-                    _isOn = value;
-                    _onValueChanged.Invoke(value);
-                }
-            }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable())
-            {
-                isOn = !isOn;
+                _value = clamped;
+                _onValueChanged.Invoke(clamped);
             }
         }
     }
 
-    public class Slider : Selectable
+}
+
+public class ScrollRect : UIBehaviour
+{
+    [Serializable]
+    public class ScrollRectEvent : UnityEvent<Vector2>
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
-        [SerializeField]
-        float _minValue;
-        [SerializeField]
-        float _maxValue = 1f;
-        [SerializeField]
-        float _value;
-        [SerializeField]
-        SliderEvent _onValueChanged = new SliderEvent();
-
-        public SliderEvent onValueChanged
-        {
-            get { return _onValueChanged; }
-            set { _onValueChanged = value; }
-        }
-
-        public float minValue
-        {
-            get { return _minValue; }
-            set { _minValue = value; this.value = _value; }
-        }
-
-        public float maxValue
-        {
-            get { return _maxValue; }
-            set { _maxValue = value; this.value = _value; }
-        }
-
-        /// <summary>Clamped to [minValue, maxValue], as the engine does.</summary>
-        public float value
-        {
-            get { return _value; }
-            set
-            {
-                float clamped = Mathf.Clamp(value, _minValue, _maxValue);
-                if (_value != clamped)
-                {
-                    _value = clamped;
-                    _onValueChanged.Invoke(clamped);
-                }
-            }
-        }
-
-        public float normalizedValue
-        {
-            get { return _maxValue == _minValue ? 0f : (_value - _minValue) / (_maxValue - _minValue); }
-            set { this.value = Mathf.Lerp(_minValue, _maxValue, value); }
-        }
     }
 
-    public class ScrollRect : UIBehaviour
+    [SerializeField]
+    RectTransform _content;
+    [SerializeField]
+    ScrollRectEvent _onValueChanged = new ScrollRectEvent();
+    [SerializeField]
+    Vector2 _normalizedPosition;
+
+    public bool horizontal = true;
+
+    public RectTransform content
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
-
-        [SerializeField]
-        RectTransform _content;
-        [SerializeField]
-        ScrollRectEvent _onValueChanged = new ScrollRectEvent();
-        [SerializeField]
-        Vector2 _normalizedPosition;
-
-        public bool horizontal = true;
-        public bool vertical = true;
-
-        public RectTransform content
-        {
-            get { return _content; }
-            set { _content = value; }
-        }
-
-        public ScrollRectEvent onValueChanged
-        {
-            get { return _onValueChanged; }
-            set { _onValueChanged = value; }
-        }
-
-        public Vector2 velocity { get; set; }
-
-        public Vector2 normalizedPosition
-        {
-            get { return _normalizedPosition; }
-            set { _normalizedPosition = value; }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return _normalizedPosition.x; }
-            set { _normalizedPosition.x = value; }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return _normalizedPosition.y; }
-            set { _normalizedPosition.y = value; }
-        }
+        get { return _content; }
+        set { _content = value; }
     }
+
+    public ScrollRectEvent onValueChanged
+    {
+        get { return _onValueChanged; }
+        set { _onValueChanged = value; }
+    }
+
+    public Vector2 velocity { get; set; }
+
+    public float horizontalNormalizedPosition
+    {
+        get { return _normalizedPosition.x; }
+        set { _normalizedPosition.x = value; }
+    }
+
 }

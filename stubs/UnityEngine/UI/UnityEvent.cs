@@ -5,209 +5,193 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
+namespace UnityEngine.Events;
 
-    /// <summary>One call wired as in the Inspector: a public method of a target object, with an optional fixed argument.</summary>
-    [Serializable]
-    public class PersistentCall
+public delegate void UnityAction();
+public delegate void UnityAction<T0>(T0 arg0);
+
+/// <summary>One call wired as in the Inspector: a public method of a target object, with an optional fixed argument.</summary>
+[Serializable]
+public class PersistentCall
+{
+    public Object m_target;
+    public string m_method;
+    public object m_argument;
+}
+
+[Serializable]
+public abstract class UnityEventBase
+{
+    [SerializeField]
+    List<PersistentCall> _persistentCalls = new List<PersistentCall>();
+
+    /// <summary>Stand-in member: wires a public method of p_target, as the Inspector does; p_argument is the fixed argument, if any.</summary>
+    public void AddPersistentListener(Object p_target, string p_method, object p_argument = null)
     {
-        public Object m_target;
-        public string m_method;
-        public object m_argument;
+        _persistentCalls.Add(new PersistentCall { m_target = p_target, m_method = p_method, m_argument = p_argument });
     }
 
-    [Serializable]
-    public abstract class UnityEventBase
+    /// <summary>Stand-in member: the persistent calls, in order.</summary>
+    public IEnumerable<(Object target, string method)> PersistentCalls
     {
-        [SerializeField]
-        List<PersistentCall> _persistentCalls = new List<PersistentCall>();
+        get { return _persistentCalls.Select(c => (c.m_target, c.m_method)); }
+    }
 
-        /// <summary>Stand-in member: wires a public method of p_target, as the Inspector does; p_argument is the fixed argument, if any.</summary>
-        public void AddPersistentListener(Object p_target, string p_method, object p_argument = null)
+    protected void InvokePersistent(object[] p_args)
+    {
+        foreach (PersistentCall call in _persistentCalls.ToArray())
         {
-            _persistentCalls.Add(new PersistentCall { m_target = p_target, m_method = p_method, m_argument = p_argument });
-        }
-
-        /// <summary>Stand-in member: the persistent calls, in order.</summary>
-        public IEnumerable<(Object target, string method)> PersistentCalls
-        {
-            get { return _persistentCalls.Select(c => (c.m_target, c.m_method)); }
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return _persistentCalls.Count;
-        }
-
-        public Object GetPersistentTarget(int p_index)
-        {
-            return _persistentCalls[p_index].m_target;
-        }
-
-        public string GetPersistentMethodName(int p_index)
-        {
-            return _persistentCalls[p_index].m_method;
-        }
-
-        protected void InvokePersistent(object[] p_args)
-        {
-            foreach (PersistentCall call in _persistentCalls.ToArray())
+            if (call.m_target == null || string.IsNullOrEmpty(call.m_method))
             {
-                if (call.m_target == null || string.IsNullOrEmpty(call.m_method))
-                {
-                    continue;
-                }
-                object[] args = call.m_argument != null ? new object[] { call.m_argument } : p_args;
-                MethodInfo method = FindMethod(call.m_target.GetType(), call.m_method, args, out object[] converted);
-                if (method == null)
-                {
-                    throw new MissingMethodException(call.m_target.GetType().Name, call.m_method);
-                }
-                try
-                {
-                    method.Invoke(call.m_target, converted);
-                }
-                catch (TargetInvocationException e)
-                {
-                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                }
+                continue;
             }
-        }
-
-        static MethodInfo FindMethod(Type p_type, string p_name, object[] p_args, out object[] p_converted)
-        {
-            MethodInfo[] methods = p_type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == p_name).ToArray();
-            // Inspector calls take the fixed or the event's argument, or none.
-            foreach (int count in new[] { p_args.Length, 0 })
+            object[] args = call.m_argument != null ? new object[] { call.m_argument } : p_args;
+            MethodInfo method = FindMethod(call.m_target.GetType(), call.m_method, args, out object[] converted);
+            if (method == null)
             {
-                foreach (MethodInfo method in methods)
-                {
-                    ParameterInfo[] parameters = method.GetParameters();
-                    if (parameters.Length != count)
-                    {
-                        continue;
-                    }
-                    object[] converted = new object[count];
-                    bool ok = true;
-                    for (int i = 0; i < count && ok; i++)
-                    {
-                        ok = TryConvert(p_args[i], parameters[i].ParameterType, out converted[i]);
-                    }
-                    if (ok)
-                    {
-                        p_converted = converted;
-                        return method;
-                    }
-                }
-            }
-            p_converted = null;
-            return null;
-        }
-
-        static bool TryConvert(object p_value, Type p_type, out object p_result)
-        {
-            p_result = null;
-            if (p_value == null)
-            {
-                return !p_type.IsValueType;
-            }
-            if (p_type.IsInstanceOfType(p_value))
-            {
-                p_result = p_value;
-                return true;
+                throw new MissingMethodException(call.m_target.GetType().Name, call.m_method);
             }
             try
             {
-                if (p_type.IsEnum)
-                {
-                    p_result = p_value is string s ? Enum.Parse(p_type, s) : Enum.ToObject(p_type, p_value);
-                    return true;
-                }
-                if (p_value is IConvertible && typeof(IConvertible).IsAssignableFrom(p_type))
-                {
-                    p_result = Convert.ChangeType(p_value, p_type, System.Globalization.CultureInfo.InvariantCulture);
-                    return true;
-                }
+                method.Invoke(call.m_target, converted);
             }
-            catch (Exception)
+            catch (TargetInvocationException e)
             {
-            }
-            return false;
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        [NonSerialized]
-        List<UnityAction> _calls = new List<UnityAction>();
-
-        List<UnityAction> Calls
-        {
-            get { return _calls ?? (_calls = new List<UnityAction>()); }
-        }
-
-        public void AddListener(UnityAction p_call)
-        {
-            Calls.Add(p_call);
-        }
-
-        public void RemoveListener(UnityAction p_call)
-        {
-            Calls.Remove(p_call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
-        }
-
-        public void Invoke()
-        {
-            InvokePersistent(new object[0]);
-            foreach (UnityAction call in Calls.ToArray())
-            {
-                call();
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
         }
     }
 
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    static MethodInfo FindMethod(Type p_type, string p_name, object[] p_args, out object[] p_converted)
     {
-        [NonSerialized]
-        List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
-
-        List<UnityAction<T0>> Calls
+        MethodInfo[] methods = p_type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == p_name).ToArray();
+        // Inspector calls take the fixed or the event's argument, or none.
+        foreach (int count in new[] { p_args.Length, 0 })
         {
-            get { return _calls ?? (_calls = new List<UnityAction<T0>>()); }
-        }
-
-        public void AddListener(UnityAction<T0> p_call)
-        {
-            Calls.Add(p_call);
-        }
-
-        public void RemoveListener(UnityAction<T0> p_call)
-        {
-            Calls.Remove(p_call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
-        }
-
-        public void Invoke(T0 p_arg0)
-        {
-            InvokePersistent(new object[] { p_arg0 });
-            foreach (UnityAction<T0> call in Calls.ToArray())
+            foreach (MethodInfo method in methods)
             {
-                call(p_arg0);
+                ParameterInfo[] parameters = method.GetParameters();
+                if (parameters.Length != count)
+                {
+                    continue;
+                }
+                object[] converted = new object[count];
+                bool ok = true;
+                for (int i = 0; i < count && ok; i++)
+                {
+                    ok = TryConvert(p_args[i], parameters[i].ParameterType, out converted[i]);
+                }
+                if (ok)
+                {
+                    p_converted = converted;
+                    return method;
+                }
             }
+        }
+        p_converted = null;
+        return null;
+    }
+
+    static bool TryConvert(object p_value, Type p_type, out object p_result)
+    {
+        p_result = null;
+        if (p_value == null)
+        {
+            return !p_type.IsValueType;
+        }
+        if (p_type.IsInstanceOfType(p_value))
+        {
+            p_result = p_value;
+            return true;
+        }
+        try
+        {
+            if (p_type.IsEnum)
+            {
+                p_result = p_value is string s ? Enum.Parse(p_type, s) : Enum.ToObject(p_type, p_value);
+                return true;
+            }
+            if (p_value is IConvertible && typeof(IConvertible).IsAssignableFrom(p_type))
+            {
+                p_result = Convert.ChangeType(p_value, p_type, System.Globalization.CultureInfo.InvariantCulture);
+                return true;
+            }
+        }
+        catch (Exception)
+        {
+        }
+        return false;
+    }
+}
+
+[Serializable]
+public class UnityEvent : UnityEventBase
+{
+    [NonSerialized]
+    List<UnityAction> _calls = new List<UnityAction>();
+
+    List<UnityAction> Calls
+    {
+        get { return _calls ?? (_calls = new List<UnityAction>()); }
+    }
+
+    public void AddListener(UnityAction p_call)
+    {
+        Calls.Add(p_call);
+    }
+
+    public void RemoveListener(UnityAction p_call)
+    {
+        Calls.Remove(p_call);
+    }
+
+    public void RemoveAllListeners()
+    {
+        Calls.Clear();
+    }
+
+    public void Invoke()
+    {
+        InvokePersistent(new object[0]);
+        foreach (UnityAction call in Calls.ToArray())
+        {
+            call();
+        }
+    }
+}
+
+[Serializable]
+public class UnityEvent<T0> : UnityEventBase
+{
+    [NonSerialized]
+    List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
+
+    List<UnityAction<T0>> Calls
+    {
+        get { return _calls ?? (_calls = new List<UnityAction<T0>>()); }
+    }
+
+    public void AddListener(UnityAction<T0> p_call)
+    {
+        Calls.Add(p_call);
+    }
+
+    public void RemoveListener(UnityAction<T0> p_call)
+    {
+        Calls.Remove(p_call);
+    }
+
+    public void RemoveAllListeners()
+    {
+        Calls.Clear();
+    }
+
+    public void Invoke(T0 p_arg0)
+    {
+        InvokePersistent(new object[] { p_arg0 });
+        foreach (UnityAction<T0> call in Calls.ToArray())
+        {
+            call(p_arg0);
         }
     }
 }
