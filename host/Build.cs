@@ -58,6 +58,7 @@ namespace Host
             go.AddComponent<Image>();
             Button button = go.AddComponent<Button>();
             button.onClick.AddPersistentListener(p_target, p_method, p_argument);
+            go.AddComponent<AudioClick>().m_negative = p_method.StartsWith("Close");
             return button;
         }
 

@@ -28,6 +28,7 @@ namespace Host
             stack.m_shareScreenshot = ShareCard(cards);
             stack.m_shareButton = Host.Build.Button("ShareButton", gameOver.m_menu.transform, stack.m_shareScreenshot, "ShareScore").gameObject.AddComponent<ButtonBlink>();
             gameOver.m_bottom = Host.Build.UI("Bottom", gameOver.m_menu.transform);
+            ShareAndSystems.Button<Leaderboard>("LeaderboardButton", gameOver.m_bottom.transform, "Open");
 
             gameOver.m_bestScore = Host.Build.UI("BestScorePopup", screen.transform, false);
             Popups.Label("Title", gameOver.m_bestScore.transform, "gameover.bestscore");
@@ -49,34 +50,17 @@ namespace Host
             return screen;
         }
 
-        /// <summary>The mission card: its progress filling from the round's start, claim, double and replace.</summary>
+        /// <summary>The mission card: its progress filling from the round's start, the popup of a mission done, and replace.</summary>
         static MissionController MissionCard(Transform p_parent)
         {
             GameObject card = Host.Build.UI("MissionCard", p_parent, false);
             MissionController mission = card.AddComponent<MissionController>();
-            mission.m_animator = card.AddComponent<Animator>();
             mission.m_animation = card.AddComponent<Animation>();
-            mission.m_rootClaim = Host.Build.UI("Claim", card.transform);
-            mission.m_missionDisplay = Popups.MissionDisplay(mission.m_rootClaim);
+            mission.m_missionDisplay = Popups.MissionDisplay(card);
             mission.m_missionDisplay.m_animated = true;
-            mission.m_missionDisplay.m_audioSource = Host.Build.Audio("Progress", card.transform);
-            mission.m_missionDisplay.m_textReward = Host.Build.Text("RewardText", mission.m_rootClaim.transform);
-            mission.m_missionDisplay.m_check = Host.Build.UI("Check", mission.m_rootClaim.transform, false);
-            Host.Build.Button("ClaimButton", mission.m_rootClaim.transform, mission, "Claim");
+            mission.m_missionDisplay.m_audioSource = Host.Build.Audio("AudioSource", card.transform);
             mission.m_buttonReplace = Host.Build.Button("ReplaceButton", card.transform, mission, "Replace").gameObject;
-            mission.m_rootReward = Host.Build.UI("Reward", card.transform);
-            card.AddComponent<RewardDisplay>().m_reward = Host.Build.Text("Amount", mission.m_rootReward.transform);
-            mission.m_rewardFX = Host.Build.UI("RewardFX", card.transform).AddComponent<GenerateItem>();
-            mission.m_buttonRoot = Host.Build.UI("Buttons", card.transform, false);
-            mission.m_buttonDoubleReward = Host.Build.UI("DoubleReward", mission.m_buttonRoot.transform);
-            DoubleReward doubleReward = mission.m_buttonDoubleReward.AddComponent<DoubleReward>();
-            doubleReward.m_type = DoubleRewardType.Mission;
-            doubleReward.m_label = Host.Build.Text("Label", mission.m_buttonDoubleReward.transform);
-            Host.Build.Button("WatchButton", mission.m_buttonDoubleReward.transform, doubleReward, "Watch");
-            mission.m_nextMinigame = Host.Build.UI("NextMinigame", mission.m_buttonRoot.transform, false);
-            mission.m_buttonContinue = Host.Build.UI("Continue", card.transform, false);
-            mission.m_popup = Popups.Reward("PopupMissionReward");
-            Popups.MissionDisplay(mission.m_popup);
+            mission.m_popup = MissionScreens.RewardPopup();
             return mission;
         }
 
@@ -87,7 +71,7 @@ namespace Host
             GiftController gift = card.AddComponent<GiftController>();
             gift.m_text = Host.Build.Text("Text", card.transform);
             gift.m_reminder = Host.Build.UI("Reminder", card.transform);
-            Host.Build.Button("RemindButton", card.transform, gift, "RegisterPush");
+            Popups.Label("Text", Host.Build.Button("RemindButton", card.transform, gift, "RegisterPush").transform, "gift.remind");
             return gift;
         }
 
@@ -98,6 +82,10 @@ namespace Host
             AdRewardController reward = card.AddComponent<AdRewardController>();
             reward.m_label = Host.Build.Text("Label", card.transform);
             reward.m_popup = Popups.Reward("PopupAdReward");
+            AdRewardController claim = reward.m_popup.AddComponent<AdRewardController>();
+            claim.m_animator = reward.m_popup.GetComponent<Animator>();
+            claim.m_buttonContinue = reward.m_popup.transform.Find("Close").gameObject;
+            claim.m_rewardFX = Host.Build.UI("RewardFX", reward.m_popup.transform).AddComponent<GenerateItem>();
             Host.Build.Button("WatchButton", card.transform, reward, "Watch");
             return reward;
         }
@@ -136,8 +124,7 @@ namespace Host
             promote.m_lockedPrice = Host.Build.Text("Price", promote.m_lockedPay.transform);
             promote.m_lockedPayCurrency = Host.Build.Button("LockedPayCurrency", promote.m_lockedRootPay.transform, promote, "PayCurrency").gameObject;
             promote.m_lockedCurrencyPrice = Host.Build.Text("Price", promote.m_lockedPayCurrency.transform);
-            promote.m_buttonPayCurrency = promote.m_lockedPayCurrency.AddComponent<ButtonDisplay>();
-            promote.m_buttonPayCurrency.m_background = promote.m_lockedPayCurrency.GetComponent<Image>();
+            promote.m_buttonPayCurrency = CollectionScreen.PayCurrencyLook(promote.m_lockedPayCurrency);
             promote.m_doubleMinigame = Popups.Label("DoubleMinigame", card.transform, "info.doubleminigame").gameObject;
             promote.m_doubleCurrency = Popups.Label("DoubleCurrency", card.transform, "info.doublecurrency").gameObject;
             return promote;
@@ -151,6 +138,7 @@ namespace Host
             share.m_previewRoot = Host.Build.UI("PreviewRoot", card.transform).transform;
             share.m_preview = Host.Build.UI("Preview", card.transform).GetComponent<RectTransform>();
             share.m_image = Host.Build.Image("Image", share.m_preview);
+            share.m_share = Resources.Load<GameObject>("ShareScore");
             return share;
         }
     }

@@ -65,6 +65,8 @@ namespace Host
             gift.m_rootClaim = Build.UI("Claim", popup.transform);
             Build.Button("ClaimButton", gift.m_rootClaim.transform, gift, "Claim");
             gift.m_rootReward = Build.UI("Reward", popup.transform);
+            gift.m_animator.AddClip("Claim", gift.m_rootClaim, false);
+            gift.m_animator.AddClip("Claim", gift.m_rootReward, true);
             popup.AddComponent<RewardDisplay>().m_reward = Build.Text("Amount", gift.m_rootReward.transform);
             gift.m_rewardFX = Build.UI("RewardFX", popup.transform).AddComponent<GenerateItem>();
             gift.m_buttonRoot = Build.UI("Buttons", popup.transform);

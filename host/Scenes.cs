@@ -10,7 +10,9 @@ namespace Host
         {
             SceneGame.Register();
             SceneManager.RegisterScene("SceneGame", SceneGame.Build);
-            SceneManager.RegisterScene("SceneMinigame", () => { });
+            SceneManager.RegisterScene("SceneMinigame", SceneMinigame.Create);
+            MinigamePrefabs.Register();
+            ShareAndSystems.Register();
         }
     }
 }

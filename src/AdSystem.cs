@@ -129,6 +129,7 @@ public class AdSystem : MonoBehaviour
         {
             case ShowResult.Finished:
                 Debug.Log("The ad was successfully shown.");
+                Game.User.m_adWatchCount++;
                 NotificationSystem.Publish(new VideoAdCompleteEvent(true, _sender, "UnityAds"));
                 break;
             case ShowResult.Skipped:

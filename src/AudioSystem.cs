@@ -29,6 +29,7 @@ public class AudioSystem : MonoBehaviour
 		{
 			_instance = this;
 			DontDestroyOnLoad(gameObject);
+			NotificationSystem.Subscribe(this);
        	}
 	}
 

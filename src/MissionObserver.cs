@@ -10,6 +10,7 @@ public class MissionObserver : MonoBehaviour
 {
 	void Start()
 	{
+		if (FindObjectsOfType<MissionObserver>().Length > 1) { Destroy(gameObject); return; }
 		DontDestroyOnLoad(gameObject);
 		NotificationSystem.Subscribe(this);
 	}
@@ -114,7 +115,7 @@ public class MissionObserver : MonoBehaviour
 			// current count rather than adding one.
 			if (mission.Data.m_goal == MissionGoal.Goal3)
 			{
-				MissionSystem.ProgressMission(mission, GameplayController.BirdCount);
+				MissionSystem.ProgressMission(mission, GameplayController.BirdCount + (GameplayController.BirdContains(p_event.m_bird) ? 0 : 1));
 			}
 		}
 	}
@@ -126,7 +127,7 @@ public class MissionObserver : MonoBehaviour
 		{
 			if (mission.Data.m_goal == MissionGoal.Goal3)
 			{
-				MissionSystem.ProgressMission(mission, GameplayController.BirdCount);
+				MissionSystem.ProgressMission(mission, GameplayController.BirdCount - (GameplayController.BirdContains(p_event.m_bird) ? 1 : 0));
 			}
 		}
 	}

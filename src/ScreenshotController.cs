@@ -82,6 +82,7 @@ public class ScreenshotController : MonoBehaviour
             if (!_notificationSent)
             {
                 _notificationSent = true;
+                Bloop.Game.User.m_shareCount++;
                 NotificationSystem.Publish(new ShareScoreEvent());
             }
         }

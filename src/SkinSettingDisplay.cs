@@ -43,6 +43,7 @@ public class SkinSettingDisplay : MonoBehaviour
         string textToShare = LanguageManager.GetStringForKey("share.skin").Replace("[X]", _setting.m_name);
         NativeShare.Share(textToShare, ScreenshotSystem.FilePath(), 0.25f);
 
+        Bloop.Game.User.m_shareCount++;
         NotificationSystem.Publish(new ShareSkinEvent());
     }
 

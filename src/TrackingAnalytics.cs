@@ -10,6 +10,7 @@ public class TrackingAnalytics : MonoBehaviour
 {
     void Awake()
     {
+        if ( FindObjectsOfType<TrackingAnalytics>().Length > 1 ) { Destroy( gameObject ); return; }
         // Without this, the object and its subscription would be lost on the next scene load, and
         // later events would go unreported.
         DontDestroyOnLoad( gameObject );

@@ -6,11 +6,16 @@ namespace Bloop
     public static class Utils
     {
         /// <summary>
+        /// Seconds added to the clock: the host's `background S` moves it on by the time the app was away.
+        /// </summary>
+        public static int ClockOffset;
+
+        /// <summary>
         /// Unix time in seconds.
         /// </summary>
         public static int Timestamp()
         {
-            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockOffset;
         }
 
         /// <summary>
