@@ -10,10 +10,7 @@ namespace Host
         public static GameObject RewardPopup()
         {
             GameObject popup = Build.Canvas("PopupMission");
-            CurrencyDisplay currency = popup.AddComponent<CurrencyDisplay>();
-            currency.m_animator = popup.AddComponent<Animator>();
-            currency.m_text = Build.Text("Currency", popup.transform);
-            currency.m_disableInit = true;
+            CurrencyDisplay currency = Popups.Coins(popup);
             MissionDataDisplay display = Popups.MissionDisplay(popup);
             display.m_textReward = Build.Text("RewardText", popup.transform);
             display.m_glow = Build.UI("Glow", popup.transform, false);

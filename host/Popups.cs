@@ -16,6 +16,16 @@ namespace Host
             return text;
         }
 
+        /// <summary>A popup's coins, shown from the first currency update on.</summary>
+        public static CurrencyDisplay Coins(GameObject p_popup)
+        {
+            CurrencyDisplay currency = p_popup.AddComponent<CurrencyDisplay>();
+            currency.m_animator = p_popup.AddComponent<Animator>();
+            currency.m_text = Build.Text("Currency", p_popup.transform);
+            currency.m_disableInit = true;
+            return currency;
+        }
+
         /// <summary>A mission's title, text and progress, on p_owner.</summary>
         public static MissionDataDisplay MissionDisplay(GameObject p_owner)
         {
@@ -42,10 +52,7 @@ namespace Host
         public static GameObject Reward(string p_name)
         {
             GameObject popup = Build.Canvas(p_name);
-            CurrencyDisplay currency = popup.AddComponent<CurrencyDisplay>();
-            currency.m_animator = popup.AddComponent<Animator>();
-            currency.m_text = Build.Text("Currency", popup.transform);
-            currency.m_disableInit = true;
+            Coins(popup);
             popup.AddComponent<RewardDisplay>().m_reward = Build.Text("Reward", popup.transform);
             Build.Button("Close", popup.transform, popup.AddComponent<Popup>(), "Close");
             return popup;
@@ -55,10 +62,7 @@ namespace Host
         public static GameObject Gift()
         {
             GameObject popup = Build.Canvas("PopupGift");
-            CurrencyDisplay currency = popup.AddComponent<CurrencyDisplay>();
-            currency.m_animator = popup.AddComponent<Animator>();
-            currency.m_text = Build.Text("Currency", popup.transform);
-            currency.m_disableInit = true;
+            CurrencyDisplay currency = Coins(popup);
             Label("Title", popup.transform, "gift.title");
             GiftController gift = popup.AddComponent<GiftController>();
             gift.m_animator = currency.m_animator;

@@ -496,16 +496,7 @@ public static class Engine
         else if (p_object is Component component && !(component is Transform))
         {
             Deactivate(component);
-            if (component._awoken)
-            {
-                Message(component, "OnDestroy");
-            }
-            if (component is MonoBehaviour behaviour)
-            {
-                StopCoroutines(behaviour, c => true);
-                CancelInvoke(behaviour, null);
-            }
-            component._destroyed = true;
+            DestroyComponent(component);
             component.gameObject.RemoveComponent(component);
         }
         else
@@ -526,20 +517,25 @@ public static class Engine
         }
     }
 
+    static void DestroyComponent(Component p_component)
+    {
+        if (p_component._awoken)
+        {
+            Message(p_component, "OnDestroy");
+        }
+        if (p_component is MonoBehaviour behaviour)
+        {
+            StopCoroutines(behaviour, c => true);
+            CancelInvoke(behaviour, null);
+        }
+        p_component._destroyed = true;
+    }
+
     static void DestroyTree(GameObject p_object)
     {
         foreach (Component component in p_object.Components)
         {
-            if (component._awoken)
-            {
-                Message(component, "OnDestroy");
-            }
-            if (component is MonoBehaviour behaviour)
-            {
-                StopCoroutines(behaviour, c => true);
-                CancelInvoke(behaviour, null);
-            }
-            component._destroyed = true;
+            DestroyComponent(component);
         }
         p_object._destroyed = true;
         s_objects.Remove(p_object);
@@ -639,13 +635,13 @@ public static class Engine
         }
     }
 
-    static void Each(string p_method)
+    static void Each(string p_method, object p_argument = null)
     {
         foreach (MonoBehaviour behaviour in Running().ToArray())
         {
-            if (!behaviour._destroyed && behaviour.isActiveAndEnabled && FindMethod(behaviour.GetType(), p_method, 0) != null)
+            if (!behaviour._destroyed && behaviour.isActiveAndEnabled && FindMethod(behaviour.GetType(), p_method, p_argument == null ? 0 : 1) != null)
             {
-                Call(behaviour, p_method, null, false);
+                Call(behaviour, p_method, p_argument, false);
             }
         }
     }
@@ -683,20 +679,7 @@ public static class Engine
     /// <summary>Sends a message to every running script, as the player does for OnApplicationPause.</summary>
     public static void Broadcast(string p_method, object p_argument)
     {
-        foreach (GameObject go in Objects)
-        {
-            if (!go.activeInHierarchy)
-            {
-                continue;
-            }
-            foreach (Component component in go.Components)
-            {
-                if (component is MonoBehaviour behaviour && behaviour.isActiveAndEnabled && !behaviour._destroyed)
-                {
-                    Call(behaviour, p_method, p_argument, false);
-                }
-            }
-        }
+        Each(p_method, p_argument);
     }
 
     internal static void SendTrigger(Component p_target, string p_method, Collider2D p_other)

@@ -63,6 +63,23 @@ static class Serialized
             || p_type.IsSerializable || p_type.Assembly == typeof(Object).Assembly;
     }
 
+    /// <summary>A JSON array as the list or array type asked for, each item read by p_read.</summary>
+    public static object ReadList(JsonElement p_json, Type p_type, Type p_element, Func<JsonElement, Type, object> p_read)
+    {
+        IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(p_element));
+        foreach (JsonElement item in p_json.EnumerateArray())
+        {
+            items.Add(p_read(item, p_element));
+        }
+        if (p_type.IsArray)
+        {
+            Array array = Array.CreateInstance(p_element, items.Count);
+            items.CopyTo(array, 0);
+            return array;
+        }
+        return items;
+    }
+
     public static object Create(Type p_type)
     {
         return p_type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
@@ -169,18 +186,7 @@ static class AssetReader
         Type element = Serialized.ListElement(p_type);
         if (element != null)
         {
-            IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-            foreach (JsonElement item in p_json.EnumerateArray())
-            {
-                items.Add(Read(item, element));
-            }
-            if (p_type.IsArray)
-            {
-                Array array = Array.CreateInstance(element, items.Count);
-                items.CopyTo(array, 0);
-                return array;
-            }
-            return items;
+            return Serialized.ReadList(p_json, p_type, element, Read);
         }
         if (typeof(Object).IsAssignableFrom(p_type))
         {
@@ -318,18 +324,7 @@ public static class JsonUtility
         Type element = Serialized.ListElement(p_type);
         if (element != null)
         {
-            IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-            foreach (JsonElement item in p_json.EnumerateArray())
-            {
-                items.Add(ReadValue(item, element));
-            }
-            if (p_type.IsArray)
-            {
-                Array array = Array.CreateInstance(element, items.Count);
-                items.CopyTo(array, 0);
-                return array;
-            }
-            return items;
+            return Serialized.ReadList(p_json, p_type, element, ReadValue);
         }
         if (typeof(Object).IsAssignableFrom(p_type))
         {
