@@ -124,15 +124,12 @@ public struct Color : IEquatable<Color>
     public static Color operator *(float p_f, Color p_a) { return new Color(p_a.r * p_f, p_a.g * p_f, p_a.b * p_f, p_a.a * p_f); }
     public static Color operator /(Color p_a, float p_f) { return new Color(p_a.r / p_f, p_a.g / p_f, p_a.b / p_f, p_a.a / p_f); }
 
-    public static bool operator ==(Color p_a, Color p_b) { return (Vector4)p_a == (Vector4)p_b; }
+    public static bool operator ==(Color p_a, Color p_b) { return p_a.Equals(p_b); }
     public static bool operator !=(Color p_a, Color p_b) { return !(p_a == p_b); }
-
-    public static implicit operator Vector4(Color p_c) { return new Vector4(p_c.r, p_c.g, p_c.b, p_c.a); }
-    public static implicit operator Color(Vector4 p_v) { return new Color(p_v.x, p_v.y, p_v.z, p_v.w); }
 
     public bool Equals(Color p_other) { return r.Equals(p_other.r) && g.Equals(p_other.g) && b.Equals(p_other.b) && a.Equals(p_other.a); }
     public override bool Equals(object p_other) { return p_other is Color && Equals((Color)p_other); }
-    public override int GetHashCode() { return ((Vector4)this).GetHashCode(); }
+    public override int GetHashCode() { return System.HashCode.Combine(r, g, b, a); }
 
     public override string ToString()
     {
