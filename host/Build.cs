@@ -54,11 +54,24 @@ namespace Host
         /// <summary>A button wired to a public method of p_target, as the Inspector wires it.</summary>
         public static Button Button(string p_name, Transform p_parent, Object p_target, string p_method, object p_argument = null)
         {
+            return Wire(UI(p_name, p_parent), p_target, p_method, p_argument);
+        }
+
+        /// <summary>A button on its own object, wired to a script of that object.</summary>
+        public static T Button<T>(string p_name, Transform p_parent, string p_method) where T : MonoBehaviour
+        {
             GameObject go = UI(p_name, p_parent);
-            go.AddComponent<Image>();
-            Button button = go.AddComponent<Button>();
+            T target = go.AddComponent<T>();
+            Wire(go, target, p_method, null);
+            return target;
+        }
+
+        static Button Wire(GameObject p_go, Object p_target, string p_method, object p_argument)
+        {
+            p_go.AddComponent<Image>();
+            Button button = p_go.AddComponent<Button>();
             button.onClick.AddPersistentListener(p_target, p_method, p_argument);
-            go.AddComponent<AudioClick>().m_negative = p_method.StartsWith("Close");
+            p_go.AddComponent<AudioClick>().m_negative = p_method.StartsWith("Close");
             return button;
         }
 

@@ -17,8 +17,8 @@ namespace Host
         /// <summary>The menu's bottom-bar buttons: the collection popup, and the link that unlocks the follow skin.</summary>
         public static void Buttons(Transform p_bar)
         {
-            ShareAndSystems.Button<Popup>("CollectionButton", p_bar, "DisplayPopup").m_popup = Resources.Load<GameObject>("Collection");
-            ShareAndSystems.Button<OpenSkinUrl>("FollowButton", p_bar, "Open").m_skin = Bloop.Game.Data.m_skins.Find(s => s.m_availability == Availability.Facebook);
+            Build.Button<Popup>("CollectionButton", p_bar, "DisplayPopup").m_popup = Resources.Load<GameObject>("Collection");
+            Build.Button<OpenSkinUrl>("FollowButton", p_bar, "Open").m_skin = Bloop.Game.Data.m_skins.Find(s => s.m_availability == Availability.Facebook);
         }
 
         /// <summary>A coin-price button's look (ButtonDisplay): its "Disabled" mark shows while the animator's "Disable" bool is set.</summary>
@@ -70,7 +70,7 @@ namespace Host
             collection.m_play = Build.UI("Play", popup.transform);
             Build.Button("SelectButton", collection.m_play.transform, collection, "SelectSkin");
             Build.Button("RandomButton", popup.transform, collection, "SelectRandom");
-            ShareAndSystems.Button<RestorePurchase>("RestoreButton", popup.transform, "Reset");
+            Build.Button<RestorePurchase>("RestoreButton", popup.transform, "Reset");
             Build.Button("Close", popup.transform, popup.AddComponent<Popup>(), "Close");
             return popup;
         }

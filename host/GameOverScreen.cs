@@ -28,7 +28,7 @@ namespace Host
             stack.m_shareScreenshot = ShareCard(cards);
             stack.m_shareButton = Host.Build.Button("ShareButton", gameOver.m_menu.transform, stack.m_shareScreenshot, "ShareScore").gameObject.AddComponent<ButtonBlink>();
             gameOver.m_bottom = Host.Build.UI("Bottom", gameOver.m_menu.transform);
-            ShareAndSystems.Button<Leaderboard>("LeaderboardButton", gameOver.m_bottom.transform, "Open");
+            Host.Build.Button<Leaderboard>("LeaderboardButton", gameOver.m_bottom.transform, "Open");
 
             gameOver.m_bestScore = Host.Build.UI("BestScorePopup", screen.transform, false);
             Popups.Label("Title", gameOver.m_bestScore.transform, "gameover.bestscore");
@@ -85,7 +85,7 @@ namespace Host
             AdRewardController claim = reward.m_popup.AddComponent<AdRewardController>();
             claim.m_animator = reward.m_popup.GetComponent<Animator>();
             claim.m_buttonContinue = reward.m_popup.transform.Find("Close").gameObject;
-            claim.m_rewardFX = Host.Build.UI("RewardFX", reward.m_popup.transform).AddComponent<GenerateItem>();
+            claim.m_rewardFX = Popups.RewardFX(reward.m_popup.transform);
             Host.Build.Button("WatchButton", card.transform, reward, "Watch");
             return reward;
         }

@@ -23,7 +23,7 @@ namespace Host
             popup.AddComponent<RewardDisplay>().m_reward = Build.Text("Amount", mission.m_rootReward.transform);
             mission.m_animator.AddClip("Claim", mission.m_rootClaim, false);
             mission.m_animator.AddClip("Claim", mission.m_rootReward, true);
-            mission.m_rewardFX = Build.UI("RewardFX", popup.transform).AddComponent<GenerateItem>();
+            mission.m_rewardFX = Popups.RewardFX(popup.transform);
 
             mission.m_buttonRoot = Build.UI("Buttons", popup.transform, false);
             mission.m_buttonDoubleReward = Build.UI("DoubleReward", mission.m_buttonRoot.transform, false);

@@ -68,14 +68,26 @@ namespace Host
                     Engine.Step();
                     break;
                 case "quit":
-                    Engine.Broadcast("OnApplicationQuit", null);
-                    Quit = true;
+                    End();
                     break;
                 default:
                     Engine.Out.WriteLine("unknown command: " + words[0]);
                     break;
             }
-            Quit |= Engine.QuitRequested;
+            if (Engine.QuitRequested)
+            {
+                End();
+            }
+        }
+
+        /// <summary>The app quits: the scripts hear OnApplicationQuit, once.</summary>
+        public void End()
+        {
+            if (!Quit)
+            {
+                Quit = true;
+                Engine.Broadcast("OnApplicationQuit", null);
+            }
         }
 
         void Frames()

@@ -16,6 +16,15 @@ namespace Host
             return text;
         }
 
+        /// <summary>The coins that fly out when a reward is paid.</summary>
+        public static GenerateItem RewardFX(Transform p_parent)
+        {
+            GenerateItem fx = Build.UI("RewardFX", p_parent).AddComponent<GenerateItem>();
+            fx.m_item = Resources.Load<GameObject>("RewardItem");
+            fx.m_count = 5;
+            return fx;
+        }
+
         /// <summary>A popup's coins, shown from the first currency update on.</summary>
         public static CurrencyDisplay Coins(GameObject p_popup)
         {
@@ -72,7 +81,7 @@ namespace Host
             gift.m_animator.AddClip("Claim", gift.m_rootClaim, false);
             gift.m_animator.AddClip("Claim", gift.m_rootReward, true);
             popup.AddComponent<RewardDisplay>().m_reward = Build.Text("Amount", gift.m_rootReward.transform);
-            gift.m_rewardFX = Build.UI("RewardFX", popup.transform).AddComponent<GenerateItem>();
+            gift.m_rewardFX = RewardFX(popup.transform);
             gift.m_buttonRoot = Build.UI("Buttons", popup.transform);
             gift.m_buttonDoubleReward = Build.UI("DoubleReward", gift.m_buttonRoot.transform, false);
             DoubleReward doubleReward = gift.m_buttonDoubleReward.AddComponent<DoubleReward>();

@@ -21,6 +21,7 @@ namespace Host
             {
                 player.Run(line);
             }
+            player.End();
             return 0;
         }
     }

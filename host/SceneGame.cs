@@ -19,6 +19,7 @@ namespace Host
             Resources.RegisterPrefab("Cloud", () => Host.Build.Object("Cloud").AddComponent<DestroyOnDistance>().gameObject);
             Resources.RegisterPrefab("Sparkle", () => Host.Build.Object("Sparkle").AddComponent<ReleaseAfterDelay>().gameObject);
             Resources.RegisterPrefab("PauseMenu", PauseMenuPrefab);
+            Resources.RegisterPrefab("RewardItem", () => Host.Build.Image("RewardItem", null).gameObject);
             Resources.RegisterPrefab("PopupGift", Popups.Gift);
             Resources.RegisterPrefab("SkinUnlocked", Popups.SkinUnlocked);
             Resources.RegisterPrefab("SkinDisplay", Popups.SkinDisplay);

@@ -53,6 +53,8 @@ namespace Host
             system.m_hookButtonDisplay = Display(hookButton, true);
             system.m_hookIcon = Build.Image("HookIcon", hookButton.transform);
 
+            Build.Add<AdSystem>("AdSystem");
+            Build.Add<LocalNotificationSystem>("LocalNotificationSystem");
             BlurSystem blur = Build.Add<BlurSystem>("BlurSystem");
             blur.m_blur = Build.Image("Blur", canvas).gameObject;
             blur.m_blur.SetActive(false);

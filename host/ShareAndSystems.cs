@@ -19,9 +19,9 @@ namespace Host
         /// <summary>The menu's bottom bar: music and effects switches, credits and leaderboard.</summary>
         public static void BottomBar(Transform p_bar)
         {
-            Mute music = Button<Mute>("MuteMusic", p_bar, "SwitchMute");
+            Mute music = Build.Button<Mute>("MuteMusic", p_bar, "SwitchMute");
             music.m_type = MuteType.Music;
-            Mute sfx = Button<Mute>("MuteSFX", p_bar, "SwitchMute");
+            Mute sfx = Build.Button<Mute>("MuteSFX", p_bar, "SwitchMute");
             sfx.m_type = MuteType.SFX;
             foreach (Mute mute in new[] { music, sfx })
             {
@@ -29,19 +29,8 @@ namespace Host
                 mute.m_on = Resources.Load<Sprite>(mute.name + "On");
                 mute.m_off = Resources.Load<Sprite>(mute.name + "Off");
             }
-            Button<Popup>("CreditsButton", p_bar, "DisplayPopup").m_popup = Resources.Load<GameObject>("Credits");
-            Button<Leaderboard>("LeaderboardButton", p_bar, "Open");
-        }
-
-        /// <summary>A button on its own object, wired to a script of that object.</summary>
-        public static T Button<T>(string p_name, Transform p_parent, string p_method) where T : MonoBehaviour
-        {
-            GameObject go = Build.UI(p_name, p_parent);
-            go.AddComponent<Image>();
-            T target = go.AddComponent<T>();
-            go.AddComponent<Button>().onClick.AddPersistentListener(target, p_method, null);
-            go.AddComponent<AudioClick>();
-            return target;
+            Build.Button<Popup>("CreditsButton", p_bar, "DisplayPopup").m_popup = Resources.Load<GameObject>("Credits");
+            Build.Button<Leaderboard>("LeaderboardButton", p_bar, "Open");
         }
 
         /// <summary>Thunder clouds across the level's flight line, between the stars.</summary>
@@ -99,7 +88,7 @@ namespace Host
 
         static GameObject CreditsCell()
         {
-            OpenUrl cell = Button<OpenUrl>("CreditsCell", null, "Open");
+            OpenUrl cell = Build.Button<OpenUrl>("CreditsCell", null, "Open");
             cell.m_text = Build.Text("Name", cell.transform);
             return cell.gameObject;
         }

@@ -447,7 +447,7 @@ public class MinigameSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// True while any shop or video skin remains unowned.
+    /// True while any skin that the minigame deals (Availability.Always) remains unowned.
     /// </summary>
     public static bool SkinAvailable()
     {

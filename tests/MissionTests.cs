@@ -27,26 +27,6 @@ namespace Tests
             return mission;
         }
 
-        /// <summary>As a player keeping the flock on the stars' line; returns the screens seen every quarter second.</summary>
-        static string Fly(Session p_session, float p_seconds, Func<bool> p_until = null)
-        {
-            StringBuilder screens = new StringBuilder();
-            for (float t = 0f; t < p_seconds; t += 0.25f)
-            {
-                p_session.Run("wait 0.25");
-                if (p_until != null && p_until())
-                {
-                    break;
-                }
-                if (GameplayController.PlayerPosition.y < 0.5f)
-                {
-                    p_session.Run("tap");
-                }
-                screens.Append(p_session.Show());
-            }
-            return screens.ToString();
-        }
-
         /// <summary>Waits (the flock falls) until the after-game screen shows p_text.</summary>
         static string WaitFor(Session p_session, string p_text)
         {
@@ -69,7 +49,7 @@ namespace Tests
             Assert.DoesNotContain("InfoBar", menu);
 
             Assert.Contains("InfoBar\n      Title: Mission 1\n      Text: Collect 10 stars\n      Progress: 0/10", s.Run("click Popup.Close", "tap", "show"));
-            Fly(s, 8f);
+            s.Fly(8f);
             Assert.DoesNotContain("InfoBar", s.Show());
         }
 
@@ -94,7 +74,7 @@ namespace Tests
                 Give(p_index);
             });
             s.Run("click Popup.Close", "tap");
-            string screens = Fly(s, 16f);
+            string screens = s.Fly(16f);
 
             Mission mission = Game.User.MissionCurrent;
             Assert.Equal(p_index, mission.Data.m_index);
@@ -318,16 +298,16 @@ namespace Tests
             // Out of the rain, the rain mission does not count.
             Session s = new Session(null, () => Give(6));
             s.Run("click Popup.Close", "tap");
-            Fly(s, 5f);
+            s.Fly(5f);
             Assert.Equal(0f, Game.User.MissionCurrent.m_progression);
 
             // Alone, until the first stray joins the flock.
             s = new Session(null, () => Give(5));
             s.Run("click Popup.Close", "tap");
-            Fly(s, 10f, () => GameplayController.BirdCount > 1);
+            s.Fly(10f, () => GameplayController.BirdCount > 1);
             float alone = Game.User.MissionCurrent.m_progression;
             Assert.True(alone > 1f);
-            Fly(s, 3f);
+            s.Fly(3f);
             Assert.Equal(alone, Game.User.MissionCurrent.m_progression);
         }
 

@@ -8,15 +8,6 @@ namespace Tests
     /// <summary>The start and a round of SceneGame, as the host plays them.</summary>
     public class RoundTests
     {
-        /// <summary>Taps about every 0.6 s, which keeps the flock level, for p_taps taps.</summary>
-        static void Fly(Session p_session, int p_taps)
-        {
-            for (int i = 0; i < p_taps; i++)
-            {
-                p_session.Run("tap", "wait 0.56");
-            }
-        }
-
         static T Find<T>() where T : Object
         {
             return Object.FindObjectOfType<T>();
@@ -44,7 +35,7 @@ namespace Tests
             Assert.Contains("Score", screen);
             Assert.Contains("sound MusicGame", screen);
 
-            Fly(session, 8);
+            session.Fly(4.8f);
             Assert.True(GameController.Score > 3);
             Assert.True(Game.User.m_currency >= 1);
             Assert.Contains("Currency\n    Text: " + Game.User.m_currency, session.Show());
@@ -62,7 +53,7 @@ namespace Tests
             Assert.Contains("BestScore\n    Text: " + best, screen);
             session.Run("tap");
             Assert.DoesNotContain("NewRecord", session.Show());
-            Fly(session, 12);
+            session.Fly(7.2f);
             Assert.Contains("NewRecord", session.Show());
         }
 
@@ -71,7 +62,7 @@ namespace Tests
         {
             Session session = new Session();
             session.Run("click Popup.Close");
-            Fly(session, 10);
+            session.Fly(6f);
             Assert.Equal(2, GameplayController.BirdCount);
             Assert.Contains(Engine.Roots.SelectMany(r => r.GetComponentsInChildren<TextMesh>(true)), t => t.text == "x2");
             Bird follower = GameplayController.Birds.First(b => b != GameplayController.BirdLeader);
@@ -82,7 +73,7 @@ namespace Tests
             Assert.Equal(1, GameplayController.BirdCount);
             Assert.Same(follower, GameplayController.BirdLeader);
             Assert.Equal("BirdHit", Find<AudioSystem>().m_sfx.LastOneShot);
-            Assert.Equal("Blood", Find<GameController>().m_blood.name);
+            Assert.True(Find<GameController>().m_blood.isPlaying);
             Assert.True(Camera.main.GetComponent<iTween>() != null);
             Assert.False(GameController.IsGameOver);
         }
@@ -94,7 +85,7 @@ namespace Tests
             session.Run("click Popup.Close", "tap", "wait 0.5");
             session.Run("click PauseMenu.Pause");
             Assert.False(GameController.IsPaused);
-            Fly(session, 1);
+            session.Fly(0.6f);
             string screen = session.Run("click PauseMenu.Pause", "show");
             Assert.True(GameController.IsPaused);
             Assert.Contains("PauseMenu(Clone)", screen);
@@ -125,7 +116,7 @@ namespace Tests
         {
             Session session = new Session();
             session.Run("click GiftController.Claim", "wait 2", "click Popup.Close", "tap");
-            Fly(session, 4);
+            session.Fly(2.4f);
             session.Run("wait 3", "quit");
             int coins = Game.User.m_currency;
             int best = Game.User.m_bestScore;

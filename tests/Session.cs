@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -98,6 +99,26 @@ namespace Tests
                 Check();
             }
             return _output.ToString().Substring(start);
+        }
+
+        /// <summary>As a player keeping the flock on the stars' line; returns the screens seen every quarter second.</summary>
+        public string Fly(float p_seconds, Func<bool> p_until = null)
+        {
+            StringBuilder screens = new StringBuilder();
+            for (float t = 0f; t < p_seconds; t += 0.25f)
+            {
+                Run("wait 0.25");
+                if (p_until != null && p_until())
+                {
+                    break;
+                }
+                if (GameplayController.PlayerPosition.y < 0.5f)
+                {
+                    Run("tap");
+                }
+                screens.Append(Show());
+            }
+            return screens.ToString();
         }
 
         public string Show()

@@ -28,19 +28,6 @@ namespace Tests
             return Regex.Matches(p_text, Regex.Escape(p_line)).Count;
         }
 
-        /// <summary>As a player keeping the flock on the stars' line: a tap whenever the leader sinks below it.</summary>
-        static void Fly(Session p_session, float p_seconds)
-        {
-            for (float t = 0f; t < p_seconds; t += 0.25f)
-            {
-                p_session.Run("wait 0.25");
-                if (GameplayController.PlayerPosition.y < 0.5f)
-                {
-                    p_session.Run("tap");
-                }
-            }
-        }
-
         /// <summary>Two games: the gift popup closed, a tap and the fall, then the restart.</summary>
         static void TwoGames(Session p_session)
         {
@@ -76,12 +63,12 @@ namespace Tests
             Sprite start = ScreenshotSystem.GetSprite();
             Assert.NotNull(start);
 
-            Fly(s, 18f);
+            s.Fly(18f);
             Assert.Same(start, ScreenshotSystem.GetSprite());
             s.Run("click PauseMenu.Pause", "wait 5");
             Assert.Same(start, ScreenshotSystem.GetSprite());
             s.Run("click Resume.Trigger", "wait 3");
-            Fly(s, 1.5f);
+            s.Fly(1.5f);
             Assert.NotSame(start, ScreenshotSystem.GetSprite());
         }
 
@@ -209,7 +196,7 @@ namespace Tests
         {
             Session s = new Session();
             s.Run("click Popup.Close", "tap");
-            Fly(s, 40f);
+            s.Fly(40f);
             Assert.True(Game.User.MissionCurrent.Success);
             string screen = string.Empty;
             for (int i = 0; i < 200 && !screen.Contains("\nFlash"); i++)
@@ -341,7 +328,7 @@ namespace Tests
             Assert.Equal(menu, Sky.m_object.GetColor("_Color"));
 
             s.Run("tap");
-            Fly(s, 9f);
+            s.Fly(9f);
             Assert.True(GameplayController.PlayerPosition.x > 14.5f);
             Assert.Equal(1f, Game.User.MissionCurrent.m_progression);
             Color play = Sky.m_object.GetColor("_Color");
