@@ -86,11 +86,6 @@ public class Component : Object
     {
         return _gameObject.GetComponentsInParent<T>();
     }
-
-    public void SendMessage(string p_method, object p_value = null)
-    {
-        _gameObject.SendMessage(p_method, p_value);
-    }
 }
 
 public class Behaviour : Component

@@ -99,6 +99,8 @@ public static class Engine
         Physics2D.Reset();
         Resources.Reset();
         Social.Reset();
+        UnityEngine.Advertisements.Advertisement.NextResult = UnityEngine.Advertisements.ShowResult.Finished;
+        UnityEngine.Purchasing.UnityPurchasing.Reset();
     }
 
     internal static void Register(GameObject p_object)
@@ -140,11 +142,10 @@ public static class Engine
                 Deactivate(component);
             }
         }
-        if (!active && p_object._activeCached)
+        if (!active)
         {
-            StopCoroutines(p_object);
+            StopCoroutines(c => ReferenceEquals(c.m_owner.gameObject, p_object));
         }
-        p_object._activeCached = active;
         for (int i = 0; i < p_object.transform.childCount; i++)
         {
             Refresh(p_object.transform.GetChild(i).gameObject);
@@ -170,7 +171,7 @@ public static class Engine
 
     static void Activate(Component p_component)
     {
-        if (p_component._destroyed)
+        if (p_component._destroyed || !p_component.gameObject.activeInHierarchy)
         {
             return;
         }
@@ -202,12 +203,7 @@ public static class Engine
 
     static object Message(Component p_component, string p_method, object p_argument = null)
     {
-        MonoBehaviour behaviour = p_component as MonoBehaviour;
-        if (behaviour == null)
-        {
-            return null;
-        }
-        return Call(behaviour, p_method, p_argument, false);
+        return p_component is Behaviour behaviour ? Call(behaviour, p_method, p_argument) : null;
     }
 
     static MethodInfo FindMethod(Type p_type, string p_method, int p_arguments)
@@ -226,21 +222,11 @@ public static class Engine
         return method;
     }
 
-    /// <summary>Calls a script's method by name, as SendMessage, Invoke and the lifecycle do; an exception is printed.</summary>
-    public static object Call(MonoBehaviour p_target, string p_method, object p_argument)
-    {
-        return Call(p_target, p_method, p_argument, true);
-    }
-
-    static object Call(MonoBehaviour p_target, string p_method, object p_argument, bool p_argumentOptional)
+    /// <summary>Calls a script's method by name, as Invoke and the lifecycle do; an exception is printed.</summary>
+    static object Call(Behaviour p_target, string p_method, object p_argument)
     {
         MethodInfo method = FindMethod(p_target.GetType(), p_method, p_argument == null ? 0 : 1);
         object[] arguments = p_argument == null ? null : new[] { p_argument };
-        if (method == null && p_argument != null && p_argumentOptional)
-        {
-            method = FindMethod(p_target.GetType(), p_method, 0);
-            arguments = null;
-        }
         if (method == null)
         {
             return null;
@@ -248,9 +234,9 @@ public static class Engine
         try
         {
             object result = method.Invoke(p_target, arguments);
-            if (result is IEnumerator routine && (p_method == "Start" || p_method.StartsWith("OnTrigger")))
+            if (result is IEnumerator routine && p_target is MonoBehaviour behaviour && (p_method == "Start" || p_method.StartsWith("OnTrigger")))
             {
-                StartCoroutine(p_target, routine);
+                StartCoroutine(behaviour, routine);
             }
             return result;
         }
@@ -292,26 +278,11 @@ public static class Engine
             Debug.LogError("Coroutine couldn't be started because the game object '" + p_owner.name + "' is inactive!");
             return null;
         }
-        Coroutine coroutine = new Coroutine { m_owner = p_owner, m_routine = p_routine, m_method = p_routine.GetType().Name };
-        int start = coroutine.m_method.IndexOf('<');
-        int end = coroutine.m_method.IndexOf('>');
-        if (start >= 0 && end > start)
-        {
-            coroutine.m_method = coroutine.m_method.Substring(start + 1, end - start - 1);
-        }
+        Coroutine coroutine = new Coroutine { m_owner = p_owner, m_routine = p_routine };
         s_coroutines.Add(coroutine);
         Advance(coroutine);
         return coroutine;
     }
-
-    class Resume
-    {
-        public int m_frame;
-        public float m_time = -1f;
-        public bool m_endOfFrame;
-    }
-
-    static readonly Dictionary<Coroutine, Resume> s_resume = new Dictionary<Coroutine, Resume>();
 
     static void Advance(Coroutine p_coroutine)
     {
@@ -331,52 +302,38 @@ public static class Engine
             return;
         }
         object current = p_coroutine.m_routine.Current;
-        Resume resume = new Resume { m_frame = Time.frameCount };
-        p_coroutine.m_waitFor = null;
-        if (current is WaitForSeconds wait)
-        {
-            resume.m_time = Time.time + wait.m_seconds;
-        }
-        else if (current is WaitForEndOfFrame)
-        {
-            resume.m_endOfFrame = true;
-        }
-        else if (current is Coroutine || current is CustomYieldInstruction)
-        {
-            p_coroutine.m_waitFor = current;
-        }
-        else if (current is IEnumerator nested)
+        p_coroutine.m_frame = Time.frameCount;
+        p_coroutine.m_time = current is WaitForSeconds wait ? Time.time + wait.m_seconds : -1f;
+        p_coroutine.m_endOfFrame = current is WaitForEndOfFrame;
+        p_coroutine.m_waitFor = current as Coroutine;
+        if (current is IEnumerator nested)
         {
             p_coroutine.m_waitFor = StartCoroutine(p_coroutine.m_owner, nested);
         }
-        s_resume[p_coroutine] = resume;
     }
 
+    /// <summary>Ends a coroutine; one that waited for it goes on in the same frame.</summary>
     static void Finish(Coroutine p_coroutine)
     {
         p_coroutine.m_done = true;
         s_coroutines.Remove(p_coroutine);
-        s_resume.Remove(p_coroutine);
-    }
-
-    internal static void StopCoroutines(MonoBehaviour p_owner, Func<Coroutine, bool> p_which)
-    {
-        foreach (Coroutine coroutine in s_coroutines.ToArray())
+        foreach (Coroutine waiting in s_coroutines.ToArray())
         {
-            if (coroutine.m_owner == (object)p_owner && p_which(coroutine))
+            if (waiting.m_waitFor == p_coroutine && !waiting.m_done)
             {
-                Finish(coroutine);
+                Advance(waiting);
             }
         }
     }
 
-    static void StopCoroutines(GameObject p_object)
+    static void StopCoroutines(Func<Coroutine, bool> p_which)
     {
         foreach (Coroutine coroutine in s_coroutines.ToArray())
         {
-            if (ReferenceEquals(coroutine.m_owner.gameObject, p_object))
+            if (p_which(coroutine))
             {
-                Finish(coroutine);
+                coroutine.m_done = true;
+                s_coroutines.Remove(coroutine);
             }
         }
     }
@@ -385,34 +342,15 @@ public static class Engine
     {
         foreach (Coroutine coroutine in s_coroutines.ToArray())
         {
-            Resume resume;
-            if (coroutine.m_done || !s_resume.TryGetValue(coroutine, out resume) || resume.m_endOfFrame != p_endOfFrame)
+            if (coroutine.m_done || coroutine.m_endOfFrame != p_endOfFrame || coroutine.m_waitFor != null)
             {
                 continue;
             }
             if (Object.IsNull(coroutine.m_owner))
             {
                 Finish(coroutine);
-                continue;
             }
-            bool ready;
-            if (coroutine.m_waitFor is Coroutine other)
-            {
-                ready = other.m_done;
-            }
-            else if (coroutine.m_waitFor is CustomYieldInstruction custom)
-            {
-                ready = !custom.keepWaiting;
-            }
-            else if (resume.m_time >= 0f)
-            {
-                ready = Time.time >= resume.m_time;
-            }
-            else
-            {
-                ready = p_endOfFrame || resume.m_frame < Time.frameCount;
-            }
-            if (ready)
+            else if (coroutine.m_time >= 0f ? Time.time >= coroutine.m_time : p_endOfFrame || coroutine.m_frame < Time.frameCount)
             {
                 Advance(coroutine);
             }
@@ -426,14 +364,9 @@ public static class Engine
         s_invokes.Add(new Invocation { m_owner = p_owner, m_method = p_method, m_time = Time.time + p_delay, m_repeat = p_repeat });
     }
 
-    internal static void CancelInvoke(MonoBehaviour p_owner, string p_method)
+    static void CancelInvoke(MonoBehaviour p_owner)
     {
-        s_invokes.RemoveAll(i => ReferenceEquals(i.m_owner, p_owner) && (p_method == null || i.m_method == p_method));
-    }
-
-    internal static bool IsInvoking(MonoBehaviour p_owner, string p_method)
-    {
-        return s_invokes.Any(i => ReferenceEquals(i.m_owner, p_owner) && (p_method == null || i.m_method == p_method));
+        s_invokes.RemoveAll(i => ReferenceEquals(i.m_owner, p_owner));
     }
 
     static void RunInvokes()
@@ -455,7 +388,7 @@ public static class Engine
                 {
                     invocation.m_time += Mathf.Max(invocation.m_repeat, FrameTime);
                 }
-                Call(invocation.m_owner, invocation.m_method, null, false);
+                Call(invocation.m_owner, invocation.m_method, null);
             }
         }
     }
@@ -464,6 +397,11 @@ public static class Engine
 
     internal static void Destroy(Object p_object, float p_delay)
     {
+        if (p_object is Transform)
+        {
+            Debug.LogError("Destroying the transform component is not permitted; destroy the GameObject instead.");
+            return;
+        }
         if (Object.IsNull(p_object))
         {
             return;
@@ -525,8 +463,8 @@ public static class Engine
         }
         if (p_component is MonoBehaviour behaviour)
         {
-            StopCoroutines(behaviour, c => true);
-            CancelInvoke(behaviour, null);
+            StopCoroutines(c => ReferenceEquals(c.m_owner, behaviour));
+            CancelInvoke(behaviour);
         }
         p_component._destroyed = true;
     }
@@ -590,7 +528,6 @@ public static class Engine
         {
             Loading = false;
         }
-        Time.SceneLoaded();
         foreach (GameObject root in Roots)
         {
             Refresh(root);
@@ -639,9 +576,9 @@ public static class Engine
     {
         foreach (MonoBehaviour behaviour in Running().ToArray())
         {
-            if (!behaviour._destroyed && behaviour.isActiveAndEnabled && FindMethod(behaviour.GetType(), p_method, p_argument == null ? 0 : 1) != null)
+            if (!behaviour._destroyed && behaviour.isActiveAndEnabled)
             {
-                Call(behaviour, p_method, p_argument, false);
+                Call(behaviour, p_method, p_argument);
             }
         }
     }

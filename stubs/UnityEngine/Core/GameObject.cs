@@ -12,7 +12,6 @@ public sealed class GameObject : Object
     bool _activeSelf = true;
     internal bool _dontDestroy;
     internal bool _asset;
-    internal bool _activeCached;
 
     public string tag = "Untagged";
     public int layer;
@@ -260,17 +259,6 @@ public sealed class GameObject : Object
             result.AddRange(t.gameObject.GetComponents<T>());
         }
         return result.ToArray();
-    }
-
-    public void SendMessage(string p_method, object p_value = null)
-    {
-        foreach (Component component in Components)
-        {
-            if (component is MonoBehaviour behaviour)
-            {
-                Engine.Call(behaviour, p_method, p_value);
-            }
-        }
     }
 
     public static GameObject Find(string p_name)

@@ -56,12 +56,11 @@ public class Object
 
     public override bool Equals(object p_other)
     {
-        Object other = p_other as Object;
-        if (p_other != null && other == null)
+        if (p_other != null && !(p_other is Object))
         {
             return false;
         }
-        return this == other;
+        return ReferenceEquals(this, p_other) || this == (Object)p_other;
     }
 
     public override int GetHashCode()

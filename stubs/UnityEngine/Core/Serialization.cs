@@ -91,17 +91,17 @@ static class Serialized
 /// <summary>Reads the JSON assets of Resources: fields by name, engine objects by Resources path.</summary>
 static class AssetReader
 {
+    static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+
     static Type FindType(string p_name)
     {
-        foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+        Type found;
+        if (!s_types.TryGetValue(p_name, out found))
         {
-            Type type = assembly.GetTypes().FirstOrDefault(t => t.Name == p_name || t.FullName == p_name);
-            if (type != null)
-            {
-                return type;
-            }
+            found = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == p_name || t.FullName == p_name);
+            s_types[p_name] = found ?? throw new InvalidOperationException("No class " + p_name + " for an asset");
         }
-        throw new InvalidOperationException("No class " + p_name + " for an asset");
+        return found;
     }
 
     public static Object ReadObject(JsonElement p_json, Type p_declared, string p_name)

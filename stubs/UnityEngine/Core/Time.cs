@@ -3,30 +3,24 @@ namespace UnityEngine;
 
 public static class Time
 {
+    static double s_time;
+    static double s_realtime;
+
     public static float timeScale = 1f;
     public static float deltaTime { get; private set; }
     public static float unscaledDeltaTime { get; private set; }
     public static float smoothDeltaTime { get { return deltaTime; } }
-    public static float time { get; private set; }
-    public static float unscaledTime { get; private set; }
-    public static float realtimeSinceStartup { get; private set; }
+    public static float time { get { return (float)s_time; } }
+    public static float realtimeSinceStartup { get { return (float)s_realtime; } }
     public static int frameCount { get; private set; }
-
-    static float _levelLoadTime;
 
     internal static void Advance(float p_seconds)
     {
         unscaledDeltaTime = p_seconds;
         deltaTime = p_seconds * timeScale;
-        time += deltaTime;
-        unscaledTime += p_seconds;
-        realtimeSinceStartup += p_seconds;
+        s_time += (double)p_seconds * timeScale;
+        s_realtime += p_seconds;
         frameCount++;
-    }
-
-    internal static void SceneLoaded()
-    {
-        _levelLoadTime = time;
     }
 
     internal static void Reset()
@@ -34,10 +28,8 @@ public static class Time
         timeScale = 1f;
         deltaTime = 0f;
         unscaledDeltaTime = 0f;
-        time = 0f;
-        unscaledTime = 0f;
-        realtimeSinceStartup = 0f;
+        s_time = 0d;
+        s_realtime = 0d;
         frameCount = 0;
-        _levelLoadTime = 0f;
     }
 }

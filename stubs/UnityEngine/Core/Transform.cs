@@ -35,6 +35,12 @@ public class Transform : Component, IEnumerable
         _localPosition = p_other._localPosition;
         _localRotation = p_other._localRotation;
         _localScale = p_other._localScale;
+        if (this is RectTransform rect && p_other is RectTransform other)
+        {
+            rect.pivot = other.pivot;
+            rect.sizeDelta = other.sizeDelta;
+            rect.offsetMax = other.offsetMax;
+        }
     }
 
     public Transform parent

@@ -10,6 +10,7 @@ public class Renderer : Component
 
     [SerializeField]
     Material _sharedMaterial;
+    [NonSerialized]
     Material _material;
     MaterialPropertyBlock _block;
 

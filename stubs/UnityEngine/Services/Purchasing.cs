@@ -169,6 +169,13 @@ public static class UnityPurchasing
     private static StoreController _controller;
     private static int _transactions;
 
+    internal static void Reset()
+    {
+        _listener = null;
+        _controller = null;
+        _transactions = 0;
+    }
+
     public static void Initialize(IStoreListener p_listener, ConfigurationBuilder p_builder)
     {
         List<Product> products = p_builder._products.ConvertAll(d => new Product(d));
