@@ -21,12 +21,6 @@ public class JoinGroup : MonoBehaviour
         }
     }
 
-    private void OnEnable()
-    {
-        // Pooled strays come back with their trigger armed again.
-        _joined = false;
-    }
-
     private void Start()
     {
         SetSkin();

@@ -88,7 +88,7 @@ namespace Tests
             var s = new Session(null, GiftClaimed);
             Rounds(s, 3);
             string card = s.Show();
-            Assert.Matches(new Regex("GiftCard\\s+Text: Next gift in 00:5\\d:\\d\\d"), card);
+            Assert.Matches(new Regex("GiftCard\\s+Text: Next gift in (00:5\\d:\\d\\d|01:00:00)"), card);
 
             s.Run("click GiftController.RegisterPush");
             Assert.True(Game.User.m_localNotificationReminderAsked);

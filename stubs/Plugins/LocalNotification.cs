@@ -7,12 +7,12 @@ namespace NotificationSamples;
 
 public static class LocalNotification
 {
-    // Scheduled notifications by id, with the time they are due.
-    private static Dictionary<int, DateTime> _scheduled = new Dictionary<int, DateTime>();
+    // The ids of the scheduled notifications.
+    private static HashSet<int> _scheduled = new HashSet<int>();
 
     public static void SendNotification(int p_id, TimeSpan p_delay, string p_title, string p_message)
     {
-        _scheduled[p_id] = DateTime.Now + p_delay;
+        _scheduled.Add(p_id);
         Engine.Report("notification: #" + p_id + " scheduled in " + (int)p_delay.TotalSeconds + " s: \"" + p_title + "\" \"" + p_message + "\"");
     }
 

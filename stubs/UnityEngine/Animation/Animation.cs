@@ -34,10 +34,6 @@ public class Animation : Behaviour
         get { return _playing; }
     }
 
-    /// <summary>Stand-in member: the name of the clip or state last played.</summary>
-    [field: NonSerialized]
-    public string LastPlayed { get; private set; }
-
     /// <summary>The state of that name, made on first use.</summary>
     public AnimationState this[string p_name]
     {
@@ -62,7 +58,6 @@ public class Animation : Behaviour
     public bool Play(string p_name)
     {
         _playing = true;
-        LastPlayed = p_name;
         this[p_name].enabled = true;
         return true;
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: keeps its parameters and the state last asked for; a state's (or bool's) clip only sets objects active or not.
+// Stand-in for Unity's Animator: keeps no parameters or state; a state's (or bool's) clip only sets objects active or not.
 using System;
 using System.Collections.Generic;
 
@@ -6,13 +6,6 @@ namespace UnityEngine;
 
 public class Animator : Behaviour
 {
-    [NonSerialized]
-    Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-    [NonSerialized]
-    Dictionary<string, float> _floats = new Dictionary<string, float>();
-    [NonSerialized]
-    Dictionary<string, int> _ints = new Dictionary<string, int>();
-
     public float speed = 1f;
 
     /// <summary>Stand-in member: what a state's clip does to the objects it animates (their active flag).</summary>
@@ -35,7 +28,6 @@ public class Animator : Behaviour
 
     void Enter(string p_state)
     {
-        LastState = p_state;
         foreach (Clip clip in _clips)
         {
             if (clip.m_state == p_state && clip.m_target != null)
@@ -45,26 +37,15 @@ public class Animator : Behaviour
         }
     }
 
-    /// <summary>Stand-in member: the state last asked for with Play or CrossFade.</summary>
-    [field: NonSerialized]
-    public string LastState { get; private set; }
-
-    /// <summary>A trigger stays set until ResetTrigger (no transition consumes it); GetBool reads it.</summary>
+    /// <summary>A trigger plays the clip of its name, as a state does.</summary>
     public void SetTrigger(string p_name)
     {
-        _bools[p_name] = true;
         Enter(p_name);
-    }
-
-    public void ResetTrigger(string p_name)
-    {
-        _bools[p_name] = false;
     }
 
     /// <summary>A bool's clip (AddClip under the bool's name) sets its target as the clip says while the bool is true, the other way while false.</summary>
     public void SetBool(string p_name, bool p_value)
     {
-        _bools[p_name] = p_value;
         foreach (Clip clip in _clips)
         {
             if (clip.m_state == p_name && clip.m_target != null)
@@ -72,23 +53,6 @@ public class Animator : Behaviour
                 clip.m_target.SetActive(p_value == clip.m_active);
             }
         }
-    }
-
-    public bool GetBool(string p_name)
-    {
-        bool value;
-        return _bools.TryGetValue(p_name, out value) && value;
-    }
-
-    public void SetFloat(string p_name, float p_value)
-    {
-        _floats[p_name] = p_value;
-    }
-
-    public float GetFloat(string p_name)
-    {
-        float value;
-        return _floats.TryGetValue(p_name, out value) ? value : 0f;
     }
 
     public void Play(string p_stateName, int p_layer = -1, float p_normalizedTime = float.NegativeInfinity)

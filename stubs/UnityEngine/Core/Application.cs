@@ -100,12 +100,4 @@ public static class Debug
     {
         Engine.LogException(p_exception);
     }
-
-    public static void DrawLine(Vector3 p_start, Vector3 p_end)
-    {
-    }
-
-    public static void DrawLine(Vector3 p_start, Vector3 p_end, Color p_color)
-    {
-    }
 }

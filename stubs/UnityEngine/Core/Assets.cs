@@ -5,15 +5,6 @@ namespace UnityEngine;
 
 public class ScriptableObject : Object
 {
-    public static T CreateInstance<T>() where T : ScriptableObject
-    {
-        return (T)CreateInstance(typeof(T));
-    }
-
-    public static ScriptableObject CreateInstance(Type p_type)
-    {
-        return (ScriptableObject)Activator.CreateInstance(p_type, true);
-    }
 }
 
 public class TextAsset : Object
@@ -46,7 +37,6 @@ public sealed class RequireComponent : Attribute
 {
     public Type m_Type0;
     public Type m_Type1;
-    public Type m_Type2;
 
     public RequireComponent(Type p_type)
     {

@@ -8,7 +8,6 @@ public class Camera : Behaviour
     public bool orthographic = true;
     public float orthographicSize = 5f;
     public int cullingMask = -1;
-    public float depth;
     public RenderTexture targetTexture;
 
     public static Camera main

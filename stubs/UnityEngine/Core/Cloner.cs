@@ -61,7 +61,6 @@ static class Cloner
     {
         GameObject copy = new GameObject(p_source.name);
         copy.tag = p_source.tag;
-        copy.layer = p_source.layer;
         copy.SetActiveSilently(p_source.activeSelf);
         p_map[p_source] = copy;
         foreach (Component component in p_source.ComponentList)

@@ -47,11 +47,6 @@ public class Component : Object
         return _gameObject.GetComponent(p_type);
     }
 
-    public bool TryGetComponent<T>(out T p_component)
-    {
-        return _gameObject.TryGetComponent(out p_component);
-    }
-
     public T[] GetComponents<T>()
     {
         return _gameObject.GetComponents<T>();
@@ -80,11 +75,6 @@ public class Component : Object
     public T GetComponentInParent<T>()
     {
         return _gameObject.GetComponentInParent<T>();
-    }
-
-    public T[] GetComponentsInParent<T>()
-    {
-        return _gameObject.GetComponentsInParent<T>();
     }
 }
 

@@ -50,7 +50,7 @@ public static class Engine
 
     internal static GameObject[] Objects
     {
-        get { return s_objects.Where(g => !g._destroyed).ToArray(); }
+        get { return s_objects.ToArray(); }
     }
 
     /// <summary>The root objects of the scene, in creation order.</summary>
@@ -532,7 +532,6 @@ public static class Engine
         {
             Refresh(root);
         }
-        UnityEngine.SceneManagement.SceneManager.Loaded(p_name);
     }
 
     // The frame
@@ -610,7 +609,6 @@ public static class Engine
         {
             LoadScene(s_pendingScene);
         }
-        Input.EndFrame();
     }
 
     /// <summary>Sends a message to every running script, as the player does for OnApplicationPause.</summary>

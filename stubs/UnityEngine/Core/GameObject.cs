@@ -14,7 +14,6 @@ public sealed class GameObject : Object
     internal bool _asset;
 
     public string tag = "Untagged";
-    public int layer;
 
     public GameObject() : this("New Game Object")
     {
@@ -65,11 +64,6 @@ public sealed class GameObject : Object
             Transform parent = _transform.parent;
             return _activeSelf && !_destroyed && (parent == null || parent.gameObject.activeInHierarchy);
         }
-    }
-
-    public UnityEngine.SceneManagement.Scene scene
-    {
-        get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene(); }
     }
 
     public void SetActive(bool p_value)
@@ -126,7 +120,7 @@ public sealed class GameObject : Object
         AttachComponent(component);
         foreach (RequireComponent require in p_type.GetCustomAttributes(typeof(RequireComponent), true))
         {
-            foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+            foreach (Type needed in new[] { require.m_Type0, require.m_Type1 })
             {
                 if (needed != null && GetComponent(needed) == null)
                 {
@@ -160,25 +154,9 @@ public sealed class GameObject : Object
         return null;
     }
 
-    public Component GetComponent(string p_type)
-    {
-        return _components.FirstOrDefault(c => c.GetType().Name == p_type);
-    }
-
-    public bool TryGetComponent<T>(out T p_component)
-    {
-        p_component = GetComponent<T>();
-        return p_component != null;
-    }
-
     public T[] GetComponents<T>()
     {
         return _components.Where(c => c is T && !c._destroyed).Cast<T>().ToArray();
-    }
-
-    public Component[] GetComponents(Type p_type)
-    {
-        return _components.Where(c => p_type.IsInstanceOfType(c) && !c._destroyed).ToArray();
     }
 
     public T GetComponentInChildren<T>()
@@ -249,16 +227,6 @@ public sealed class GameObject : Object
             }
         }
         return default(T);
-    }
-
-    public T[] GetComponentsInParent<T>()
-    {
-        List<T> result = new List<T>();
-        for (Transform t = _transform; t != null; t = t.parent)
-        {
-            result.AddRange(t.gameObject.GetComponents<T>());
-        }
-        return result.ToArray();
     }
 
     public static GameObject Find(string p_name)

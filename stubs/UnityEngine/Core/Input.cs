@@ -67,10 +67,6 @@ public static class Input
         }
     }
 
-    internal static void EndFrame()
-    {
-    }
-
     internal static void Reset()
     {
         s_queue.Clear();

@@ -97,11 +97,6 @@ public class Object
         return (T)Cloner.Instantiate(p_original, p_parent, null, null, false);
     }
 
-    public static T Instantiate<T>(T p_original, Transform p_parent, bool p_worldPositionStays) where T : Object
-    {
-        return (T)Cloner.Instantiate(p_original, p_parent, null, null, p_worldPositionStays);
-    }
-
     public static T Instantiate<T>(T p_original, Vector3 p_position, Quaternion p_rotation) where T : Object
     {
         return (T)Cloner.Instantiate(p_original, null, p_position, p_rotation, true);
@@ -110,16 +105,6 @@ public class Object
     public static T Instantiate<T>(T p_original, Vector3 p_position, Quaternion p_rotation, Transform p_parent) where T : Object
     {
         return (T)Cloner.Instantiate(p_original, p_parent, p_position, p_rotation, true);
-    }
-
-    public static Object Instantiate(Object p_original)
-    {
-        return Cloner.Instantiate(p_original, null, null, null, false);
-    }
-
-    public static Object Instantiate(Object p_original, Vector3 p_position, Quaternion p_rotation)
-    {
-        return Cloner.Instantiate(p_original, null, p_position, p_rotation, true);
     }
 
     public static T FindObjectOfType<T>() where T : Object

@@ -38,17 +38,12 @@ public static class Resources
         return Load(p_path, typeof(T)) as T;
     }
 
-    public static Object Load(string p_path)
-    {
-        return Load(p_path, typeof(Object));
-    }
-
     public static Object Load(string p_path, Type p_type)
     {
-        if (typeof(GameObject) == p_type || typeof(Component).IsAssignableFrom(p_type) || (p_type == typeof(Object) && s_prefabBuilders.ContainsKey(p_path)))
+        if (typeof(GameObject) == p_type || typeof(Component).IsAssignableFrom(p_type))
         {
             GameObject prefab = LoadPrefab(p_path);
-            if (prefab == null || p_type == typeof(GameObject) || p_type == typeof(Object))
+            if (prefab == null || p_type == typeof(GameObject))
             {
                 return prefab;
             }
@@ -60,7 +55,7 @@ public static class Resources
             Object asset = LoadJson(p_path);
             return p_type.IsInstanceOfType(asset) ? asset : null;
         }
-        foreach (string extension in new[] { ".xml", ".txt", ".bytes", ".json" })
+        foreach (string extension in new[] { ".xml", ".txt", ".bytes" })
         {
             string file = Path.Combine(Root, p_path + extension);
             if (File.Exists(file) && p_type.IsAssignableFrom(typeof(TextAsset)))
@@ -68,7 +63,7 @@ public static class Resources
                 return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(p_path) };
             }
         }
-        if (p_type != typeof(Object) && !typeof(ScriptableObject).IsAssignableFrom(p_type) && p_type != typeof(TextAsset) && !p_type.IsAbstract)
+        if (!typeof(ScriptableObject).IsAssignableFrom(p_type) && p_type != typeof(TextAsset) && !p_type.IsAbstract)
         {
             return Placeholder(p_path, p_type);
         }

@@ -163,30 +163,9 @@ public class Transform : Component, IEnumerable
         set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
     }
 
-    public Vector3 eulerAngles
-    {
-        get { return rotation.eulerAngles; }
-        set { rotation = Quaternion.Euler(value); }
-    }
-
     public Vector3 lossyScale
     {
         get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
-    }
-
-    public Vector3 right
-    {
-        get { return rotation * Vector3.right; }
-    }
-
-    public Vector3 up
-    {
-        get { return rotation * Vector3.up; }
-    }
-
-    public Vector3 forward
-    {
-        get { return rotation * Vector3.forward; }
     }
 
     public Vector3 TransformPoint(Vector3 p_point)
@@ -200,26 +179,6 @@ public class Transform : Component, IEnumerable
         Vector3 local = _parent == null ? p_point : _parent.InverseTransformPoint(p_point);
         Vector3 unrotated = Quaternion.Inverse(_localRotation) * (local - _localPosition);
         return new Vector3(Divide(unrotated.x, _localScale.x), Divide(unrotated.y, _localScale.y), Divide(unrotated.z, _localScale.z));
-    }
-
-    public void Translate(Vector3 p_translation)
-    {
-        position += rotation * p_translation;
-    }
-
-    public void Translate(float p_x, float p_y, float p_z)
-    {
-        Translate(new Vector3(p_x, p_y, p_z));
-    }
-
-    public void Rotate(Vector3 p_eulers)
-    {
-        _localRotation = _localRotation * Quaternion.Euler(p_eulers);
-    }
-
-    public void Rotate(float p_x, float p_y, float p_z)
-    {
-        Rotate(new Vector3(p_x, p_y, p_z));
     }
 
 }

@@ -67,9 +67,4 @@ public class AnimationCurve
         if (p_timeStart == p_timeEnd) { return new AnimationCurve(new Keyframe(p_timeStart, p_valueStart)); }
         return new AnimationCurve(new Keyframe(p_timeStart, p_valueStart, 0f, 0f), new Keyframe(p_timeEnd, p_valueEnd, 0f, 0f));
     }
-
-    public static AnimationCurve Constant(float p_timeStart, float p_timeEnd, float p_value)
-    {
-        return Linear(p_timeStart, p_value, p_timeEnd, p_value);
-    }
 }

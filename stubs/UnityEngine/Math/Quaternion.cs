@@ -24,22 +24,6 @@ public struct Quaternion : IEquatable<Quaternion>
 
     public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-    public Vector3 eulerAngles
-    {
-        get { return ToEuler(this); }
-        set { this = Euler(value); }
-    }
-
-    public Quaternion normalized
-    {
-        get
-        {
-            float l_mag = (float)Math.Sqrt(Dot(this, this));
-            if (l_mag < Mathf.Epsilon) { return identity; }
-            return new Quaternion(x / l_mag, y / l_mag, z / l_mag, w / l_mag);
-        }
-    }
-
     public static Quaternion AngleAxis(float p_angle, Vector3 p_axis)
     {
         Vector3 l_axis = p_axis.normalized;
@@ -53,46 +37,6 @@ public struct Quaternion : IEquatable<Quaternion>
         return AngleAxis(p_y, Vector3.up) * AngleAxis(p_x, Vector3.right) * AngleAxis(p_z, Vector3.forward);
     }
 
-    public static Quaternion Euler(Vector3 p_euler)
-    {
-        return Euler(p_euler.x, p_euler.y, p_euler.z);
-    }
-
-    private static Vector3 ToEuler(Quaternion p_q)
-    {
-        float l_x = p_q.x, l_y = p_q.y, l_z = p_q.z, l_w = p_q.w;
-        // Rotation matrix entries used to undo R = Ry * Rx * Rz.
-        float l_m12 = 2f * (l_y * l_z - l_w * l_x);
-        float l_m02 = 2f * (l_x * l_z + l_w * l_y);
-        float l_m22 = 1f - 2f * (l_x * l_x + l_y * l_y);
-        float l_m10 = 2f * (l_x * l_y + l_w * l_z);
-        float l_m11 = 1f - 2f * (l_x * l_x + l_z * l_z);
-        float l_m20 = 2f * (l_x * l_z - l_w * l_y);
-        float l_m00 = 1f - 2f * (l_y * l_y + l_z * l_z);
-
-        float l_sx = Mathf.Clamp(-l_m12, -1f, 1f);
-        float l_ex = (float)Math.Asin(l_sx);
-        float l_ey;
-        float l_ez;
-        if (Math.Abs(l_sx) < 0.9999f)
-        {
-            l_ey = (float)Math.Atan2(l_m02, l_m22);
-            l_ez = (float)Math.Atan2(l_m10, l_m11);
-        }
-        else
-        {
-            l_ey = (float)Math.Atan2(-l_m20, l_m00);
-            l_ez = 0f;
-        }
-        return new Vector3(Wrap360(l_ex * Mathf.Rad2Deg), Wrap360(l_ey * Mathf.Rad2Deg), Wrap360(l_ez * Mathf.Rad2Deg));
-    }
-
-    private static float Wrap360(float p_angle)
-    {
-        p_angle = Mathf.Repeat(p_angle, 360f);
-        return p_angle >= 360f ? 0f : p_angle;
-    }
-
     public static Quaternion Inverse(Quaternion p_rotation)
     {
         return new Quaternion(-p_rotation.x, -p_rotation.y, -p_rotation.z, p_rotation.w);
@@ -101,23 +45,6 @@ public struct Quaternion : IEquatable<Quaternion>
     public static float Dot(Quaternion p_a, Quaternion p_b)
     {
         return p_a.x * p_b.x + p_a.y * p_b.y + p_a.z * p_b.z + p_a.w * p_b.w;
-    }
-
-    public static Quaternion Lerp(Quaternion p_a, Quaternion p_b, float p_t)
-    {
-        return LerpUnclamped(p_a, p_b, Mathf.Clamp01(p_t));
-    }
-
-    public static Quaternion LerpUnclamped(Quaternion p_a, Quaternion p_b, float p_t)
-    {
-        // Takes the short way round, then normalizes.
-        if (Dot(p_a, p_b) < 0f) { p_b = new Quaternion(-p_b.x, -p_b.y, -p_b.z, -p_b.w); }
-        Quaternion l_q = new Quaternion(
-            p_a.x + (p_b.x - p_a.x) * p_t,
-            p_a.y + (p_b.y - p_a.y) * p_t,
-            p_a.z + (p_b.z - p_a.z) * p_t,
-            p_a.w + (p_b.w - p_a.w) * p_t);
-        return l_q.normalized;
     }
 
     public static Quaternion operator *(Quaternion p_a, Quaternion p_b)

@@ -45,12 +45,6 @@ public struct Vector2 : IEquatable<Vector2>
         else { this = zero; }
     }
 
-    public void Set(float p_x, float p_y)
-    {
-        x = p_x;
-        y = p_y;
-    }
-
     public void Scale(Vector2 p_scale)
     {
         x *= p_scale.x;
@@ -60,11 +54,6 @@ public struct Vector2 : IEquatable<Vector2>
     public static Vector2 Scale(Vector2 p_a, Vector2 p_b)
     {
         return new Vector2(p_a.x * p_b.x, p_a.y * p_b.y);
-    }
-
-    public static float Dot(Vector2 p_a, Vector2 p_b)
-    {
-        return p_a.x * p_b.x + p_a.y * p_b.y;
     }
 
     public static float Distance(Vector2 p_a, Vector2 p_b)
@@ -80,14 +69,6 @@ public struct Vector2 : IEquatable<Vector2>
     public static Vector2 LerpUnclamped(Vector2 p_a, Vector2 p_b, float p_t)
     {
         return new Vector2(p_a.x + (p_b.x - p_a.x) * p_t, p_a.y + (p_b.y - p_a.y) * p_t);
-    }
-
-    public static Vector2 MoveTowards(Vector2 p_current, Vector2 p_target, float p_maxDistanceDelta)
-    {
-        Vector2 l_delta = p_target - p_current;
-        float l_dist = l_delta.magnitude;
-        if (l_dist <= p_maxDistanceDelta || l_dist == 0f) { return p_target; }
-        return p_current + l_delta / l_dist * p_maxDistanceDelta;
     }
 
     public static Vector2 ClampMagnitude(Vector2 p_vector, float p_maxLength)

@@ -53,13 +53,6 @@ public struct Vector3 : IEquatable<Vector3>
         return zero;
     }
 
-    public void Set(float p_x, float p_y, float p_z)
-    {
-        x = p_x;
-        y = p_y;
-        z = p_z;
-    }
-
     public void Scale(Vector3 p_scale)
     {
         x *= p_scale.x;
@@ -70,11 +63,6 @@ public struct Vector3 : IEquatable<Vector3>
     public static Vector3 Scale(Vector3 p_a, Vector3 p_b)
     {
         return new Vector3(p_a.x * p_b.x, p_a.y * p_b.y, p_a.z * p_b.z);
-    }
-
-    public static float Dot(Vector3 p_a, Vector3 p_b)
-    {
-        return p_a.x * p_b.x + p_a.y * p_b.y + p_a.z * p_b.z;
     }
 
     public static float Distance(Vector3 p_a, Vector3 p_b)
@@ -90,14 +78,6 @@ public struct Vector3 : IEquatable<Vector3>
     public static Vector3 LerpUnclamped(Vector3 p_a, Vector3 p_b, float p_t)
     {
         return new Vector3(p_a.x + (p_b.x - p_a.x) * p_t, p_a.y + (p_b.y - p_a.y) * p_t, p_a.z + (p_b.z - p_a.z) * p_t);
-    }
-
-    public static Vector3 MoveTowards(Vector3 p_current, Vector3 p_target, float p_maxDistanceDelta)
-    {
-        Vector3 l_delta = p_target - p_current;
-        float l_dist = l_delta.magnitude;
-        if (l_dist <= p_maxDistanceDelta || l_dist == 0f) { return p_target; }
-        return p_current + l_delta / l_dist * p_maxDistanceDelta;
     }
 
     public static Vector3 ClampMagnitude(Vector3 p_vector, float p_maxLength)

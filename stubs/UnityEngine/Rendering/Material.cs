@@ -53,12 +53,6 @@ public class Material : Object
         _floats[p_name] = p_value;
     }
 
-    public float GetFloat(string p_name)
-    {
-        float value;
-        return _floats.TryGetValue(p_name, out value) ? value : 0f;
-    }
-
     public void SetTexture(string p_name, Texture p_value)
     {
         _textures[p_name] = p_value;
@@ -83,12 +77,6 @@ public class MaterialPropertyBlock
     public void SetFloat(string p_name, float p_value)
     {
         _floats[p_name] = p_value;
-    }
-
-    public float GetFloat(string p_name)
-    {
-        float value;
-        return _floats.TryGetValue(p_name, out value) ? value : 0f;
     }
 
     public void Clear()

@@ -6,7 +6,6 @@ namespace UnityEngine;
 public class Renderer : Component
 {
     public bool enabled = true;
-    public int sortingOrder;
 
     [SerializeField]
     Material _sharedMaterial;

@@ -10,20 +10,18 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         /// <summary>In pixels, from the rectangle's bottom-left corner.</summary>
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
 
         /// <summary>Placeholder sprite (missing art): no texture, empty rectangle.</summary>
         public Sprite()
         {
         }
 
-        public static Sprite Create(Texture2D p_texture, Rect p_rect, Vector2 p_pivot, float p_pixelsPerUnit = 100f)
+        public static Sprite Create(Texture2D p_texture, Rect p_rect, Vector2 p_pivot)
         {
             Sprite sprite = new Sprite();
             sprite.texture = p_texture;
             sprite.rect = p_rect;
             sprite.pivot = new Vector2(p_pivot.x * p_rect.width, p_pivot.y * p_rect.height);
-            sprite.pixelsPerUnit = p_pixelsPerUnit;
             return sprite;
         }
     }

@@ -156,12 +156,9 @@ public class RenderTexture : Texture
 {
     public static RenderTexture active { get; set; }
 
-    public int depth;
-
     public RenderTexture(int p_width, int p_height, int p_depth)
     {
         width = p_width;
         height = p_height;
-        depth = p_depth;
     }
 }

@@ -14,7 +14,6 @@ public class Canvas : Behaviour
 {
     public RenderMode renderMode;
     public Camera worldCamera;
-    public int sortingOrder;
 }
 
 public class CanvasGroup : Behaviour

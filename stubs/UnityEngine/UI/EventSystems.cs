@@ -17,11 +17,6 @@ public interface IPointerUpHandler : IEventSystemHandler
     void OnPointerUp(PointerEventData eventData);
 }
 
-public interface IPointerClickHandler : IEventSystemHandler
-{
-    void OnPointerClick(PointerEventData eventData);
-}
-
 public interface IBeginDragHandler : IEventSystemHandler
 {
     void OnBeginDrag(PointerEventData eventData);
@@ -39,28 +34,11 @@ public interface IEndDragHandler : IEventSystemHandler
 
 public class UIBehaviour : MonoBehaviour
 {
-    public virtual bool IsActive()
-    {
-        return isActiveAndEnabled;
-    }
 }
 
 public class EventSystem : UIBehaviour
 {
     public static EventSystem current { get; set; }
-
-    /// <summary>Stand-in member: what IsPointerOverGameObject answers (the host sets it; there is no raycasting).</summary>
-    public bool PointerOverGameObject { get; set; }
-
-    public bool IsPointerOverGameObject()
-    {
-        return PointerOverGameObject;
-    }
-
-    public bool IsPointerOverGameObject(int p_pointerId)
-    {
-        return PointerOverGameObject;
-    }
 
     void OnEnable()
     {

@@ -10,8 +10,6 @@ public class Graphic : UIBehaviour
     Color _color = Color.white;
     [SerializeField]
     Material _material;
-    [SerializeField]
-    bool _raycastTarget = true;
 
     public virtual Color color
     {
@@ -57,8 +55,6 @@ public class Image : MaskableGraphic
     Sprite _sprite;
     [SerializeField]
     Type _type;
-    [SerializeField]
-    float _fillAmount = 1f;
 
     public Sprite sprite
     {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's selectable UI widgets (Selectable, Button, Toggle, Slider, ScrollRect): they keep their state and fire their events.
+// Stand-in for Unity's selectable UI widgets (Selectable, Button, Slider, ScrollRect): they keep their state, and a button its onClick calls.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -15,14 +15,9 @@ public class Selectable : UIBehaviour
         get { return _interactable; }
         set { _interactable = value; }
     }
-
-    public virtual bool IsInteractable()
-    {
-        return _interactable;
-    }
 }
 
-public class Button : Selectable, IPointerClickHandler
+public class Button : Selectable
 {
     [Serializable]
     public class ButtonClickedEvent : UnityEvent
@@ -37,119 +32,26 @@ public class Button : Selectable, IPointerClickHandler
         get { return _onClick; }
         set { _onClick = value; }
     }
-
-    /// <summary>A click: invokes onClick when the button is active and interactable, as the engine does.</summary>
-    public virtual void OnPointerClick(PointerEventData eventData)
-    {
-        if (IsActive() && IsInteractable())
-        {
-            _onClick.Invoke();
-        }
-    }
-}
-
-public class Toggle : Selectable, IPointerClickHandler
-{
-    [Serializable]
-    public class ToggleEvent : UnityEvent<bool>
-    {
-    }
-
-    [SerializeField]
-    bool _isOn;
-    [SerializeField]
-    ToggleEvent _onValueChanged = new ToggleEvent();
-
-    public ToggleEvent onValueChanged
-    {
-        get { return _onValueChanged; }
-        set { _onValueChanged = value; }
-    }
-
-    public bool isOn
-    {
-        get { return _isOn; }
-        set
-        {
-            if (_isOn != value)
-            {
-                _isOn = value;
-                _onValueChanged.Invoke(value);
-            }
-        }
-    }
-
-    public virtual void OnPointerClick(PointerEventData eventData)
-    {
-        if (IsActive() && IsInteractable())
-        {
-            isOn = !isOn;
-        }
-    }
 }
 
 public class Slider : Selectable
 {
-    [Serializable]
-    public class SliderEvent : UnityEvent<float>
-    {
-    }
-
-    [SerializeField]
-    float _minValue;
-    [SerializeField]
-    float _maxValue = 1f;
     [SerializeField]
     float _value;
-    [SerializeField]
-    SliderEvent _onValueChanged = new SliderEvent();
 
-    public SliderEvent onValueChanged
-    {
-        get { return _onValueChanged; }
-        set { _onValueChanged = value; }
-    }
-
-    public float minValue
-    {
-        get { return _minValue; }
-        set { _minValue = value; this.value = _value; }
-    }
-
-    public float maxValue
-    {
-        get { return _maxValue; }
-        set { _maxValue = value; this.value = _value; }
-    }
-
-    /// <summary>Clamped to [minValue, maxValue], as the engine does.</summary>
+    /// <summary>Clamped to the default range [0, 1], as the engine does.</summary>
     public float value
     {
         get { return _value; }
-        set
-        {
-            float clamped = Mathf.Clamp(value, _minValue, _maxValue);
-            if (_value != clamped)
-            {
-                _value = clamped;
-                _onValueChanged.Invoke(clamped);
-            }
-        }
+        set { _value = Mathf.Clamp01(value); }
     }
 
 }
 
 public class ScrollRect : UIBehaviour
 {
-    [Serializable]
-    public class ScrollRectEvent : UnityEvent<Vector2>
-    {
-    }
-
     [SerializeField]
     RectTransform _content;
-    [SerializeField]
-    ScrollRectEvent _onValueChanged = new ScrollRectEvent();
     [SerializeField]
     Vector2 _normalizedPosition;
 
@@ -159,12 +61,6 @@ public class ScrollRect : UIBehaviour
     {
         get { return _content; }
         set { _content = value; }
-    }
-
-    public ScrollRectEvent onValueChanged
-    {
-        get { return _onValueChanged; }
-        set { _onValueChanged = value; }
     }
 
     public Vector2 velocity { get; set; }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEvent: runtime listeners plus persistent (Inspector-style) calls invoked by reflection.
+// Stand-in for Unity's UnityEvent: persistent (Inspector-style) calls invoked by reflection.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,9 +6,6 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events;
-
-public delegate void UnityAction();
-public delegate void UnityAction<T0>(T0 arg0);
 
 /// <summary>One call wired as in the Inspector: a public method of a target object, with an optional fixed argument.</summary>
 [Serializable]
@@ -127,71 +124,8 @@ public abstract class UnityEventBase
 [Serializable]
 public class UnityEvent : UnityEventBase
 {
-    [NonSerialized]
-    List<UnityAction> _calls = new List<UnityAction>();
-
-    List<UnityAction> Calls
-    {
-        get { return _calls ?? (_calls = new List<UnityAction>()); }
-    }
-
-    public void AddListener(UnityAction p_call)
-    {
-        Calls.Add(p_call);
-    }
-
-    public void RemoveListener(UnityAction p_call)
-    {
-        Calls.Remove(p_call);
-    }
-
-    public void RemoveAllListeners()
-    {
-        Calls.Clear();
-    }
-
     public void Invoke()
     {
         InvokePersistent(new object[0]);
-        foreach (UnityAction call in Calls.ToArray())
-        {
-            call();
-        }
-    }
-}
-
-[Serializable]
-public class UnityEvent<T0> : UnityEventBase
-{
-    [NonSerialized]
-    List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
-
-    List<UnityAction<T0>> Calls
-    {
-        get { return _calls ?? (_calls = new List<UnityAction<T0>>()); }
-    }
-
-    public void AddListener(UnityAction<T0> p_call)
-    {
-        Calls.Add(p_call);
-    }
-
-    public void RemoveListener(UnityAction<T0> p_call)
-    {
-        Calls.Remove(p_call);
-    }
-
-    public void RemoveAllListeners()
-    {
-        Calls.Clear();
-    }
-
-    public void Invoke(T0 p_arg0)
-    {
-        InvokePersistent(new object[] { p_arg0 });
-        foreach (UnityAction<T0> call in Calls.ToArray())
-        {
-            call(p_arg0);
-        }
     }
 }
