@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine;
@@ -91,20 +92,38 @@ static class Cloner
         return copy;
     }
 
+    static readonly Dictionary<Type, FieldInfo[]> s_copied = new Dictionary<Type, FieldInfo[]>();
+
+    /// <summary>The fields a copy takes: the serialised ones of a game type; all but [NonSerialized] of an engine type.</summary>
+    static FieldInfo[] Copied(Type p_type)
+    {
+        FieldInfo[] fields;
+        if (!s_copied.TryGetValue(p_type, out fields))
+        {
+            if (p_type.Assembly != typeof(Object).Assembly)
+            {
+                fields = Serialized.Of(p_type);
+            }
+            else
+            {
+                List<FieldInfo> all = new List<FieldInfo>();
+                for (Type type = p_type; type != null && type != typeof(object) && type != typeof(Object)
+                    && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    all.AddRange(type.GetFields(Fields).Where(f => !f.IsNotSerialized && !f.IsInitOnly));
+                }
+                fields = all.ToArray();
+            }
+            s_copied[p_type] = fields;
+        }
+        return fields;
+    }
+
     static void CopyFields(object p_source, object p_target, Dictionary<object, object> p_map)
     {
-        bool engineType = p_source.GetType().Assembly == typeof(Object).Assembly;
-        for (Type type = p_source.GetType(); type != null && type != typeof(object) && type != typeof(Object)
-            && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour); type = type.BaseType)
+        foreach (FieldInfo field in Copied(p_source.GetType()))
         {
-            foreach (FieldInfo field in type.GetFields(Fields))
-            {
-                bool copied = engineType ? !field.IsNotSerialized : Array.IndexOf(Serialized.Of(p_source.GetType()), field) >= 0;
-                if (copied && !field.IsInitOnly)
-                {
-                    field.SetValue(p_target, Map(field.GetValue(p_source), p_map));
-                }
-            }
+            field.SetValue(p_target, Map(field.GetValue(p_source), p_map));
         }
     }
 
