@@ -14,10 +14,13 @@ namespace Host
             Resources.RegisterPrefab("NoAdsCell", NoAdsCell);
         }
 
-        /// <summary>The menu's bottom-bar buttons: the collection popup, and the link that unlocks the follow skin.</summary>
+        /// <summary>The menu's bottom-bar buttons: the collection popup with its new-skin badge, and the link that unlocks the follow skin.</summary>
         public static void Buttons(Transform p_bar)
         {
-            Build.Button<Popup>("CollectionButton", p_bar, "DisplayPopup").m_popup = Resources.Load<GameObject>("Collection");
+            Popup collection = Build.Button<Popup>("CollectionButton", p_bar, "DisplayPopup");
+            collection.m_popup = Resources.Load<GameObject>("Collection");
+            // Without a carousel, the Collection only shows the new-skin badge.
+            collection.gameObject.AddComponent<Collection>().m_alert = Build.UI("Alert", collection.transform, false);
             Build.Button<OpenSkinUrl>("FollowButton", p_bar, "Open").m_skin = Bloop.Game.Data.m_skins.Find(s => s.m_availability == Availability.Facebook);
         }
 

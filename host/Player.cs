@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -37,7 +36,28 @@ namespace Host
                 return;
             }
             string[] words = line.Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
-            switch (words[0])
+            try
+            {
+                Command(words);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
+            {
+                Engine.Out.WriteLine("cannot read: " + line);
+            }
+            // A loaded scene's objects start before the next command sees it.
+            if (Engine.SceneLoaded && !Quit)
+            {
+                Engine.Step();
+            }
+            if (Engine.QuitRequested)
+            {
+                End();
+            }
+        }
+
+        void Command(string[] p_words)
+        {
+            switch (p_words[0])
             {
                 case "show":
                     Engine.Out.Write(Show());
@@ -47,22 +67,25 @@ namespace Host
                     Frames();
                     break;
                 case "key":
-                    Input.QueueKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    Input.QueueKey((KeyCode)Enum.Parse(typeof(KeyCode), p_words[1], true));
                     Frames();
                     break;
                 case "wait":
-                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    Wait(float.Parse(p_words[1], CultureInfo.InvariantCulture));
                     break;
                 case "click":
-                    Click(words[1], words.Length > 2 ? words[2] : null);
+                    Click(p_words[1], p_words.Length > 2 ? p_words[2] : null);
+                    break;
+                case "swipe":
+                    Swipe(int.Parse(p_words[1], CultureInfo.InvariantCulture));
                     break;
                 case "background":
                     Engine.Broadcast("OnApplicationPause", true);
                     Engine.Step();
-                    if (words.Length > 1)
+                    if (p_words.Length > 1)
                     {
                         // `background S`: the app stays away S seconds of the game's clock.
-                        Bloop.Utils.ClockOffset += int.Parse(words[1], CultureInfo.InvariantCulture);
+                        Bloop.Utils.ClockOffset += int.Parse(p_words[1], CultureInfo.InvariantCulture);
                     }
                     Engine.Broadcast("OnApplicationPause", false);
                     Engine.Step();
@@ -71,12 +94,8 @@ namespace Host
                     End();
                     break;
                 default:
-                    Engine.Out.WriteLine("unknown command: " + words[0]);
+                    Engine.Out.WriteLine("unknown command: " + p_words[0]);
                     break;
-            }
-            if (Engine.QuitRequested)
-            {
-                End();
             }
         }
 
@@ -110,8 +129,11 @@ namespace Host
             }
         }
 
-        /// <summary>Presses the button wired to TYPE.METHOD of the active TYPE component on top (or on the object NAME).</summary>
-        public void Click(string p_target, string p_argument)
+        /// <summary>
+        /// Presses a shown, interactable button wired to TYPE.METHOD (of the component on the object NAME): the p_number-th
+        /// in show's order, else the one on top; where there is none, says so and changes nothing.
+        /// </summary>
+        public void Click(string p_target, string p_number)
         {
             string objectName = null;
             int colon = p_target.IndexOf(':');
@@ -123,90 +145,101 @@ namespace Host
             int dot = p_target.LastIndexOf('.');
             string typeName = p_target.Substring(0, dot);
             string method = p_target.Substring(dot + 1);
-            MonoBehaviour target = Engine.Roots
-                .SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>())
-                .Where(c => c.GetType().Name == typeName && c.isActiveAndEnabled && (objectName == null || c.name == objectName))
-                .OrderBy(c => c.GetInstanceID())
-                .LastOrDefault();
-            if (target == null)
+            Button[] buttons = Shown().Select(s => s.transform.GetComponent<Button>())
+                .Where(b => b != null && b.enabled && b.onClick.PersistentCalls.Any(c => c.method == method && c.target is Component component
+                    && c.target != null && component.GetType().Name == typeName && (objectName == null || component.name == objectName)))
+                .ToArray();
+            Button button = p_number == null ? buttons.OrderBy(b => b.GetInstanceID()).LastOrDefault()
+                : buttons.ElementAtOrDefault(int.Parse(p_number, CultureInfo.InvariantCulture) - 1);
+            if (button == null || !button.interactable)
             {
-                Engine.Out.WriteLine("no active " + typeName + (objectName == null ? string.Empty : " on " + objectName));
+                string wired = p_target + (objectName == null ? string.Empty : " on " + objectName);
+                Engine.Out.WriteLine(button == null ? "no shown button of " + wired : "the button of " + wired + " is off");
                 return;
             }
-            Button[] buttons = Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Button>(true))
-                .Where(b => b.onClick.PersistentCalls.Any(c => c.target == target && c.method == method)).ToArray();
-            Button button = buttons.FirstOrDefault(b => b.isActiveAndEnabled);
-            if (buttons.Length > 0 && (button == null || !button.interactable))
-            {
-                Engine.Out.WriteLine("the button of " + typeName + "." + method + " is " + (button == null ? "hidden" : "off"));
-                return;
-            }
-            if (button != null)
-            {
-                // The press reaches the button's pointer-down handlers (its click sound) before its click.
-                Engine.Guard(() => ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler));
-                Engine.Guard(() => button.onClick.Invoke());
-            }
-            else
-            {
-                MethodInfo info = target.GetType().GetMethods().First(m => m.Name == method && m.GetParameters().Length == (p_argument == null ? 0 : 1));
-                object[] arguments = p_argument == null ? null : new[] { Argument(p_argument, info.GetParameters()[0].ParameterType) };
-                Engine.Guard(() => info.Invoke(target, arguments));
-            }
+            // The press reaches the button's pointer-down handlers (its click sound) before its click.
+            Engine.Guard(() => ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler));
+            Engine.Guard(() => button.onClick.Invoke());
             Engine.Step();
         }
 
-        static object Argument(string p_value, Type p_type)
+        /// <summary>The player drags the shown carousel by whole pages and lets go on page p_page.</summary>
+        void Swipe(int p_page)
         {
-            if (p_type.IsEnum)
+            HorizontalScrollSnap snap = Shown().Select(s => s.transform.GetComponent<HorizontalScrollSnap>()).LastOrDefault(c => c != null);
+            if (snap == null)
             {
-                return Enum.Parse(p_type, p_value);
+                Engine.Out.WriteLine("no carousel shown");
+                return;
             }
-            return Convert.ChangeType(p_value, p_type, CultureInfo.InvariantCulture);
+            PointerEventData drag = new PointerEventData(EventSystem.current);
+            Engine.Guard(() => ExecuteEvents.Execute(snap.gameObject, drag, ExecuteEvents.beginDragHandler));
+            snap.GetComponent<ScrollRect>().content.localPosition -= new Vector3((p_page - snap.CurrentPage) * snap.PageStep, 0f, 0f);
+            Engine.Guard(() => ExecuteEvents.Execute(snap.gameObject, drag, ExecuteEvents.dragHandler));
+            Engine.Guard(() => ExecuteEvents.Execute(snap.gameObject, drag, ExecuteEvents.endDragHandler));
+            Engine.Step();
         }
 
-        /// <summary>The screen: every active object under a Canvas (but fully transparent groups) with its text, the TextMesh texts, and the playing sounds.</summary>
+        /// <summary>The screen: every shown object with its text, the TextMesh texts, the flock's skins, the playing sounds and the one-shots since the last show.</summary>
         public static string Show()
         {
             StringBuilder screen = new StringBuilder();
             screen.AppendLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            foreach (GameObject root in Engine.Roots.Where(r => r.activeInHierarchy))
+            foreach ((Transform transform, int depth) in Shown())
             {
-                ShowUI(root.transform, 0, false, screen);
+                Text text = transform.GetComponent<Text>();
+                screen.Append(new string(' ', depth * 2)).Append(transform.name);
+                if (text != null && text.enabled)
+                {
+                    screen.Append(": ").Append(text.text);
+                }
+                screen.AppendLine();
             }
             foreach (TextMesh mesh in Engine.Roots.SelectMany(r => r.GetComponentsInChildren<TextMesh>()))
             {
                 screen.AppendLine(mesh.name + ": " + mesh.text);
             }
+            foreach (Bird bird in GameplayController.Birds ?? new List<Bird>())
+            {
+                screen.AppendLine("bird " + (bird.m_skinDisplay.Skin == null ? "-" : bird.m_skinDisplay.Skin.m_name));
+            }
             foreach (AudioSource source in Engine.Roots.SelectMany(r => r.GetComponentsInChildren<AudioSource>()).Where(s => s.isPlaying))
             {
                 screen.AppendLine("sound " + (source.clip == null ? "-" : source.clip.name) + (source.mute ? " (muted)" : string.Empty));
             }
+            foreach (string oneShot in AudioSource.OneShots)
+            {
+                screen.AppendLine("one-shot " + oneShot);
+            }
+            AudioSource.OneShots.Clear();
             return screen.ToString();
         }
 
-        static void ShowUI(Transform p_transform, int p_depth, bool p_underCanvas, StringBuilder p_screen)
+        static IEnumerable<(Transform transform, int depth)> Shown()
+        {
+            return Engine.Roots.Where(r => r.activeInHierarchy).SelectMany(r => Shown(r.transform, 0, false));
+        }
+
+        /// <summary>What show lists, in its order: every active object under a Canvas, but in fully transparent groups, with its depth.</summary>
+        static IEnumerable<(Transform transform, int depth)> Shown(Transform p_transform, int p_depth, bool p_underCanvas)
         {
             CanvasGroup group = p_transform.GetComponent<CanvasGroup>();
             // A group fainter than one step of 8-bit colour draws nothing (a fade that eases out never reaches 0).
             if (!p_transform.gameObject.activeSelf || (group != null && group.alpha < 1f / 255f))
             {
-                return;
+                yield break;
             }
             p_underCanvas |= p_transform.GetComponent<Canvas>() != null;
             if (p_underCanvas)
             {
-                Text text = p_transform.GetComponent<Text>();
-                p_screen.Append(new string(' ', p_depth * 2)).Append(p_transform.name);
-                if (text != null && text.enabled)
-                {
-                    p_screen.Append(": ").Append(text.text);
-                }
-                p_screen.AppendLine();
+                yield return (p_transform, p_depth);
             }
             for (int i = 0; i < p_transform.childCount; i++)
             {
-                ShowUI(p_transform.GetChild(i), p_underCanvas ? p_depth + 1 : p_depth, p_underCanvas, p_screen);
+                foreach ((Transform transform, int depth) shown in Shown(p_transform.GetChild(i), p_underCanvas ? p_depth + 1 : p_depth, p_underCanvas))
+                {
+                    yield return shown;
+                }
             }
         }
     }

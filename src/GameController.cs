@@ -179,6 +179,7 @@ public class GameController : MonoBehaviour
       Instance._gameOver = false;
       Instance._paused = false;
       Instance._currencyAtStart = Game.User.m_currency;
+      Instance._currencyEarned = 0;
       Game.User.m_gameCounter++;
 
       // Published twice, with true then false, so handlers keyed on either flag run in that order.

@@ -50,7 +50,7 @@ public class InfoStack : MonoBehaviour
       // Share of the mission goal gained this round, e.g. progress 12 from 10 with goal 20 gives
       // 0.1.
       float l_ratioMission = (Game.User.MissionCurrent.m_progression - Game.User.MissionCurrent.m_progressionPrevious) / Game.User.MissionCurrent.GoalValue;
-      List<SkinSetting> l_lockedFreeSkins = Game.Data.m_skins.FindAll((f) => f.m_availability == Availability.Free && !Game.User.m_skins.Contains(f.m_id));
+      List<SkinSetting> l_lockedFreeSkins = Game.Data.m_skins.FindAll((f) => f.m_availability == Availability.Always && !Game.User.m_skins.Contains(f.m_id));
       bool l_minigameAvailable = l_lockedFreeSkins.Count > 0 && Game.User.m_currency >= MinigameSystem.Price;
 
       if (!_flagAdReward) {
@@ -105,7 +105,7 @@ public class InfoStack : MonoBehaviour
     m_adRewardController.UpdateDisplay();
     m_shareScreenshot.UpdateDisplay();
 
-    var l_lockedFreeSkins = Game.Data.m_skins.FindAll((f) => f.m_availability == Availability.Free && !Game.User.m_skins.Contains(f.m_id));
+    var l_lockedFreeSkins = Game.Data.m_skins.FindAll((f) => f.m_availability == Availability.Always && !Game.User.m_skins.Contains(f.m_id));
     bool l_minigameAvailable = l_lockedFreeSkins.Count > 0 && Game.User.m_currency >= MinigameSystem.Price;
 
     // Clearing Skip when no minigame is affordable lets it be shown again once it becomes

@@ -43,9 +43,10 @@ namespace Tests
 
             string ended = s.Run("wait 2", "show");
             Assert.Contains("Currency: 500", ended);
-            Assert.Equal("Reward", UnityEngine.Object.FindObjectOfType<AudioSystem>().m_sfx.LastOneShot);
+            Assert.Contains("one-shot Reward", ended);
+            Assert.Contains("RewardFX\n  Buttons", ended);
             Assert.Contains("Continue", ended);
-            Assert.Contains("the button of GiftController.Claim is hidden", s.Run("click GiftController.Claim"));
+            Assert.Contains("no shown button of GiftController.Claim", s.Run("click GiftController.Claim"));
             Assert.Equal(500, Game.User.m_currency);
         }
 
@@ -177,8 +178,10 @@ namespace Tests
 
             var claimed = new Session(null, GiftClaimed);
             menu = UnityEngine.Object.FindObjectOfType<MenuController>();
-            Assert.Contains("notification: #1 scheduled in", claimed.Run("background 601", "wait 1"));
+            string back = claimed.Run("background 601", "show");
+            Assert.Contains("notification: #1 scheduled in", back);
             Assert.NotSame(menu, UnityEngine.Object.FindObjectOfType<MenuController>());
+            Assert.Contains("MissionCard\n        Title: Mission 1", back);
         }
 
         [Fact]

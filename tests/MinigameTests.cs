@@ -111,7 +111,7 @@ namespace Tests
             SkinSetting won = Game.Data.m_skins.Find(k => k.m_id == prize);
             Assert.Contains("PopupNewSkin(Clone)", screen);
             Assert.Contains("Name: " + won.m_name, screen);
-            Assert.Equal("SkinUnlock", UnityEngine.Object.FindObjectOfType<AudioSystem>().m_sfx.LastOneShot);
+            Assert.Contains("one-shot SkinUnlock", screen);
             Assert.Contains(prize, Game.User.m_skins);
             Assert.Equal(prize, Game.User.m_newSkin);
             Assert.Contains("analytics: NewSkin Skin=Skin" + prize + " Type=Minigame", s.Output);
@@ -181,14 +181,16 @@ namespace Tests
             DiveOnNewSkin(s);
             s.Run("wait 3", "click LoadScene.Load", "wait 1");
 
-            Assert.Contains("scene SceneGame", s.Show());
-            s.Run("click CollectionButton:Popup.DisplayPopup", "click HorizontalScrollSnap.GoToScreen " + (Game.Data.m_skins.IndexOf(won) + 1));
+            Assert.Contains("Alert", s.Show());
+            s.Run("click CollectionButton:Popup.DisplayPopup", "swipe " + (Game.Data.m_skins.IndexOf(won) + 1));
             string page = s.Show();
             Assert.Contains("Name: " + won.m_name, page);
             Assert.Contains("  New\n", page);
             s.Run("click Collection.SelectSkin", "wait 1");
             Assert.Equal(prize, Game.User.m_skinSelected);
-            Assert.Equal(won, GameObject.Find("Bird").GetComponent<Bird>().Skin);
+            string menu = s.Show();
+            Assert.Contains("bird " + won.m_name, menu);
+            Assert.DoesNotContain("Alert", menu);
         }
 
         [Fact]
@@ -215,12 +217,27 @@ namespace Tests
             int[] allMinigameSkins = Game.Data.m_skins.Where(k => k.m_availability == Availability.Always).Select(k => k.m_id).ToArray();
             Session done = Open(600, 0, 0, allMinigameSkins);
             Assert.Contains("scene SceneGame", done.Show());
-            Assert.Contains("the button of MinigameController.OpenMinigame is hidden", done.Output);
+            Assert.Contains("no shown button of MinigameController.OpenMinigame", done.Output);
 
             // Just the price: it opens and takes all of it.
             Session exact = Open(500);
             Assert.Contains("scene SceneMinigame", exact.Show());
             Assert.Equal(0, Game.User.m_currency);
+        }
+
+        [Fact]
+        public void TheAfterGameCardOffersTheMinigameOnlyWhileItHasSkinsToWin()
+        {
+            foreach (Availability owned in new[] { Availability.Always, Availability.Free })
+            {
+                Session s = new Session(null, () =>
+                {
+                    Game.User.m_currency = 700;
+                    Game.User.m_skins.AddRange(Game.Data.m_skins.Where(k => k.m_availability == owned).Select(k => k.m_id));
+                });
+                string over = s.Run("click Popup.Close", "tap", "wait 4", "show");
+                Assert.Equal(owned == Availability.Free, over.Contains("MinigameCard"));
+            }
         }
 
         static string ButtonLook(string p_name)

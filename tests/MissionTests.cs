@@ -106,7 +106,7 @@ namespace Tests
             Assert.False(Game.User.MissionCurrent.Success);
             string screen = s.Run("tap", "show");
             Assert.True(Game.User.MissionCurrent.Success);
-            Assert.Equal("Complete", UnityEngine.Object.FindObjectOfType<AudioSystem>().m_sfx.LastOneShot);
+            Assert.Contains("one-shot Complete", screen);
             Assert.Contains("InfoBar\n      Title: Mission 1\n      Text: Flap 50 times\n      Progress: 50/50", screen);
             s.Run("tap", "tap");
             Assert.Equal(1, Game.User.m_missionCount);
@@ -138,6 +138,13 @@ namespace Tests
         [Fact]
         public void ClaimPaysShowsTheRewardAndHandsOutTheNextMissionOnce()
         {
+            // The menu's card has no claim or replace button.
+            Session first = new Session();
+            Assert.Contains("no shown button of MissionController.Claim", first.Run("click Popup.Close", "click MissionController.Claim"));
+            Assert.Contains("no shown button of MissionController.Replace", first.Run("click MissionController.Replace"));
+            Assert.Equal(0, Game.User.m_currency);
+            Assert.Equal(1, Game.User.MissionCurrent.Data.m_index);
+
             Session s = DoneAndOver(1);
             string screen = s.Run("click MissionController.Claim", "wait 2.1", "show");
             Assert.Equal(500, Game.User.m_currency);
@@ -146,7 +153,7 @@ namespace Tests
             Assert.DoesNotContain("ClaimButton", screen);
             Assert.Equal(2, Game.User.MissionCurrent.Data.m_index);
 
-            Assert.Contains("the button of MissionController.Claim is hidden", s.Run("click MissionController.Claim"));
+            Assert.Contains("no shown button of MissionController.Claim", s.Run("click MissionController.Claim"));
             Assert.Equal(500, Game.User.m_currency);
             Assert.Contains("Title: Mission 2\n        Text: Have 5 birds join your flock", s.Run("click Popup.Close", "click LoadScene.Load", "wait 1", "show"));
         }

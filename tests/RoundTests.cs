@@ -49,7 +49,7 @@ namespace Tests
             int best = GameController.Score;
             Assert.Equal(best, Game.User.m_bestScore);
 
-            screen = session.Run("click GameplayController.Restart", "wait 0.5", "click Popup.Close", "show");
+            screen = session.Run("click LoadScene.Load", "wait 1", "click Popup.Close", "show");
             Assert.Contains("BestScore\n    Text: " + best, screen);
             session.Run("tap");
             Assert.DoesNotContain("NewRecord", session.Show());
@@ -69,10 +69,10 @@ namespace Tests
             Assert.Equal((GameplayController.BirdLeader.transform.position.x - follower.transform.position.x) * 0.1f, follower.m_delay, 3);
 
             GameplayController.BirdLeader.transform.position = new Vector3(0f, -11f, 0f);
-            session.Run("wait 0.1");
+            string screen = session.Run("wait 0.1", "show");
             Assert.Equal(1, GameplayController.BirdCount);
             Assert.Same(follower, GameplayController.BirdLeader);
-            Assert.Equal("BirdHit", Find<AudioSystem>().m_sfx.LastOneShot);
+            Assert.Contains("one-shot BirdHit", screen);
             Assert.True(Find<GameController>().m_blood.isPlaying);
             Assert.True(Camera.main.GetComponent<iTween>() != null);
             Assert.False(GameController.IsGameOver);

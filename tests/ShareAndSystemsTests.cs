@@ -111,11 +111,13 @@ namespace Tests
         {
             Session s = new Session(null, () => Game.User.m_currency = 500);
             AudioSource sfx = Audio.m_sfx;
-            Assert.Contains("sound Ambiant", s.Run("click Popup.Close", "show"));
-            Assert.Equal("UIBack", sfx.LastOneShot);
+            string menu = s.Run("click Popup.Close", "show");
+            Assert.Contains("sound Ambiant", menu);
+            Assert.Contains("one-shot UIBack", menu);
 
-            Assert.Contains("sound MusicGame", s.Run("tap", "wait 1.5", "click PauseMenu.Pause", "show"));
-            Assert.Equal("UIOk", sfx.LastOneShot);
+            string paused = s.Run("tap", "wait 1.5", "click PauseMenu.Pause", "show");
+            Assert.Contains("sound MusicGame", paused);
+            Assert.EndsWith("one-shot UIOk\n", paused);
             Assert.True(sfx.mute);
             s.Run("click Resume.Trigger");
             Assert.False(sfx.mute);
@@ -130,18 +132,15 @@ namespace Tests
             Session s = new Session(null, () => { Game.User.m_gameCounter = 1; Game.User.m_giftCounter = 1; });
             s.Run("click GiftController.Claim", "wait 2", "click DoubleReward.Watch");
             Assert.Contains("sound Ambiant (muted)", s.Show());
-            Audio.m_sfx.LastOneShot = null;
-            s.Run("click Popup.Close");
-            Assert.Null(Audio.m_sfx.LastOneShot);
+            Assert.DoesNotContain("one-shot", s.Run("click Popup.Close", "show"));
             Assert.DoesNotContain("(muted)", s.Run("wait 2", "show"));
 
             s.Run("click MuteMusic:Mute.SwitchMute", "click MuteSFX:Mute.SwitchMute", "quit");
             Session again = new Session(s.SaveFolder);
             Assert.Contains("sound Ambiant (muted)", again.Show());
-            Audio.m_sfx.LastOneShot = null;
-            again.Run("click MuteMusic:Mute.SwitchMute");
-            Assert.Null(Audio.m_sfx.LastOneShot);
-            Assert.DoesNotContain("(muted)", again.Show());
+            string unmuted = again.Run("click MuteMusic:Mute.SwitchMute", "show");
+            Assert.DoesNotContain("one-shot", unmuted);
+            Assert.DoesNotContain("(muted)", unmuted);
             Assert.True(Game.User.m_sfxMute);
         }
 
@@ -253,6 +252,15 @@ namespace Tests
         }
 
         [Fact]
+        public void TheGameOverReportsOnlyTheCoinsOfItsRound()
+        {
+            Session s = new Session();
+            string over = s.Run("click GiftController.Claim", "wait 2", "click Popup.Close", "tap", "wait 4");
+            Assert.Equal(500, Game.User.m_currency);
+            Assert.Contains("Currency=0 Score=", over);
+        }
+
+        [Fact]
         public void EachReportedEventCarriesItsValuesOnceWhateverTheCopies()
         {
             Session.Fresh();
@@ -294,6 +302,7 @@ namespace Tests
             Assert.All(Game.Data.m_urlLinks, l => Assert.Contains("Name: " + l.m_name, screen));
 
             Assert.Contains("url: " + Game.Data.m_urlLinks.Last().m_url, s.Run("tap", "click OpenUrl.Open"));
+            Assert.Contains("url: " + Game.Data.m_urlLinks.First().m_url, s.Run("click OpenUrl.Open 1"));
             Assert.False(GameController.IsStarted);
             Assert.DoesNotContain("Credits(Clone)", s.Run("click Popup.Close", "show"));
             s.Run("tap");
@@ -320,7 +329,7 @@ namespace Tests
                 thunder += 0.5f;
             }
             Assert.InRange(thunder, 10f, 20.5f);
-            Assert.Equal("Thunder", Audio.m_sfx.LastOneShot);
+            Assert.Contains("one-shot Thunder", s.Show());
 
             s.Run("wait 1");
             Color menu = Sky.m_object.GetColor("_Color");

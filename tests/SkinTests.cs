@@ -41,7 +41,7 @@ namespace Tests
 
         static string Page(int p_page)
         {
-            return "click HorizontalScrollSnap.GoToScreen " + p_page;
+            return "swipe " + p_page;
         }
 
         static string Run(Session p_session, params string[] p_lines)
@@ -89,7 +89,7 @@ namespace Tests
             Session s = Menu(u => u.m_skins.AddRange(new[] { 5, 7 }));
             Run(s, Open, Page(5), "click Collection.SelectSkin", "wait 1");
             Assert.Equal("Canary", Flock());
-            Assert.Contains("the button of Collection.SelectSkin is hidden", Run(s, Open, Page(13), "click Collection.SelectSkin"));
+            Assert.Contains("no shown button of Collection.SelectSkin", Run(s, Open, Page(13), "click Collection.SelectSkin"));
             HashSet<string> flocks = new HashSet<string>();
             for (int i = 0; i < 10 && flocks.Count < 2; i++)
             {

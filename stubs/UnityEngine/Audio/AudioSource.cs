@@ -1,5 +1,6 @@
 // Stand-in for Unity's AudioSource, AudioClip and audio mixer: they keep their state and play no sound.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -33,8 +34,8 @@ namespace UnityEngine
             get { return _playing; }
         }
 
-        /// <summary>Stand-in member: the name of the clip last played with PlayOneShot.</summary>
-        public string LastOneShot { get; set; }
+        /// <summary>Stand-in member: the clips played with PlayOneShot by any source, in order, marked when muted; the host empties it as it shows them.</summary>
+        public static readonly List<string> OneShots = new List<string>();
 
         public void Play()
         {
@@ -73,7 +74,7 @@ namespace UnityEngine
                 Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
                 return;
             }
-            LastOneShot = p_clip.name;
+            OneShots.Add(p_clip.name + (mute ? " (muted)" : string.Empty));
         }
 
         void OnEnable()

@@ -37,6 +37,9 @@ public static class Engine
     internal static bool BuildingAsset;
     internal static bool Loading;
 
+    /// <summary>Whether the last frame ended by loading a scene, whose objects start in the next frame.</summary>
+    public static bool SceneLoaded { get; private set; }
+
     /// <summary>Where Debug.Log and the stand-ins' reports print.</summary>
     public static TextWriter Out = Console.Out;
 
@@ -92,6 +95,7 @@ public static class Engine
         s_pendingDestroy.Clear();
         s_delayedDestroy.Clear();
         s_pendingScene = null;
+        UnityEngine.AudioSource.OneShots.Clear();
         Errors.Clear();
         QuitRequested = false;
         Time.Reset();
@@ -605,7 +609,8 @@ public static class Engine
             }
         }
         RunDestroys();
-        if (s_pendingScene != null)
+        SceneLoaded = s_pendingScene != null;
+        if (SceneLoaded)
         {
             LoadScene(s_pendingScene);
         }

@@ -82,7 +82,7 @@ public class Transform : Component, IEnumerable
 
     public void SetParent(Transform p_parent, bool p_worldPositionStays)
     {
-        if (p_parent == this)
+        if (ReferenceEquals(p_parent, this))
         {
             return;
         }

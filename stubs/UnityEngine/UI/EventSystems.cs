@@ -83,6 +83,9 @@ public static class ExecuteEvents
     public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
     public static EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown((PointerEventData)d);
+    public static EventFunction<IBeginDragHandler> beginDragHandler = (h, d) => h.OnBeginDrag((PointerEventData)d);
+    public static EventFunction<IDragHandler> dragHandler = (h, d) => h.OnDrag((PointerEventData)d);
+    public static EventFunction<IEndDragHandler> endDragHandler = (h, d) => h.OnEndDrag((PointerEventData)d);
 
     /// <summary>Calls the handler on each active and enabled component of the object that implements T; true if there was one.</summary>
     public static bool Execute<T>(GameObject p_target, BaseEventData p_eventData, EventFunction<T> p_functor) where T : IEventSystemHandler
