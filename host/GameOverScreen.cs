@@ -95,7 +95,6 @@ namespace Host
         {
             GameObject card = Host.Build.UI("MinigameCard", p_parent, false);
             MinigameController minigame = card.AddComponent<MinigameController>();
-            minigame.m_text = Host.Build.Text("Text", card.transform);
             minigame.m_progress = Host.Build.Text("Progress", card.transform);
             minigame.m_progressBar = Host.Build.UI("ProgressBar", card.transform).AddComponent<Slider>();
             minigame.m_priceMinigame = Host.Build.Text("Price", card.transform);

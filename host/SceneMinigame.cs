@@ -142,10 +142,10 @@ namespace Host
             back.m_sceneName = "SceneGame";
             back.m_autoLoad = 10f; // issue 8: left alone, the popup goes back to the game by itself
 
-            // Back first, so that `click LoadScene.Load` finds the back button, not the one that also selects.
-            Build.Button("BackButton", popup.transform, back, "Load");
+            // Back last, so that `click LoadScene.Load` finds the back button on top, not the one that also selects.
             Button select = Build.Button("SelectButton", popup.transform, selection, "Select");
             select.onClick.AddPersistentListener(back, "Load", null);
+            Build.Button("BackButton", popup.transform, back, "Load");
             return popup;
         }
     }

@@ -178,10 +178,14 @@ namespace Tests
             Game.User.m_gameCounter = 1;
             int prize = UnityEngine.Object.FindObjectsOfType<MinigameSkin>().Single(k => !k.m_move).m_setting.m_id;
             SkinSetting won = Game.Data.m_skins.Find(k => k.m_id == prize);
+            int before = Game.User.m_skinSelected;
             DiveOnNewSkin(s);
             s.Run("wait 3", "click LoadScene.Load", "wait 1");
 
-            Assert.Contains("Alert", s.Show());
+            string back = s.Show();
+            Assert.Contains("Alert", back);
+            Assert.Equal(before, Game.User.m_skinSelected);
+            Assert.DoesNotContain("bird " + won.m_name, back);
             s.Run("click CollectionButton:Popup.DisplayPopup", "swipe " + (Game.Data.m_skins.IndexOf(won) + 1));
             string page = s.Show();
             Assert.Contains("Name: " + won.m_name, page);
@@ -237,6 +241,7 @@ namespace Tests
                 });
                 string over = s.Run("click Popup.Close", "tap", "wait 4", "show");
                 Assert.Equal(owned == Availability.Free, over.Contains("MinigameCard"));
+                Assert.DoesNotContain("more coins to play", over);
             }
         }
 
