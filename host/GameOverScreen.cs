@@ -71,7 +71,7 @@ namespace Host
             GiftController gift = card.AddComponent<GiftController>();
             gift.m_text = Host.Build.Text("Text", card.transform);
             gift.m_reminder = Host.Build.UI("Reminder", card.transform);
-            Popups.Label("Text", Host.Build.Button("RemindButton", card.transform, gift, "RegisterPush").transform, "gift.remind");
+            Popups.Label("Text", Host.Build.Button("RemindButton", gift.m_reminder.transform, gift, "RegisterPush").transform, "gift.remind");
             return gift;
         }
 

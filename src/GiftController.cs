@@ -145,7 +145,7 @@ public class GiftController : MonoBehaviour
       m_text.text = LanguageManager.GetStringForKey("gift.next").Replace("[T]", Utils.FormatTime(l_remainingTime));
     }
     if (m_reminder != null) {
-      m_reminder.SetActive(false);
+      m_reminder.SetActive(!Game.User.m_localNotificationReminderAsked && l_remainingTime > 0);
     }
   }
 

@@ -43,7 +43,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
 		DistributePages();
 
 		_lerp = false;
-		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
+		_scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (float)(_screens - 1) : 0f;
 	}
 
     public void AddChild(GameObject GO)
@@ -55,7 +55,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
 	public void RefreshPos()
 	{
 		DistributePages();
-		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
+		_scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (float)(_screens - 1) : 0f;
 	}
 
     private void Update()
@@ -190,7 +190,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
 			_currentScreen = _screens - 1;
 		}
 
-		_scroll_rect.horizontalNormalizedPosition = (float)_currentScreen / (float)(_screens - 1);
+		_scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float)_currentScreen / (float)(_screens - 1) : 0f;
 	}
 
     public void OnValueChanged(Vector2 p_scrollPos)

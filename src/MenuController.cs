@@ -38,7 +38,7 @@ public class MenuController : MonoBehaviour
     void CheckConsecutivePlay()
     {
         int todayDayOfYear = DateTime.Today.DayOfYear;
-        int daysElapsedSinceLastSession = Utils.ModPositive(todayDayOfYear - Game.User.m_lastSession, 365);
+        int daysElapsedSinceLastSession = Utils.ModPositive(todayDayOfYear - Game.User.m_lastSession, DateTime.IsLeapYear(DateTime.Today.Year - 1) ? 366 : 365);
         if (daysElapsedSinceLastSession > 0)
         {
             Game.User.m_lastSession = todayDayOfYear;

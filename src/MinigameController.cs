@@ -40,6 +40,7 @@ public class MinigameController : MonoBehaviour
 
     public void HandleEvent(CurrencyUpdateEvent p_event)
     {
+        _minigameAvailable = MinigameSystem.SkinAvailable() && !(Game.User.m_currency < MinigameSystem.Price);
         UpdateDisplay();
     }
 

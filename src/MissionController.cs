@@ -144,9 +144,8 @@ public class MissionController : MonoBehaviour
             if (m_buttonReplace != null) {m_buttonReplace.SetActive(!mission.Success && !_replaceUsed && replaceAvailable && mission.m_gameCount > 1);}
         }
 
-        // The replace-ad prompt is published once per controller; MissionCurrent is assumed
-        // non-null here.
-        if (!_init && isActiveAndEnabled && replaceAvailable && m_buttonReplace != null && !Game.User.MissionCurrent.Success)
+        // The replace-ad prompt is published once per controller, while a mission is current.
+        if (!_init && isActiveAndEnabled && replaceAvailable && m_buttonReplace != null && Game.User.MissionCurrent != null && !Game.User.MissionCurrent.Success)
         {
             _init = true;
             NotificationSystem.Publish(new DisplayAdEvent(AdType.ReplaceMission));

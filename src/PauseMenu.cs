@@ -57,6 +57,11 @@ public class PauseMenu : MonoBehaviour
 		if (!GameController.IsGameOver && GameController.CurrentTime > 1f) {
 			AudioSystem.EnableMixer (true);
 			BlurSystem.BlurScreen (BlurMode.Normal);
+			// A pause during the resume countdown cancels it; Resume starts it again.
+			StopAllCoroutines ();
+			m_resume.text = string.Empty;
+			Time.timeScale = 1f;
+			GameController.IsResuming = false;
 			GameController.IsPaused = true;
 			// Only one menu instance exists, so repeated Pause calls do not stack copies.
 			if (m_pauseMenu != null && _pauseMenu == null) {

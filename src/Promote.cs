@@ -41,11 +41,12 @@ public class Promote : MonoBehaviour
   private SkinSetting _setting;
 
   /// <summary>
-  /// True when the store is ready and some non-special skin with a rarity is still locked.
+  /// True when the store is ready and some non-special skin with a rarity, free ones only when rare, is
+  /// still locked: one that PromoteSkin can pick.
   /// </summary>
   public static bool HasPromoteSkin()
   {
-    var l_availableSkins = Game.Data.m_skins.FindAll((f) => f.m_availability != Availability.Special && f.m_rarity != Rarity.none && !Game.User.m_skins.Contains(f.m_id));
+    var l_availableSkins = Game.Data.m_skins.FindAll((f) => f.m_availability != Availability.Special && f.m_rarity != Rarity.none && (f.m_availability != Availability.Free || f.m_rarity == Rarity.Rare) && !Game.User.m_skins.Contains(f.m_id));
     return IAPSystem.IsInitialized() && l_availableSkins.Count > 0;
   }
 

@@ -74,6 +74,7 @@ public class ScreenshotController : MonoBehaviour
             else
             {
                 ScreenshotSystem.CaptureScreenshot();
+                System.IO.File.WriteAllBytes(ScreenshotSystem.FilePath(), ScreenshotSystem.GetSprite().texture.EncodeToPNG());
             }
             // "[X]" in the localized text is replaced by the score.
             string text = LanguageManager.GetStringForKey("share.score").Replace("[X]", GameController.Score.ToString());

@@ -27,7 +27,7 @@ public class TrackingAnalytics : MonoBehaviour
             Analytics.CustomEvent( "GameStart", new Dictionary<string, object>
             {
                     { "MissionName", missionString },
-                    { "MissionGameCount", tryString == 0 ? 1 : 0 }
+                    { "MissionGameCount", tryString == 0 ? 1 : tryString }
             } );
         }
     }

@@ -89,10 +89,11 @@ namespace Tests
             var s = new Session(null, GiftClaimed);
             Rounds(s, 3);
             string card = s.Show();
-            Assert.Matches(new Regex("GiftCard\\s+Text: Next gift in (00:5\\d:\\d\\d|01:00:00)"), card);
+            Assert.Matches(new Regex("GiftCard\\s+Text: Next gift in (00:5\\d:\\d\\d|01:00:00)\\s+Reminder\\s+RemindButton"), card);
 
             s.Run("click GiftController.RegisterPush");
             Assert.True(Game.User.m_localNotificationReminderAsked);
+            Assert.DoesNotContain("Reminder", s.Show());
 
             string back = s.Run("background", "show");
             Assert.Matches(new Regex("notification: #1 scheduled in 3\\d\\d\\d s: \"\" \"Your gift is ready!\"\\s+notification: #1 cancelled"), back);

@@ -223,6 +223,11 @@ namespace Tests
             Assert.Contains("scene SceneGame", done.Show());
             Assert.Contains("no shown button of MinigameController.OpenMinigame", done.Output);
 
+            // Coins that reach the price on the menu (the daily gift) show the button at once.
+            Session gifted = new Session();
+            gifted.Run("click GiftController.Claim", "wait 2", "click Popup.Close", "click MinigameController.OpenMinigame", "wait 2");
+            Assert.Contains("scene SceneMinigame", gifted.Show());
+
             // Just the price: it opens and takes all of it.
             Session exact = Open(500);
             Assert.Contains("scene SceneMinigame", exact.Show());

@@ -96,6 +96,14 @@ namespace Tests
             Assert.Contains("Resume: 3", session.Run("click Resume.Trigger", "show"));
             Assert.Contains("Resume: 2", session.Run("wait 1.1", "show"));
             Assert.Equal(time, GameController.CurrentTime);
+
+            // Paused again during the countdown: it stops there, and the next resume counts from 3.
+            session.Run("click PauseMenu.Pause", "wait 3");
+            Assert.True(GameController.IsPaused);
+            Assert.True(Find<AudioSystem>().m_sfx.mute);
+            Assert.Equal(0f, Find<GameplayController>().m_level["Level"].speed);
+            Assert.Contains("Resume: 3", session.Run("click Resume.Trigger", "show"));
+            Assert.Contains("Resume: 2", session.Run("wait 1.1", "show"));
             session.Run("wait 2");
             Assert.False(GameController.IsResuming);
             Assert.Equal(1f, Find<GameplayController>().m_level["Level"].speed);

@@ -146,6 +146,10 @@ namespace Tests
             Assert.Contains("url: https://example.com/android/other-game", Run(s, "click Promote.Unlock"));
             Assert.Contains("SkinUnlocked(Clone)\n  Name: Puffin", Run(s, "wait 1.5", "show"));
             Assert.Contains(15, Game.User.m_skins);
+
+            // A common free skin is never promoted: with only that one locked, no round shows the card.
+            Session common = Promoting(0, 9);
+            Assert.DoesNotContain("PromoteCard", Run(common, Enumerable.Repeat("tap|wait 4|show|click LoadScene.Load|wait 1", 4).ToArray()));
         }
 
         [Fact]

@@ -330,7 +330,7 @@ public static class Engine
         }
     }
 
-    static void StopCoroutines(Func<Coroutine, bool> p_which)
+    internal static void StopCoroutines(Func<Coroutine, bool> p_which)
     {
         foreach (Coroutine coroutine in s_coroutines.ToArray())
         {

@@ -10,6 +10,11 @@ public class MonoBehaviour : Behaviour
         return Engine.StartCoroutine(this, p_routine);
     }
 
+    public void StopAllCoroutines()
+    {
+        Engine.StopCoroutines(c => ReferenceEquals(c.m_owner, this));
+    }
+
     public void Invoke(string p_method, float p_delay)
     {
         Engine.Invoke(this, p_method, p_delay, -1f);
